@@ -1,0 +1,4 @@
+namespace PosCashier
+{
+    public delegate void HotKeyEventHandler();
+}

@@ -1,0 +1,241 @@
+using System;
+using System.Linq;
+using System.Text;
+using Newtonsoft.Json;
+using System.Threading;
+
+namespace poscashier
+{
+    public class TagPrintFun
+    {
+        private string TicketJson;
+
+        /// <summary>
+        /// 标签纸尺寸
+        /// </summary>
+        private int size = 4030;
+        private int vid = 0;
+
+        private int pid = 0;
+        public TagPrintFun(int vids, int pids)
+        {
+            vid = vids;
+            pid = pids;
+        }
+
+        /// <summary>
+        /// 打印测试页
+        /// </summary>
+        public void PrintTest()
+        {
+            Thread td = new Thread(TestPrintTag);
+            td.IsBackground = true;
+            td.Start();
+        }
+
+        private void TestPrintTag()
+        {
+            // Test page uses the vid and pid passed to the constructor.
+            int Id = DllClass.uniOpenUsbByVidPid(vid, pid);
+            StringBuilder buffer = new StringBuilder();
+            buffer.AppendLine("CLS");
+            buffer.AppendLine("DENSITY 5");
+            buffer.AppendLine(string.Format("DIRECTION {0}", Setting.TagLandscape));
+            buffer.AppendLine("REFERENCE 0, 0");
+            buffer.AppendLine("BARCODE 70,0,\"128\",50,2,0,2,2,\"111111\"");
+            buffer.AppendLine("TEXT 84,54,\"TSS24.BF2\",0,1,1,\"打印测试页\"");
+            buffer.AppendLine("PRINT 1");
+            byte[] bufferBytes = Encoding.Default.GetBytes(buffer.ToString());
+            int hr = DllClass.uniWrite(Id, bufferBytes, bufferBytes.Length);
+            DllClass.uniClose(Id);
+        }
+
+        /// <summary>
+        /// Size is a label code whose first digit selects the layout in PrintTag.
+        /// </summary>
+        public TagPrintFun(int si, string detail)
+        {
+            this.size = si;
+            this.TicketJson = detail;
+        }
+
+        /// <summary>
+        /// Runs on a background thread so the till is not blocked; it ends with the application.
+        /// </summary>
+        public void Print()
+        {
+            Thread td = new Thread(PrintTag);
+            td.IsBackground = true;
+            td.Start();
+        }
+
+        private void PrintTag()
+        {
+            // Short pause before opening the printer; the reason is not shown.
+            Thread.Sleep(100);
+            TagPrintModel model = JsonConvert.DeserializeObject<TagPrintModel>(TicketJson);
+            if (model != null)
+            {
+                try
+                {
+                    // This path opens the printer from Setting, not from the vid and pid given to
+                    // the other constructor.
+                    int printerId = DllClass.uniOpenUsbByVidPid(Setting.TagVID, Setting.TagPID);
+                    // Fields are laid out top to bottom in FieldSort order, since h only grows as
+                    // each one is added.
+                    model.detailsList = model.detailsList.OrderBy(x => x.FieldSort).ToList();
+                    foreach (TagGoods item in model.GoodsList)
+                    {
+                        StringBuilder buffer = new StringBuilder();
+                        // Each label starts from a cleared buffer so fields from the previous
+                        // product are not reprinted.
+                        buffer.AppendLine("HOME");
+                        buffer.AppendLine("CLS");
+                        buffer.AppendLine("DENSITY 5");
+                        buffer.AppendLine(string.Format("DIRECTION {0}", Setting.TagLandscape));
+                        buffer.AppendLine("REFERENCE 0, 0");
+                        int count = 0,
+                            h = 0, i = 0;
+                        foreach (TagPrintDetail key in model.detailsList)
+                        {
+                            string VAL = string.Empty;
+                            if (key.IsRepalce == 1)
+                            {
+                                // Reads the goods property named by FieldCode; a wrong name or a
+                                // null value throws, which the catch logs and which stops all
+                                // remaining labels.
+                                VAL = item.GetType().GetProperty(key.FieldCode).GetValue(item, null).ToString();
+                            }
+                            else
+                            {
+                                VAL = key.FieldValue;
+                            }
+                            if (key.IsShowName == 1)
+                            {
+                                // A name already ending in its own separator, detected by a dot
+                                // after the first character, is not given the full-width colon.
+                                if (key.FieldName.IndexOf('.') > 0) VAL = key.FieldName + VAL; else VAL = key.FieldName + "：" + VAL;
+                            }
+                            // Only the leading digit of size picks the layout: 4030 gives "4" and
+                            // takes the wider branch, any size starting with 3 takes the narrow
+                            // one.
+                            string str1 = size.ToString().Substring(0, 1);
+                            if ("3".Equals(str1))
+                            {
+                                if (key.IsBarcode == 1)
+                                {
+                                    h += 30;
+                                    // Longer codes use narrow bars and the small font so they fit
+                                    // the narrow label.
+                                    if (VAL.Length > 9)
+                                    {
+                                        buffer.AppendLine("BARCODE 60," + h + ",\"128\",50,2,0,1,1,\"" + VAL + "\"");
+                                        h += 54;
+                                        // Rough centring from character count, e.g. a 12-character
+                                        // code gives (24-12)/2*14 = 84; integer division drops odd
+                                        // halves, and values longer than the width go negative.
+                                        int spaceCount = (24 - VAL.Length) / 2 * 14;
+                                        buffer.AppendLine("TEXT " + spaceCount + "," + h + ",\"1\",0,1,1,\"" + VAL + "\"");
+                                    }
+                                    else
+                                    {
+                                        buffer.AppendLine("BARCODE 60," + h + ",\"128\",50,2,0,2,2,\"" + VAL + "\"");
+                                        h += 54;
+                                        int spaceCount = (18 - VAL.Length) / 2 * 14;
+                                        buffer.AppendLine("TEXT " + spaceCount + "," + h + ",\"2\",0,1,1,\"" + VAL + "\"");
+                                    }
+                                }
+                                else
+                                {
+                                    // The first text field sits 16 dots down, later ones 30 below
+                                    // the previous.
+                                    if (i > 0)
+                                    {
+                                        h += 30;
+                                    }
+                                    else
+                                    {
+                                        h += 16;
+                                    }
+                                    i++;
+                                    if (key.AlignType == 0)
+                                    {
+                                        buffer.AppendLine("TEXT 0," + h + ",\"TSS24.BF2\",0,1,1,\"" + VAL + "\"");
+                                    }
+                                    else if (key.AlignType == 1)
+                                    {
+                                        // Centres 24-dot glyphs on a 12-character row, e.g. 4
+                                        // characters gives (12-4)/2*24 = 96; a value longer than
+                                        // 12 characters gives a negative x.
+                                        int spaceCount = (12 - VAL.Length) / 2 * 24;
+                                        buffer.AppendLine("TEXT " + spaceCount + "," + h + ",\"TSS24.BF2\",0,1,1,\"" + VAL + "\"");
+                                    }
+                                }
+                            }
+                            else
+                            {
+                                if (key.IsBarcode == 1)
+                                {
+                                    h += 30;
+                                    // Beyond 14 characters the barcode starts at x 0 with narrower
+                                    // bars to stay on the label.
+                                    if (VAL.Length > 14)
+                                    {
+                                        buffer.AppendLine("BARCODE 0," + h + ",\"128\",50,2,0,2,1,\"" + VAL + "\"");
+                                    }
+                                    else
+                                    {
+                                        buffer.AppendLine("BARCODE 30," + h + ",\"128\",50,2,0,2,2,\"" + VAL + "\"");
+                                    }
+                                    h += 54;
+                                    int spaceCount = (21 - VAL.Length) / 2 * 14;
+                                    buffer.AppendLine("TEXT " + spaceCount + "," + h + ",\"2\",0,1,1,\"" + VAL + "\"");
+                                }
+                                else
+                                {
+                                    if (key.IsRow == 1)
+                                    {
+                                        h += 30;
+                                        if (key.AlignType == 0)
+                                        {
+                                            buffer.AppendLine("TEXT 0," + h + ",\"TSS24.BF2\",0,1,1,\"" + VAL + "\"");
+                                        }
+                                        else if (key.AlignType == 1)
+                                        {
+                                            int spaceCount = (12 - VAL.Length) / 2 * 24;
+                                            buffer.AppendLine("TEXT " + spaceCount + "," + h + ",\"TSS24.BF2\",0,1,1,\"" + VAL + "\"");
+                                        }
+                                    }
+                                    else
+                                    {
+                                        // Non-row fields pair up on one line: the first starts a
+                                        // new line at x 0, every later one prints at x 150 on that
+                                        // same line until a row field moves h on.
+                                        if (count == 0)
+                                        {
+                                            h += 30;
+                                        }
+                                        buffer.AppendLine("TEXT " + count + "," + h + ",\"TSS24.BF2\",0,1,1,\"" + VAL + "\"");
+                                        count = 150;
+                                    }
+                                }
+                            }
+
+                        }
+                        // Prints PrintNum copies of this product's label.
+                        buffer.AppendLine("PRINT 1," + item.PrintNum);
+                        byte[] bufferBytes = Encoding.Default.GetBytes(buffer.ToString());
+                        int hr = DllClass.uniWrite(printerId, bufferBytes, bufferBytes.Length);
+                    }
+                    // Skipped when an exception is thrown, leaving the handle open.
+                    DllClass.uniClose(printerId);
+                }
+                catch (Exception ex)
+                {
+                    LoggerHelper.Error(ex.Message, ex);
+                }
+            }
+        }
+
+    }
+}

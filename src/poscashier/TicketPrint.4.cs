@@ -1,0 +1,268 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing.Printing;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
+using Newtonsoft.Json;
+
+namespace poscashier
+{
+    public partial class TicketPrint
+    {
+        private void PrintGMShiftTurnOverTicket()
+        {
+            // Pauses 100 ms before choosing printers.
+            Thread.Sleep(100);
+            bool isPrint = true;
+            // Printer one (and likewise printer two) only prints this ticket when its function
+            // list, split on commas, holds the exact entry "6"; " 6" or "06" do not match.
+            if (Setting.IsOpenOnePrint == 1)
+            {
+                // Enabling a dedicated printer turns off the default-printer fallback even when
+                // its function list excludes this ticket, so then nothing may print.
+                isPrint = false;
+                bool isPrintSales = true;
+                string[] str3 = Setting.OneFunc.Split(new char[] { ',' });
+                if (!str3.Any<string>(x => (x == "6")))
+                {
+                    isPrintSales = false;
+                }
+                if (isPrintSales)
+                {
+                    switch (Setting.OneType)
+                    {
+                        case 0: 
+                            GMShiftTurnOverDrivePrint(2);
+                            break;
+
+                        // The cloud service receives the copy count in "num" and makes the copies
+                        // itself, so no local loop or interval wait runs here.
+                        case 1: 
+                            {
+                                Dictionary<string, string> dictionary2 = new Dictionary<string, string>();
+                                dictionary2.Add("brand", Setting.OneBrandModel);
+                                dictionary2.Add("code", Setting.OnePrintCode);
+                                dictionary2.Add("num", Setting.OnePrintNum.ToString());
+                                dictionary2.Add("linenum", Setting.OneFeed.ToString());
+                                dictionary2.Add("cut", Setting.OneCut.ToString());
+                                dictionary2.Add("type", 0x5c.ToString());
+                                dictionary2.Add("ticketMsg", TicketJson);
+                                dictionary2.Add("size", Setting.OneSize.ToString());
+                                string postDataStr = JsonConvert.SerializeObject(dictionary2);
+                                // The timeout argument is 0x927c0, which is 600000 milliseconds,
+                                // so a slow service can block this thread for up to ten minutes.
+                                HttpWebResponse httpWebResponse = HttpWebResponseUtility.CreatePostHttpResponseByJson("https://api.example/api/GeneralInterface/CloudPrint", postDataStr, 0x927c0, null, Encoding.UTF8, null);
+                                // The response and its reader are not disposed or wrapped in try;
+                                // a failed request throws out of this method and printer two is
+                                // not attempted.
+                                Stream stream = httpWebResponse.GetResponseStream();
+                                StreamReader sr = new StreamReader(stream, Encoding.UTF8);
+                                string strResult = sr.ReadToEnd();
+                                LoggerHelper.Info("云打印：" + strResult);
+                                break;
+                            }
+                        case 2: 
+                            {
+                                int num;
+                                // One call per copy; a copy count of zero or less sends nothing.
+                                for (num = Setting.OnePrintNum; num > 0; num--)
+                                {
+                                    NetworkPrintGMShiftTurnOver(Setting.OnePrintIp, Setting.OneSize, Setting.OneCut, Setting.OneFeed);
+                                    if (Setting.OneInterval > 0)
+                                    {
+                                        // The interval setting is in seconds: 0x3e8 is 1000, so an
+                                        // interval of 3 sleeps 3000 milliseconds after each copy,
+                                        // including the last one.
+                                        Thread.Sleep(Setting.OneInterval * 0x3e8);
+                                    }
+                                }
+                                break;
+                            }
+                    }
+                }
+            }
+            if (Setting.IsOpenTwoPrint == 1)
+            {
+                isPrint = false;
+                bool isPrintSales = true;
+                string[] str3 = Setting.TwoFunc.Split(new char[] { ',' });
+                if (!str3.Any<string>(x => (x == "6")))
+                {
+                    isPrintSales = false;
+                }
+                if (isPrintSales)
+                {
+                    switch (Setting.TwoType)
+                    {
+                        case 0: 
+                            GMShiftTurnOverDrivePrint(3);
+                            break;
+
+                        case 1: 
+                            {
+                                Dictionary<string, string> dictionary2 = new Dictionary<string, string>();
+                                dictionary2.Add("brand", Setting.TwoBrandModel);
+                                dictionary2.Add("code", Setting.TwoPrintCode);
+                                dictionary2.Add("num", Setting.TwoPrintNum.ToString());
+                                dictionary2.Add("linenum", Setting.TwoFeed.ToString());
+                                dictionary2.Add("cut", Setting.TwoCut.ToString());
+                                dictionary2.Add("type", 0x5c.ToString());
+                                dictionary2.Add("ticketMsg", TicketJson);
+                                dictionary2.Add("size", Setting.TwoSize.ToString());
+                                string postDataStr = JsonConvert.SerializeObject(dictionary2);
+                                HttpWebResponse httpWebResponse = HttpWebResponseUtility.CreatePostHttpResponseByJson("https://api.example/api/GeneralInterface/CloudPrint", postDataStr, 0x927c0, null, Encoding.UTF8, null);
+                                Stream stream = httpWebResponse.GetResponseStream();
+                                StreamReader sr = new StreamReader(stream, Encoding.UTF8);
+                                string strResult = sr.ReadToEnd();
+                                LoggerHelper.Info("云打印：" + strResult);
+                                break;
+                            }
+                        case 2: 
+                            {
+                                int num;
+                                for (num = Setting.TwoPrintNum; num > 0; num--)
+                                {
+                                    NetworkPrintGMShiftTurnOver(Setting.TwoPrintIp, Setting.TwoSize, Setting.TwoCut, Setting.TwoFeed);
+                                    if (Setting.TwoInterval > 0)
+                                    {
+                                        Thread.Sleep(Setting.TwoInterval * 0x3e8);
+                                    }
+                                }
+                                break;
+                            }
+                    }
+                }
+            }
+            // Reached only when neither dedicated printer is enabled; the checks run in order and
+            // the first failing one is the only thing logged.
+            if (isPrint)
+            {
+                if (string.IsNullOrEmpty(Setting.PrintName))
+                {
+                    LoggerHelper.Info("请先设置默认打印机！");
+                }
+                else if (Setting.IsPrint == 0)
+                {
+                    LoggerHelper.Info("未开启自动打印！");
+                }
+                else if (string.IsNullOrEmpty(TicketJson))
+                {
+                    LoggerHelper.Info("小票打印数据为空！");
+                }
+                else
+                {
+                    // The secondary printer prints after the default one and only when it has a
+                    // name; both use the same copy count and paper width.
+                    GMShiftTurnOverDrivePrint(0);
+                    if (!string.IsNullOrEmpty(Setting.OtherPrintName))
+                    {
+                        GMShiftTurnOverDrivePrint(1);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Prints the shift handover ticket on one printer chosen by type: 0 default, 1 secondary,
+        /// 2 printer one, 3 printer two; any other value prints nothing.
+        /// </summary>
+        private void GMShiftTurnOverDrivePrint(int type)
+        {
+            PrintDocument document = new PrintDocument();
+            // Copies are produced by repeated Print() calls rather than by the driver, so each
+            // copy is a separate job that the wait between copies can follow.
+            document.PrinterSettings.Copies = 1;
+            document.PrintPage += new PrintPageEventHandler(PrintDocument_NewPrintGMShiftTurnOverPage);
+            switch (type)
+            {
+                case 0:
+                    document.PrinterSettings.PrinterName = Setting.PrintName;
+                    // The shared width field is set before printing, and the page handler is
+                    // assumed to read it for layout.
+                    width = Setting.PrintSize;
+                    // A failing Print() ends the copy loop silently, so later copies are skipped
+                    // and no error reaches the caller or the log.
+                    try
+                    {
+                        for (int i = 0; i < Setting.TicketCount; i++)
+                        {
+                            document.Print();
+                        }
+                        return;
+                    }
+                    catch
+                    {
+                        return;
+                    }
+                case 1:
+                    document.PrinterSettings.PrinterName = Setting.OtherPrintName;
+                    width = Setting.PrintSize;
+                    try
+                    {
+                        for (int j = 0; j < Setting.TicketCount; j++)
+                        {
+                            document.Print();
+                        }
+                        return;
+                    }
+                    catch
+                    {
+                        return;
+                    }
+                case 2:
+                    document.PrinterSettings.PrinterName = Setting.OnePrintName;
+                    // Dedicated printers default to 58 mm paper; only a size setting of 0x2e,
+                    // which is 46, switches to 80 mm.
+                    width = 58;
+                    if (Setting.OneSize == 0x2e)
+                    {
+                        width = 80;
+                    }
+                    try
+                    {
+                        // Dedicated printers take their copy count from their own setting, not
+                        // from TicketCount, and wait the interval in seconds after each copy.
+                        for (int k = 0; k < Setting.OnePrintNum; k++)
+                        {
+                            document.Print();
+                            if (Setting.OneInterval > 0)
+                            {
+                                Thread.Sleep(Setting.OneInterval * 0x3e8);
+                            }
+                        }
+                        return;
+                    }
+                    catch
+                    {
+                        return;
+                    }
+                case 3:
+                    document.PrinterSettings.PrinterName = Setting.TwoPrintName;
+                    width = 58;
+                    if (Setting.TwoSize == 0x2e)
+                    {
+                        width = 80;
+                    }
+                    try
+                    {
+                        for (int m = 0; m < Setting.TwoPrintNum; m++)
+                        {
+                            document.Print();
+                            if (Setting.TwoInterval > 0)
+                            {
+                                Thread.Sleep(Setting.TwoInterval * 1000);
+                            }
+                        }
+                        return;
+                    }
+                    catch
+                    {
+                        return;
+                    }
+            }
+        }
+    }
+}
