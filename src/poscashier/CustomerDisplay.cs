@@ -1,7 +1,7 @@
 using log4net;
 using System;
 
-namespace PosCashier
+namespace poscashier
 {
     /// <summary>
     /// LED客显

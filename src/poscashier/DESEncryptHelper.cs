@@ -3,7 +3,7 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 
-namespace PosCashier
+namespace poscashier
 {
     /// <summary>
     /// DES加解密

@@ -1,4 +1,3 @@
-using poscashier.Entity;
 using System.Collections.Generic;
 
 namespace poscashier

@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Security.Permissions;
 
-namespace PosCashier
+namespace poscashier
 {
     /// <summary>
     /// 用于注册和取消注册系统级热键

@@ -6,7 +6,6 @@ using DSkin.Win32;
 using System.Text;
 using System.Threading;
 using Newtonsoft.Json;
-using DataOperateHelper;
 using System.Speech.Synthesis;
 
 namespace poscashier

@@ -10,9 +10,6 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using poscashier.DataCenter;
-using poscashier.Controller;
-using poscashier.Entity;
 using System.Net;
 using System.IO;
 

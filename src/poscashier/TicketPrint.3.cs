@@ -1,12 +1,10 @@
 using poscashier;
-using poscashier.dialog;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using Newtonsoft.Json;
 using System.Net.Sockets;
-using poscashier.util;
 
 namespace poscashier
 {

@@ -1,6 +1,5 @@
 using log4net;
 using Newtonsoft.Json;
-using poscashier.hardware.speech;
 using System;
 using System.IO.Ports;
 using System.Linq;

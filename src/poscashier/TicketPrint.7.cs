@@ -1,8 +1,6 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using poscashier.DTO;
-using poscashier.SyncServer;
-using poscashier.TicketApi;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

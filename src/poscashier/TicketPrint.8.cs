@@ -7,7 +7,6 @@ using System.Timers;
 using poscashier;
 using poscashier.DTO;
 using Newtonsoft.Json;
-using ESCPOS;
 using System.Drawing;
 using System.Net.Sockets;
 namespace poscashier

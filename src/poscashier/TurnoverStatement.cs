@@ -2,12 +2,6 @@ using System.Collections.Generic;
 using DSkin.Controls;
 using System.Drawing;
 using System.Drawing.Printing;
-using poscashier.Utility.HttpData;
-using poscashier.Entity;
-using poscashier.Patchca;
-using poscashier.ConfigEntity;
-using poscashier.BLL;
-using POSDataCollector;
 
 namespace poscashier
 {

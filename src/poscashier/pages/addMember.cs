@@ -4,7 +4,7 @@ using DSkin.Win32;
 using System.Windows.Forms;
 
 
-namespace PosCashier.Pages
+namespace poscashier.pages
 {
     public class addMember : MiniBlinkPage
     {

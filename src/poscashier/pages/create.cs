@@ -1,10 +1,7 @@
 using System.Windows.Forms;
 using DSkin.Forms;
 using DSkin;
-using poscashier.Models;
 using DSkin.DirectUI;
-using poscashier.Libs;
-using poscashier.Global;
 using System.Media;
 using System.Web;
 

@@ -6,8 +6,6 @@ using log4net;
 using System.Net.NetworkInformation;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
-using poscashier.Libs;
-using poscashier.config;
 
 
 namespace poscashier.pages

@@ -1,7 +1,6 @@
 using DSkin.Forms;
 using Newtonsoft.Json;
 using poscashier.DTO;
-using poscashier.models;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -14,12 +13,10 @@ using System.Text;
 using System.Threading;
 using System.Management;
 using System.Text.RegularExpressions;
-using poscashier.helpers;
 using System.Runtime.InteropServices;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
-using poscashier.service;
 using DSkin.DirectUI;
 namespace poscashier.pages
 {
