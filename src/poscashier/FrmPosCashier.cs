@@ -1,5 +1,6 @@
 using DSkin.DirectUI;
 using DSkin.Forms;
+using DSkin.Win;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using poscashier.DTO;
@@ -132,10 +133,11 @@ namespace poscashier
 
         protected override void WndProc(ref Message m)
         {
+            const int WM_HOTKEY = 0x0312;
             int num = m.Msg;
             switch (num)
             {
-                case (int)Msgs.WM_HOTKEY:
+                case WM_HOTKEY:
                     IntPtr index = m.WParam;
                     string hotKeyID = index.ToString();
                     ProcessHotkey(hotKeyID);
@@ -155,7 +157,7 @@ namespace poscashier
             switch (hotKeyID)
             {
                 case "9999"://F2
-                    if (Setting.IsEnableICCard == EnableICCardType.Enable)
+                    if (Setting.IsEnableICCard == 1)
                     {
                         ICCardMgrForm icform = new ICCardMgrForm();
                         icform.ICSwipingType = ICCardSwipingType.ReadCard;
@@ -779,7 +781,7 @@ namespace poscashier
         [JSFunction]
         public string GetLoginBody()
         {
-            string path = AppDomain.CurrentDomain.BaseDirectory + "\\loginbody.jpg";
+            string path = AppDomain.CurrentDomain.BaseDirectory + "loginbody.jpg";
             Image img = Image.FromFile(path);
             Bitmap bitmap = new Bitmap(img);
             return "data:image/jpeg;base64," + ImgToBase64String(bitmap);

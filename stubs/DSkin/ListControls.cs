@@ -1,0 +1,115 @@
+// Stand-in for the DSkin UI library (not to be had here): its picture box, list box and list item
+// template as plain WinForms controls.
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace DSkin.Controls
+{
+    /// <summary>轮播图片框：Images 中的图片每 Interval 毫秒换一张</summary>
+    public class DSkinPictureBox : PictureBox
+    {
+        private readonly Timer timer = new Timer();
+        private Image[] images;
+        private int index;
+
+        public DSkinPictureBox()
+        {
+            timer.Interval = 3000;
+            timer.Tick += (s, e) => ShowNext();
+        }
+
+        public int Interval
+        {
+            get { return timer.Interval; }
+            set { if (value > 0) timer.Interval = value; }
+        }
+
+        public Image[] Images
+        {
+            get { return images; }
+            set
+            {
+                images = value;
+                index = -1;
+                timer.Enabled = images != null && images.Length > 0;
+                ShowNext();
+            }
+        }
+
+        private void ShowNext()
+        {
+            if (images == null || images.Length == 0)
+                return;
+            index = (index + 1) % images.Length;
+            Image = images[index];
+        }
+    }
+
+    /// <summary>列表项模板：每一行由 Template 类型生成，Eval 读取该行数据的属性</summary>
+    public class DSkinListItemTemplate : UserControl
+    {
+        private readonly Borders borders = new Borders();
+
+        public Borders Borders { get { return borders; } }
+
+        /// <summary>该行的数据</summary>
+        public object DataItem { get; set; }
+
+        public object Eval(string name)
+        {
+            if (DataItem == null)
+                return null;
+            var property = TypeDescriptor.GetProperties(DataItem)[name];
+            return property == null ? null : property.GetValue(DataItem);
+        }
+    }
+
+    /// <summary>列表框：DataBind 按 Template 为 DataSource 的每一项生成一行</summary>
+    public class DSkinListBox : Panel, ISupportInitialize
+    {
+        private readonly Borders borders = new Borders();
+
+        public DSkinListBox()
+        {
+            AutoScroll = true;
+        }
+
+        public Borders Borders { get { return borders; } }
+        public int ScrollBarWidth { get; set; }
+        public double Value { get; set; }
+        public object DataSource { get; set; }
+        public Type Template { get; set; }
+
+        public void DataBind()
+        {
+            SuspendLayout();
+            Controls.Clear();
+            int top = 0;
+            IEnumerable items = DataSource as IEnumerable;
+            if (items != null && Template != null)
+            {
+                foreach (object item in items)
+                {
+                    DSkinListItemTemplate row = (DSkinListItemTemplate)Activator.CreateInstance(Template);
+                    row.DataItem = item;
+                    row.Location = new Point(0, top);
+                    row.Width = ClientSize.Width;
+                    Controls.Add(row);
+                    top += row.Height;
+                }
+            }
+            ResumeLayout();
+        }
+
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
+        }
+    }
+}
