@@ -87,8 +87,8 @@ namespace poscashier
             }
             LED8C_Lib.VFD8C_LED8C_Clear();
             LED8C_Lib.VFD8C_LED8C_DisplayChar((short)type);
-            decimal value = Math.Round(data, 2);
-            if (!LED8C_Lib.VFD8C_LED8C_DisplayNum(value.ToString()))
+            decimal value = Math.Round(data, 2, MidpointRounding.AwayFromZero);
+            if (!LED8C_Lib.VFD8C_LED8C_DisplayNum(value.ToString("0.00")))
             {
                 throw new Exception("无法写入客显，请确认客显是否运行正常。");
             }
@@ -118,8 +118,8 @@ namespace poscashier
             }
             LED8C_Lib.VFD8C_LED8C_Clear();
             LED8C_Lib.VFD8C_LED8C_DisplayChar((short)type);
-            decimal value = Math.Round(data, 2);
-            if (!LED8C_Lib.VFD8C_LED8C_DisplayNum(value.ToString()))
+            decimal value = Math.Round(data, 2, MidpointRounding.AwayFromZero);
+            if (!LED8C_Lib.VFD8C_LED8C_DisplayNum(value.ToString("0.00")))
             {
                 throw new Exception("无法写入客显，请确认客显是否运行正常。");
             }

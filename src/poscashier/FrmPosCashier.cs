@@ -242,7 +242,7 @@ namespace poscashier
             try
             {
                 WebClient wc = new WebClient();
-                string url = "https://download.vendor.example/pos/network.json?d=" + ((new Random()).Next(100, 999)).ToString();
+                string url = Configs.AppSettingsValue("NetworkListUrl") + "?d=" + ((new Random()).Next(100, 999)).ToString();
 
                 string content = wc.DownloadString(url);
                 var items = JsonConvert.DeserializeObject<List<UrlDto>>(content);

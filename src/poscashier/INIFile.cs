@@ -12,12 +12,7 @@ namespace poscashier
     {
         private static readonly object locker = new object();
 
-        public string Path { get; private set; }
-
-        public INIFile()
-        {
-            Path = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config.ini");
-        }
+        private readonly string path = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config.ini");
 
         /// <summary>
         /// 读取，没有时返回空字符串
@@ -56,13 +51,13 @@ namespace poscashier
                     lines.Add("[" + section + "]");
                     lines.Add(line);
                 }
-                File.WriteAllLines(Path, lines.ToArray(), Encoding.UTF8);
+                File.WriteAllLines(path, lines.ToArray(), Encoding.UTF8);
             }
         }
 
         private List<string> ReadLines()
         {
-            return File.Exists(Path) ? new List<string>(File.ReadAllLines(Path, Encoding.UTF8)) : new List<string>();
+            return File.Exists(path) ? new List<string>(File.ReadAllLines(path, Encoding.UTF8)) : new List<string>();
         }
 
         /// <summary>

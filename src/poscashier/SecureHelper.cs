@@ -294,14 +294,21 @@ namespace poscashier
         /// <param name="filePath"></param>
         public static void AddSecurityControllFile(string filePath)
         {
-            FileInfo file = new FileInfo(filePath);
-            //获取该文件的访问控制权限
-            FileSecurity fileSecurity = file.GetAccessControl();
-            //添加用户及权限到访问控制权限
-            fileSecurity.AddAccessRule(new FileSystemAccessRule("Everyone", FileSystemRights.FullControl, AccessControlType.Allow));
-            fileSecurity.AddAccessRule(new FileSystemAccessRule("Users", FileSystemRights.FullControl, AccessControlType.Allow));
-            //重新为文件赋予新的访问控制权限
-            file.SetAccessControl(fileSecurity);
+            try
+            {
+                FileInfo file = new FileInfo(filePath);
+                //获取该文件的访问控制权限
+                FileSecurity fileSecurity = file.GetAccessControl();
+                //添加用户及权限到访问控制权限
+                fileSecurity.AddAccessRule(new FileSystemAccessRule("Everyone", FileSystemRights.FullControl, AccessControlType.Allow));
+                fileSecurity.AddAccessRule(new FileSystemAccessRule("Users", FileSystemRights.FullControl, AccessControlType.Allow));
+                //重新为文件赋予新的访问控制权限
+                file.SetAccessControl(fileSecurity);
+            }
+            catch (PlatformNotSupportedException)
+            {
+                //Mono 下没有 Windows 的访问控制列表，文件夹沿用系统的读写权限
+            }
         }
     }
 }

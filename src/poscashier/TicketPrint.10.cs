@@ -478,7 +478,7 @@ namespace poscashier
 
             // The timeout is 600000 ms, that is 10 minutes, during which this print thread blocks.
             HttpWebResponse responses = HttpWebResponseUtility
-                  .CreatePostHttpResponseByJson("https://api.example/api/GeneralInterface/NewPrintTicket",
+                  .CreatePostHttpResponseByJson(Configs.AppSettingsValue("ApiUrl") + "/api/GeneralInterface/NewPrintTicket",
                  Newtonsoft.Json.JsonConvert.SerializeObject(dic), 600000, null, System.Text.Encoding.UTF8, null
                  );
             Stream stream2 = responses.GetResponseStream();

@@ -73,14 +73,14 @@ namespace poscashier
                             parameters.Add("num", Setting.OnePrintNum.ToString());
                             parameters.Add("linenum", Setting.OneFeed.ToString());
                             parameters.Add("cut", Setting.OneCut.ToString());
-                            parameters.Add("type", ((int)(OrderConsumeType.ShiftTurnOver)).ToString());
+                            parameters.Add("type", ((int)(OrderTypeEnum.ShiftTurnOver)).ToString());
                             parameters.Add("ticketMsg", TicketJson);
                             parameters.Add("size", Setting.OneSize.ToString());
 
                             // The timeout is 600000 ms, which is ten minutes. This background
                             // thread blocks until the service answers. The response body is only
                             // logged and is not checked.
-                            HttpWebResponse myResponse = HttpWebResponseUtility.CreatePostHttpResponseByJson("https://cloudprint.example/api/GeneralInterface/CloudPrint", JsonConvert.SerializeObject(parameters), 600000, null, Encoding.UTF8);
+                            HttpWebResponse myResponse = HttpWebResponseUtility.CreatePostHttpResponseByJson(Configs.AppSettingsValue("CloudPrintUrl") + "/api/GeneralInterface/CloudPrint", JsonConvert.SerializeObject(parameters), 600000, null, Encoding.UTF8);
 
                             Stream stream = myResponse.GetResponseStream();
                             StreamReader reader = new StreamReader(stream, Encoding.UTF8);
@@ -133,11 +133,11 @@ namespace poscashier
                             parameters.Add("num", Setting.TwoPrintNum.ToString());
                             parameters.Add("linenum", Setting.TwoFeed.ToString());
                             parameters.Add("cut", Setting.TwoCut.ToString());
-                            parameters.Add("type", ((int)(OrderConsumeType.ShiftTurnOver)).ToString());
+                            parameters.Add("type", ((int)(OrderTypeEnum.ShiftTurnOver)).ToString());
                             parameters.Add("ticketMsg", TicketJson);
                             parameters.Add("size", Setting.TwoSize.ToString());
 
-                            HttpWebResponse myResponse = HttpWebResponseUtility.CreatePostHttpResponseByJson("https://cloudprint.example/api/GeneralInterface/CloudPrint", JsonConvert.SerializeObject(parameters), 600000, null, Encoding.UTF8);
+                            HttpWebResponse myResponse = HttpWebResponseUtility.CreatePostHttpResponseByJson(Configs.AppSettingsValue("CloudPrintUrl") + "/api/GeneralInterface/CloudPrint", JsonConvert.SerializeObject(parameters), 600000, null, Encoding.UTF8);
 
                             Stream stream = myResponse.GetResponseStream();
                             StreamReader reader = new StreamReader(stream, Encoding.UTF8);

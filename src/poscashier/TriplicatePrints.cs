@@ -8,7 +8,7 @@ using System.Threading;
 using System.Data;
 namespace poscashier
 {
-    public class TriplicatePrints
+    public class TriplicatePrint
     {
         private const int HeadHeight = 14;
         private const string FontName = "黑体";
@@ -46,7 +46,7 @@ namespace poscashier
         /// 托单打印
         /// </summary>
         /// <param name="order"></param>
-        public TriplicatePrints(string order)
+        public TriplicatePrint(string order)
         {
             TicketJson = order;
         }

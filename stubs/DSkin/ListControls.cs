@@ -1,5 +1,6 @@
 // Stand-in for the DSkin UI library (not to be had here): its picture box, list box and list item
-// template as plain WinForms controls.
+// template as plain WinForms controls. DataBind makes one row (a template control) per item of
+// DataSource, sets its data and calls its OnLoad, where the template fills its labels with Eval.
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -49,14 +50,47 @@ namespace DSkin.Controls
     }
 
     /// <summary>列表项模板：每一行由 Template 类型生成，Eval 读取该行数据的属性</summary>
-    public class DSkinListItemTemplate : UserControl
+    public class DSkinListItemTemplate : Panel
     {
         private readonly Borders borders = new Borders();
+
+        public DSkinListItemTemplate()
+        {
+            ResizeRedraw = true;
+        }
 
         public Borders Borders { get { return borders; } }
 
         /// <summary>该行的数据</summary>
         public object DataItem { get; set; }
+
+        /// <summary>DataBind 设好该行数据后调用，模板在此从数据填写各控件</summary>
+        protected virtual void OnLoad(EventArgs e)
+        {
+        }
+
+        internal void Load()
+        {
+            OnLoad(EventArgs.Empty);
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            int right = Width - 1, bottom = Height - 1;
+            DrawLine(e.Graphics, borders.TopColor, 0, 0, right, 0);
+            DrawLine(e.Graphics, borders.BottomColor, 0, bottom, right, bottom);
+            DrawLine(e.Graphics, borders.LeftColor, 0, 0, 0, bottom);
+            DrawLine(e.Graphics, borders.RightColor, right, 0, right, bottom);
+        }
+
+        private static void DrawLine(Graphics g, Color color, int x1, int y1, int x2, int y2)
+        {
+            if (color.A == 0)
+                return;
+            using (Pen pen = new Pen(color))
+                g.DrawLine(pen, x1, y1, x2, y2);
+        }
 
         public object Eval(string name)
         {
@@ -86,7 +120,8 @@ namespace DSkin.Controls
         public void DataBind()
         {
             SuspendLayout();
-            Controls.Clear();
+            while (Controls.Count > 0)
+                Controls[0].Dispose();
             int top = 0;
             IEnumerable items = DataSource as IEnumerable;
             if (items != null && Template != null)
@@ -95,6 +130,7 @@ namespace DSkin.Controls
                 {
                     DSkinListItemTemplate row = (DSkinListItemTemplate)Activator.CreateInstance(Template);
                     row.DataItem = item;
+                    row.Load();
                     row.Location = new Point(0, top);
                     row.Width = ClientSize.Width;
                     Controls.Add(row);

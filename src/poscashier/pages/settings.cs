@@ -109,12 +109,18 @@ namespace poscashier.pages
                 StringBuilder sb = new StringBuilder();
                 foreach (string item in portNames)
                 {
-                    SerialPort sp = new SerialPort(item);
-                    sp.Open();
-                    if (sp.IsOpen)
+                    try
                     {
-                        Coms.Add(item);
-                        sp.Close();
+                        SerialPort sp = new SerialPort(item);
+                        sp.Open();
+                        if (sp.IsOpen)
+                        {
+                            Coms.Add(item);
+                            sp.Close();
+                        }
+                    }
+                    catch
+                    {
                     }
                 }
                 Coms.SaveChanges();
@@ -153,7 +159,7 @@ namespace poscashier.pages
             var result = new ToResultJson(0, "009902", "操作失败");
             try
             {
-                var data = JsonConvert.DeserializeObject<helpers.DisplaySetting>(inputJson);
+                var data = JsonConvert.DeserializeObject<DisplaySetting>(inputJson);
                 Setting.IsDisplayCom = data.IsDisplayCom;
                 Setting.GuestDisplayCom = data.GuestDisplayCom;
                 result.status = 1;
