@@ -51,7 +51,7 @@ namespace poscashier
     /// Relative to Application.StartupPath, with leading and trailing separators so a file name can
     /// be appended directly. Camera_Load creates the folder.
     /// </summary>
-    private string dirc = "\\UserFace\\";
+    private string dirc = Path.DirectorySeparatorChar + "UserFace" + Path.DirectorySeparatorChar;
     private string img = "";//图片名称
     /// <summary>
     /// Holds the JPEG Base64 of the last captured frame; this is what btn_Selected_Click hands to

@@ -60,7 +60,17 @@ namespace poscashier
             {
                 stream.Write(data, 0, data.Length);
             }
-            return (HttpWebResponse)request.GetResponse();
+            try
+            {
+                return (HttpWebResponse)request.GetResponse();
+            }
+            catch (WebException ex)
+            {
+                // 服务器的错误应答（4xx/5xx）也返回，由调用方看 StatusCode；连不上时没有应答，仍抛出
+                if (ex.Response == null)
+                    throw;
+                return (HttpWebResponse)ex.Response;
+            }
         }
 
         /// <summary>

@@ -93,7 +93,7 @@ namespace System.Speech.Synthesis
         {
             PromptStyle style = promptBuilder.Style ?? new PromptStyle();
             string wav = NextSoundFile(".wav");
-            File.WriteAllText(Path.ChangeExtension(wav, ".txt"), promptBuilder.Text, Encoding.UTF8);
+            File.WriteAllText(Path.ChangeExtension(wav, ".txt"), promptBuilder.Text);
             // 普通话；女声用 espeak-ng 的女声变体
             string voice = "cmn" + (gender == VoiceGender.Female ? "+f3" : "");
             var info = new ProcessStartInfo("espeak-ng")

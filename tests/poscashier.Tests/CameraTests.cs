@@ -89,6 +89,7 @@ namespace poscashier.Tests
                 .Single(f => File.GetLastWriteTime(f) >= start);
             using (var file = Image.FromFile(saved))
                 Assert.Equal(new Size(320, 240), file.Size);
+            File.Delete(saved);
         }
 
         [Fact]

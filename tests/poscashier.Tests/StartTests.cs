@@ -1,5 +1,4 @@
 using System;
-using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -20,11 +19,8 @@ namespace poscashier.Tests
         /// </summary>
         internal static string StartWindowUrl(string ac, string skin)
         {
-            Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-            config.AppSettings.Settings["AC"].Value = ac;
-            config.AppSettings.Settings["Skin"].Value = skin;
-            config.Save();
-            ConfigurationManager.RefreshSection("appSettings");
+            StubServer.SetAppSetting("AC", ac);
+            StubServer.SetAppSetting("Skin", skin);
 
             string url = null;
             var thread = new Thread(() =>

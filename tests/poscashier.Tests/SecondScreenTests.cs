@@ -1,0 +1,72 @@
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace poscashier.Tests
+{
+    /// <summary>
+    /// The second screen: SetCashierSetting and ShowShoppingCart on the main window.
+    /// </summary>
+    public class SecondScreenTests
+    {
+        private const string Setting = "{\"IsEnableViceScreen\":1,\"IsEnableShoppingCart\":1,\"IsFixedShoppingCart\":1,\"IsEnableAudio\":0,\"PictureSwitchTime\":3,\"ImageDomain\":\"http://127.0.0.1:9\",\"CashierAdverts\":[]}";
+
+        /// <summary>The main window with a second-screen window (not shown) to fill.</summary>
+        private static Frmposcashier FormWithSecondScreen()
+        {
+            var form = new Frmposcashier("https://cashier.example");
+            form.SetCashierSetting(Setting);
+            form.SecondaryScreenPointListFrm = new SecondaryScreenPointList();
+            return form;
+        }
+
+        private static string Text(Control parent, string name)
+        {
+            return parent.Controls.Find(name, true).Single().Text;
+        }
+
+        /// <summary>Each cart row: name, quantity, amount.</summary>
+        private static string[] Rows(Frmposcashier form)
+        {
+            Control list = form.SecondaryScreenPointListFrm.Controls.Find("lbxShoppingCart_ShowGoodsList", true).Single();
+            return list.Controls.Cast<Control>()
+                .Select(row => Text(row, "dlblGoodsName") + "|" + Text(row, "dlblNum") + "|" + Text(row, "dlblStock"))
+                .ToArray();
+        }
+
+        [Fact]
+        public void CartOfTwoGoodsFillsTwoRowsAndTheTotals()
+        {
+            var form = FormWithSecondScreen();
+
+            form.ShowShoppingCart("{\"details\":[{\"GoodsName\":\"可乐\",\"Qty\":2,\"TotalMoney\":6},{\"GoodsName\":\"面包\",\"Qty\":1,\"TotalMoney\":14}],\"dismoney\":\"2.00\",\"paymoney\":\"18.00\"}");
+
+            Assert.Equal(new[] { "可乐|x2|￥6", "面包|x1|￥14" }, Rows(form));
+            Assert.Equal("共02项", Text(form.SecondaryScreenPointListFrm, "btnTotalNum"));
+            Assert.Equal("优惠：2.00元\n应付：18.00元", Text(form.SecondaryScreenPointListFrm, "btnTotalMoney"));
+        }
+
+        [Fact]
+        public void BareGoodsListTakesTheFallbackAndSumsTheAmounts()
+        {
+            var form = FormWithSecondScreen();
+
+            form.ShowShoppingCart("[{\"GoodsName\":\"可乐\",\"Qty\":1,\"TotalMoney\":3.5},{\"GoodsName\":\"面包\",\"Qty\":1,\"TotalMoney\":2}]");
+
+            Assert.Equal(new[] { "可乐|x1|￥3.5", "面包|x1|￥2" }, Rows(form));
+            Assert.Equal("应付：5.50元", Text(form.SecondaryScreenPointListFrm, "btnTotalMoney"));
+        }
+
+        [Fact]
+        public void WithOneScreenSetCashierSettingOpensNothing()
+        {
+            Assert.Single(Screen.AllScreens);
+            var form = new Frmposcashier("https://cashier.example");
+
+            form.SetCashierSetting(Setting);
+
+            Assert.Null(form.SecondaryScreenPointListFrm);
+            Assert.Equal(1, GlobalSettings.CashierSetting.IsEnableViceScreen);
+        }
+    }
+}
