@@ -1008,15 +1008,17 @@ namespace poscashier
                 {
                     filepath = updateDir + nodeDic["DownLoadUpdateExe"];
                     wc = new WebClient();
-                    wc.DownloadFileAsync(new Uri(GlobalSettings.poscashierUpdateUrl + nodeDic["DownLoadUpdateExe"]), filepath);
+                    // FileCompleted of update.zip reads the updater and updatelist.xml: they are fetched here,
+                    // before it (it runs on this thread when this call is done), not alongside it.
+                    wc.DownloadFile(new Uri(GlobalSettings.poscashierUpdateUrl + nodeDic["DownLoadUpdateExe"]), filepath);
                 }
                 wc = new WebClient();
                 filepath = updateDir + "updatelist.xml";
-                wc.DownloadFileAsync(new Uri(GlobalSettings.poscashierUpdateUrl + "updatelist.xml"), filepath);
+                wc.DownloadFile(new Uri(GlobalSettings.poscashierUpdateUrl + "updatelist.xml"), filepath);
 
                 wc = new WebClient();
                 filepath = updateDir + "update.txt";
-                wc.DownloadFileAsync(new Uri(GlobalSettings.poscashierUpdateUrl + "update.txt"), filepath);
+                wc.DownloadFile(new Uri(GlobalSettings.poscashierUpdateUrl + "update.txt"), filepath);
             }
             catch (Exception ex)
             {

@@ -23,6 +23,7 @@ namespace poscashier
     {
         private void PrintDocument_NewPrintGMShiftTurnOverPage(object sender, PrintPageEventArgs e)
         {
+            SetMonoPrintPageUnit(e.Graphics);
             // The sorted list is recomputed on every PrintPage call; the loop resumes from
             // createindex, so rowindex values must run 0..Count-1 without gaps or FirstOrDefault
             // below returns null.

@@ -26,6 +26,7 @@ namespace poscashier
         /// <param name="e"></param>
         private void DrivePrint_Tag(object sender, PrintPageEventArgs e)
         {
+            SetMonoPrintPageUnit(e.Graphics);
             // x stays fixed at the left margin. y is the running vertical position, and every tag
             // below advances it by the height it used.
             int x = 5;

@@ -603,6 +603,25 @@ namespace poscashier
 
         #endregion
 
+        #region Mono 下的驱动打印
+
+        /// <summary>
+        /// Mono（libgdiplus）打印时文字总按磅画，线、图片和文字的裁剪框却按页面单位（1/100 英寸）画，
+        /// 两者错位，框里的文字被裁掉。Mono 下把页面单位设为磅并缩放 72/100，各坐标仍是 1/100 英寸，
+        /// 文字与线、裁剪框就对齐了。同一打印任务的各页共用一个 Graphics，所以先复位变换
+        /// </summary>
+        internal static void SetMonoPrintPageUnit(Graphics graphics)
+        {
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                graphics.PageUnit = GraphicsUnit.Point;
+                graphics.ResetTransform();
+                graphics.ScaleTransform(72f / 100f, 72f / 100f);
+            }
+        }
+
+        #endregion
+
         #region 门店交班单排版
 
         /// <summary>

@@ -20,6 +20,7 @@ namespace poscashier
         /// <param name="e"></param>
         private void PrintDocument_PrintShiftTurnOverPage(object sender, System.Drawing.Printing.PrintPageEventArgs e)
         {
+            SetMonoPrintPageUnit(e.Graphics);
             // The report is deserialized again on every page event. All the layout below comes
             // from this single object and is drawn onto the one page.
             UserShiftTurnoverStatisticsDto shiftTurnover = JsonConvert.DeserializeObject<UserShiftTurnoverStatisticsDto>(TicketJson);

@@ -290,6 +290,7 @@ namespace poscashier
 		/// </summary>
 		private void PrintDocument_PrintOnlinePage(object sender, PrintPageEventArgs e)
 		{
+			SetMonoPrintPageUnit(e.Graphics);
 			try
 			{
 				TicketCloudTemplateConfigDto cloudCashierOrderPrint = JsonConvert.DeserializeObject<TicketCloudTemplateConfigDto>(TicketJson);

@@ -22,6 +22,7 @@ namespace poscashier
         /// <param name="e"></param>
         private void PrintDocument_PrintPage(object sender, PrintPageEventArgs e)
         {
+            SetMonoPrintPageUnit(e.Graphics);
             try
             {
                 // The whole ticket comes from the JSON in TicketJson on every page event, so the

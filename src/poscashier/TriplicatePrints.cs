@@ -280,6 +280,7 @@ namespace poscashier
         /// <param name="event"></param>
         private void PrintDocumentPrintPage(object sende, PrintPageEventArgs @event)
         {
+            TicketPrint.SetMonoPrintPageUnit(@event.Graphics);
 
             //用于判断
             int TotalNumber = 0;

@@ -4,7 +4,8 @@
 //   Name(arg, arg, ...)      calls the [JSFunction] method Name (arguments as JSON values) on the UI
 //                            thread, on the page bound now if it has that method, else on the form,
 //                            and prints "Name => value";
-//   location.href = "url"    sets Url, which binds the page class named by the URL's file name;
+//   location.href = "url"    sets Url, which binds the page class named by the URL's file name
+//                            (the page then reads the class's MiniBlinkCollections: SaveChanges);
 //   window.close()           closes the form.
 // InvokeJS(script) prints "js: script"; MiniBlinkCollection.SaveChanges() prints "js: Name = [json]".
 using System;
@@ -42,9 +43,10 @@ namespace DSkin.Forms
     {
         public MiniBlinkForm Form { get; internal set; }
 
+        /// <summary>页面载入（绑定到窗体）前没有脚本可调用</summary>
         public object InvokeJS(string js)
         {
-            return MiniBlinkForm.WriteScript(js);
+            return Form == null ? null : MiniBlinkForm.WriteScript(js);
         }
     }
 
@@ -114,7 +116,16 @@ namespace DSkin.Forms
                 url = value;
                 Page = CreatePage(value);
                 if (Page != null)
+                {
                     Page.Form = this;
+                    // 页面载入后读取页面类的集合
+                    foreach (PropertyInfo property in Page.GetType().GetProperties())
+                    {
+                        MethodInfo save = property.PropertyType.GetMethod("SaveChanges");
+                        if (save != null && property.GetIndexParameters().Length == 0)
+                            save.Invoke(property.GetValue(Page, null), null);
+                    }
+                }
             }
         }
 

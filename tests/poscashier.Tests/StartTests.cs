@@ -1,9 +1,6 @@
 using System;
 using System.IO;
-using System.Linq;
-using System.Reflection;
-using System.Threading;
-using System.Windows.Forms;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace poscashier.Tests
@@ -14,36 +11,21 @@ namespace poscashier.Tests
     public class StartTests
     {
         /// <summary>
-        /// Runs Program.DoMain on a UI thread with the given appSettings and returns the URL of the
-        /// cashier window it opens, then closes that window.
+        /// Starts the program with the given appSettings and returns the URL its cashier window opens.
         /// </summary>
-        internal static string StartWindowUrl(string ac, string skin)
+        private static string StartWindowUrl(string ac, string skin)
         {
-            StubServer.SetAppSetting("AC", ac);
-            StubServer.SetAppSetting("Skin", skin);
-
-            string url = null;
-            var thread = new Thread(() =>
+            string folder;
+            string output = TestProgram.Run(f =>
             {
-                var timer = new System.Windows.Forms.Timer { Interval = 100 };
-                timer.Tick += (s, e) =>
-                {
-                    var form = Application.OpenForms.OfType<Frmposcashier>().FirstOrDefault();
-                    if (form != null)
-                    {
-                        timer.Stop();
-                        url = form.Url;
-                        form.Close();
-                    }
-                };
-                timer.Start();
-                typeof(Frmposcashier).Assembly.GetType("poscashier.Program")
-                    .GetMethod("DoMain", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            Assert.True(thread.Join(60000), "the cashier window did not close");
-            return url;
+                string config = Path.Combine(f, "poscashier.exe.config");
+                File.WriteAllText(config, File.ReadAllText(config)
+                    .Replace("key=\"AC\" value=\"\"", "key=\"AC\" value=\"" + ac + "\"")
+                    .Replace("key=\"Skin\" value=\"\"", "key=\"Skin\" value=\"" + skin + "\""));
+            }, out folder, "window.close()");
+            Directory.Delete(folder, true);
+            // The window's constructor prints its URL.
+            return Regex.Match(output, "构造函数url(\\S+)").Groups[1].Value;
         }
 
         [Fact]

@@ -7,8 +7,9 @@ using System.Text.RegularExpressions;
 namespace poscashier.Tests
 {
     /// <summary>
-    /// Starts stubs/server (the vendor's servers and a raw printer on 127.0.0.1) on free ports with a
-    /// new root folder, and points the program's server addresses (App.config) at it.
+    /// Starts stubs/server (the vendor's servers and a raw printer on 127.0.0.1) with a new root folder,
+    /// on the port of the tests' App.config (ApiUrl, CloudPrintUrl, NetworkListUrl), and the printer on the
+    /// given port (0: a free one).
     /// </summary>
     public sealed class StubServer : IDisposable
     {
@@ -27,7 +28,8 @@ namespace poscashier.Tests
             Root = Path.Combine(Path.GetTempPath(), "stubserver-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Root);
             string script = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/server/server.py"));
-            process = Process.Start(new ProcessStartInfo("python3", "\"" + script + "\" 0 " + printerPort + " \"" + Root + "\"")
+            int httpPort = new Uri(ConfigurationManager.AppSettings["ApiUrl"]).Port;
+            process = Process.Start(new ProcessStartInfo("python3", "\"" + script + "\" " + httpPort + " " + printerPort + " \"" + Root + "\"")
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true
@@ -35,18 +37,6 @@ namespace poscashier.Tests
             Match m = Regex.Match(process.StandardOutput.ReadLine() ?? "", @"http=(\d+) printer=(\d+)");
             HttpPort = int.Parse(m.Groups[1].Value);
             PrinterPort = int.Parse(m.Groups[2].Value);
-            SetAppSetting("ApiUrl", Url);
-            SetAppSetting("CloudPrintUrl", Url);
-            SetAppSetting("NetworkListUrl", Url + "/network.json");
-        }
-
-        /// <summary>Changes a key of the tests' App.config and reloads it.</summary>
-        public static void SetAppSetting(string key, string value)
-        {
-            Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-            config.AppSettings.Settings[key].Value = value;
-            config.Save();
-            ConfigurationManager.RefreshSection("appSettings");
         }
 
         public void Dispose()

@@ -815,19 +815,21 @@ namespace poscashier.pages
                     //发起下载 自动更新的exe
                     filePath = updateDir + nodeDic["DownLoadUpdateExe"];
                     client = new WebClient();
-                    client.DownloadFileAsync(new Uri(GlobalSettings.poscashierUpdateUrl + nodeDic["DownLoadUpdateExe"]),
+                    // FileCompleted of update.zip reads the updater and updatelist.xml: they are fetched here,
+                    // before it (it runs on this thread when this call is done), not alongside it.
+                    client.DownloadFile(new Uri(GlobalSettings.poscashierUpdateUrl + nodeDic["DownLoadUpdateExe"]),
                        filePath);
                 }
                 //下载两个updatelist.xml和update.tx文件，下载文件，与更新包放在一起，这两个文件由主程序启动升级程序时使用。
                 client = new WebClient();
                 //发起下载  下载更新列表xml
                 filePath = updateDir + "updatelist.xml";
-                client.DownloadFileAsync(new Uri(GlobalSettings.poscashierUpdateUrl + "updatelist.xml"), filePath);
+                client.DownloadFile(new Uri(GlobalSettings.poscashierUpdateUrl + "updatelist.xml"), filePath);
 
                 client = new WebClient();
                 //发起下载  下载update.txt
                 filePath = updateDir + "update.txt";
-                client.DownloadFileAsync(new Uri(GlobalSettings.poscashierUpdateUrl + "update.txt"), filePath);
+                client.DownloadFile(new Uri(GlobalSettings.poscashierUpdateUrl + "update.txt"), filePath);
             }
             catch (Exception ex)
             {
