@@ -7,7 +7,8 @@
 //   location.href = "url"    sets Url, which binds the page class named by the URL's file name
 //                            (the page then reads the class's MiniBlinkCollections: SaveChanges);
 //   window.close()           closes the form.
-// InvokeJS(script) prints "js: script"; MiniBlinkCollection.SaveChanges() prints "js: Name = [json]".
+// Loading a URL prints "url: url"; InvokeJS(script) prints "js: script"; MiniBlinkCollection.SaveChanges()
+// prints "js: Name = [json]".
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -114,6 +115,10 @@ namespace DSkin.Forms
             set
             {
                 url = value;
+                lock (consoleLock)
+                {
+                    Console.WriteLine("url: " + value);
+                }
                 Page = CreatePage(value);
                 if (Page != null)
                 {

@@ -27,7 +27,7 @@ namespace poscashier.Tests
         {
             Root = Path.Combine(Path.GetTempPath(), "stubserver-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Root);
-            string script = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/server/server.py"));
+            string script = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "server.py");
             int httpPort = new Uri(ConfigurationManager.AppSettings["ApiUrl"]).Port;
             process = Process.Start(new ProcessStartInfo("python3", "\"" + script + "\" " + httpPort + " " + printerPort + " \"" + Root + "\"")
             {
