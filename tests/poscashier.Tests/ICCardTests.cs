@@ -75,6 +75,8 @@ namespace poscashier.Tests
                 ((Button)form.Controls.Find("Button_Close", true)[0]).PerformClick();
             };
             Environment.SetEnvironmentVariable("POS_DEVICES", devices);
+            // The browser stand-in sets the console's encoding once, which replaces Console.Out: let it do so first.
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(DSkin.Forms.MiniBlinkForm).TypeHandle);
             Console.SetOut(output);
             try
             {
