@@ -40,6 +40,12 @@ namespace poscashier
                 foreach (string arrc in driveTicketMsg)
                 {
                     string s = arrc.ToString();
+                    // A <BR> after a tag ends that row, which the row advance below already does, so
+                    // only a line that is just <BR> adds a blank row; otherwise it would print as text.
+                    if (s != "<BR>")
+                    {
+                        s = s.Replace("<BR>", "");
+                    }
                     // 打印LOGO图片
                     if (s.IndexOf("<LOG>") >= 0 && !string.IsNullOrEmpty(Setting.PrintTemplateLogo))
                     {

@@ -89,8 +89,11 @@ namespace DSkin.Forms
         {
             try
             {
-                Console.OutputEncoding = new UTF8Encoding(false);
-                Console.InputEncoding = new UTF8Encoding(false);
+                // 页面的文字是 UTF-8；区域设置没有字符集时 Mono 的控制台是 ASCII
+                if (Console.OutputEncoding.WebName != "utf-8")
+                    Console.OutputEncoding = new UTF8Encoding(false);
+                if (Console.InputEncoding.WebName != "utf-8")
+                    Console.InputEncoding = new UTF8Encoding(false);
             }
             catch
             {

@@ -5,20 +5,22 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using DSkin.DirectUI;
+using DSkin.Forms;
 using Xunit;
 
 namespace poscashier.Tests
 {
     /// <summary>
-    /// OpenCamera on the page create, with the virtual camera (camera.jpg in the devices folder) or none.
+    /// OpenCamera (Camera.cs) with the virtual camera (camera.jpg in the devices folder) or none.
     /// </summary>
     public class CameraTests
     {
         /// <summary>
-        /// Calls OpenCamera with POS_DEVICES set to <paramref name="devices"/>; while the camera window is open
-        /// a timer clicks 拍照 and, once the photo shows, 选定. Returns what the page was sent.
+        /// Runs <paramref name="openCamera"/> with POS_DEVICES set to <paramref name="devices"/>; while the camera
+        /// window is open a timer clicks 拍照 and, once the photo shows, 选定. Returns what the page was sent.
         /// </summary>
-        private static string OpenCamera(string devices)
+        private static string Run(string devices, Action openCamera)
         {
             var stdout = Console.Out;
             var output = new StringWriter();
@@ -36,11 +38,13 @@ namespace poscashier.Tests
                 else if (select.Enabled) { timer.Stop(); select.PerformClick(); }
             };
             Environment.SetEnvironmentVariable("POS_DEVICES", devices);
+            // The browser stand-in sets the console's encoding once, which replaces Console.Out: let it do so first.
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(MiniBlinkForm).TypeHandle);
             Console.SetOut(output);
             try
             {
                 timer.Start();
-                new pages.create().OpenCamera();
+                openCamera();
             }
             finally
             {
@@ -58,6 +62,17 @@ namespace poscashier.Tests
             return folder;
         }
 
+        /// <summary>The page create, bound to a browser window as location.href = "create.html" binds it.</summary>
+        private static pages.create CreatePage()
+        {
+            lock (MiniblinkPInvoke.ResourceAssemblys)
+            {
+                MiniblinkPInvoke.ResourceAssemblys["poscashier"] = typeof(Camera).Assembly;
+                MiniblinkPInvoke.PageNameSpace = "poscashier.pages";
+            }
+            return (pages.create)new MiniBlinkForm("create.html").Page;
+        }
+
         [Fact]
         public void PhotoOfTheCameraPictureReachesThePageAndUserFace()
         {
@@ -73,7 +88,7 @@ namespace poscashier.Tests
             }
             DateTime start = DateTime.Now.AddSeconds(-1);
 
-            string output = OpenCamera(devices);
+            string output = Run(devices, () => CreatePage().OpenCamera());
 
             Match js = Regex.Match(output, "js: Cashier_video\\(\"([^\"]+)\"\\)");
             Assert.True(js.Success, output);
@@ -93,9 +108,9 @@ namespace poscashier.Tests
         }
 
         [Fact]
-        public void WithoutCameraThePageGetsTheError()
+        public void WithoutCameraTheCashierWindowGetsTheError()
         {
-            string output = OpenCamera(NewFolder());
+            string output = Run(NewFolder(), () => new Frmposcashier("about:blank").OpenCamera());
 
             Assert.Contains("js: $.luck.error(\"未检测到摄像头！\")", output);
             Assert.DoesNotContain("Cashier_video", output);
