@@ -53,6 +53,7 @@ namespace DSkin.Controls
     public class DSkinListItemTemplate : Panel
     {
         private readonly Borders borders = new Borders();
+        private bool loaded;
 
         public DSkinListItemTemplate()
         {
@@ -71,7 +72,18 @@ namespace DSkin.Controls
 
         internal void Load()
         {
+            // 模板的 InitializeComponent 先加子控件、后设大小，末尾 ResumeLayout()；Mono 此时按面板的
+            // 默认大小排 Anchor 的子控件。所以加载前不排版，这里按模板设计的大小重记 Anchor 距离。
+            SuspendLayout();
+            ResumeLayout(false);
+            loaded = true;
             OnLoad(EventArgs.Empty);
+        }
+
+        protected override void OnLayout(LayoutEventArgs levent)
+        {
+            if (loaded)
+                base.OnLayout(levent);
         }
 
         protected override void OnPaint(PaintEventArgs e)
