@@ -68,6 +68,22 @@ namespace DSkin.Controls
             get { return baseColor; }
             set { baseColor = value; BackColor = value; }
         }
+
+        /// <summary>
+        /// 纯色按钮：底色上画文字（可多行，禁用时也用 ForeColor）。Mono 的 Button 放不下的行不画。
+        /// </summary>
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            if (!IsPureColor)
+            {
+                base.OnPaint(e);
+                return;
+            }
+            e.Graphics.Clear(baseColor);
+            using (var brush = new SolidBrush(ForeColor))
+            using (var format = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
+                e.Graphics.DrawString(Text, Font, brush, ClientRectangle, format);
+        }
     }
 
     /// <summary>下拉框的弹出层</summary>

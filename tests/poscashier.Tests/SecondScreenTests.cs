@@ -11,12 +11,11 @@ namespace poscashier.Tests
     {
         private const string Setting = "{\"IsEnableViceScreen\":1,\"IsEnableShoppingCart\":1,\"IsFixedShoppingCart\":1,\"IsEnableAudio\":0,\"PictureSwitchTime\":3,\"ImageDomain\":\"http://127.0.0.1:9\",\"CashierAdverts\":[]}";
 
-        /// <summary>The main window with a second-screen window (not shown) to fill.</summary>
+        /// <summary>The main window with its second-screen window opened by SetCashierSetting (two screens).</summary>
         private static Frmposcashier FormWithSecondScreen()
         {
             var form = new Frmposcashier("https://cashier.example");
             form.SetCashierSetting(Setting);
-            form.SecondaryScreenPointListFrm = new SecondaryScreenPointList();
             return form;
         }
 
@@ -58,15 +57,17 @@ namespace poscashier.Tests
         }
 
         [Fact]
-        public void WithOneScreenSetCashierSettingOpensNothing()
+        public void SetCashierSetting_OpensTheSecondWindowOnTheSecondScreenOnlyWhenTheViceScreenIsOn()
         {
-            Assert.Single(Screen.AllScreens);
-            var form = new Frmposcashier("https://cashier.example");
+            Assert.Equal(2, Screen.AllScreens.Length);
+            var off = new Frmposcashier("https://cashier.example");
+            off.SetCashierSetting(Setting.Replace("\"IsEnableViceScreen\":1", "\"IsEnableViceScreen\":0"));
+            Assert.Null(off.SecondaryScreenPointListFrm);
 
-            form.SetCashierSetting(Setting);
-
-            Assert.Null(form.SecondaryScreenPointListFrm);
-            Assert.Equal(1, GlobalSettings.CashierSetting.IsEnableViceScreen);
+            var form = FormWithSecondScreen();
+            Assert.True(form.SecondaryScreenPointListFrm.Visible);
+            Assert.Equal(Screen.AllScreens[1].WorkingArea, form.SecondaryScreenPointListFrm.Bounds);
+            form.SecondaryScreenPointListFrm.Close();
         }
     }
 }

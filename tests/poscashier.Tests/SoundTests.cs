@@ -2,8 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using Xunit;
 
@@ -58,29 +56,14 @@ namespace poscashier.Tests
         [Fact]
         public void SoundMp3PlaysTheServedFile()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "mp3-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            Process.Start(new ProcessStartInfo("sh", "-c \"espeak-ng -w ding.wav ding && lame --quiet ding.wav ding.mp3\"") { WorkingDirectory = dir, UseShellExecute = false }).WaitForExit();
-            var port = new TcpListener(IPAddress.Loopback, 0);
-            port.Start();
-            string url = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
-            port.Stop();
-            using (var server = new HttpListener())
+            using (var server = new StubServer())
             {
-                server.Prefixes.Add(url);
-                server.Start();
-                server.BeginGetContext(r =>
-                {
-                    var context = server.EndGetContext(r);
-                    byte[] mp3 = File.ReadAllBytes(Path.Combine(dir, "ding.mp3"));
-                    context.Response.OutputStream.Write(mp3, 0, mp3.Length);
-                    context.Response.Close();
-                }, null);
+                Process.Start(new ProcessStartInfo("sh", "-c \"espeak-ng -w ding.wav ding && lame --quiet ding.wav ding.mp3\"") { WorkingDirectory = server.Root, UseShellExecute = false }).WaitForExit();
 
-                string[] files = Played(form => form.SoundMp3(url + "ding.mp3"), 1);
+                string[] files = Played(form => form.SoundMp3(server.Url + "/ding.mp3"), 1);
 
                 Assert.Equal("sound-0001.wav", Path.GetFileName(files.Single()));
-                Assert.True(new FileInfo(files[0]).Length > new FileInfo(Path.Combine(dir, "ding.wav")).Length / 2);
+                Assert.True(new FileInfo(files[0]).Length > new FileInfo(Path.Combine(server.Root, "ding.wav")).Length / 2);
             }
         }
     }
