@@ -212,7 +212,8 @@ namespace poscashier.Tests
         {
             PrinterOneDriver();
             Setting.OneFunc = "6";
-            string shop = Marker();
+            // short enough for the shop name's column, which wraps a longer one
+            string shop = Marker().Substring(0, 6);
             DateTime since = DateTime.UtcNow.AddSeconds(-1);
 
             new Frmposcashier("https://cashier.example").UserShiftTurnoverPrint("{\"ShopName\":\"" + shop + "\",\"MasterName\":\"张三\",\"StatisticalTime\":1714528800000," +
@@ -233,7 +234,8 @@ namespace poscashier.Tests
         {
             PrinterOneDriver();
             Setting.OneFunc = "6";
-            string shop = Marker();
+            // short enough for the shop name's column, which wraps a longer one
+            string shop = Marker().Substring(0, 6);
             DateTime since = DateTime.UtcNow.AddSeconds(-1);
 
             new Frmposcashier("https://cashier.example").UserGMShiftTurnoverPrint("{\"ShopName\":\"" + shop + "\",\"MasterName\":\"店长\",\"ShiftTurnOverType\":1," +
