@@ -18,6 +18,8 @@
 #include <string.h>
 #include <sys/stat.h>
 
+#include "devices.h"
+
 #define MAIN_SIZE 256
 #define CARD_SIZE 260
 
@@ -28,18 +30,8 @@ static int verified;    /* the PSC was checked on the card */
 
 static void card_path(char *out, size_t n, int port)
 {
-    const char *dir = getenv("POS_DEVICES");
-    char self[PATH_MAX] = ".";
-    Dl_info info;
-    if (dir == NULL || *dir == 0)
-    {
-        if (dladdr((void *)card_path, &info) && info.dli_fname && strrchr(info.dli_fname, '/'))
-        {
-            snprintf(self, sizeof self, "%s", info.dli_fname);
-            *strrchr(self, '/') = 0;
-        }
-        dir = self;
-    }
+    char dir[PATH_MAX];
+    devices_folder(dir, sizeof dir);
     if (port == 0)
         snprintf(out, n, "%s/iccard-4442-usb.bin", dir);
     else

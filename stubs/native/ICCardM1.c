@@ -14,6 +14,8 @@
 #include <string.h>
 #include <sys/stat.h>
 
+#include "devices.h"
+
 #define CARD_SIZE 1024
 
 static int current;     /* the open reader's handle, 0 when closed */
@@ -24,19 +26,8 @@ static unsigned char keys[3][16][6]; /* the keys loaded into the reader: [mode][
 
 static void card_path(char *out, size_t n)
 {
-    const char *dir = getenv("POS_DEVICES");
-    char self[PATH_MAX] = ".";
-    Dl_info info;
-    if (dir == NULL || *dir == 0)
-    {
-        if (dladdr((void *)card_path, &info) && info.dli_fname && strrchr(info.dli_fname, '/'))
-        {
-            snprintf(self, sizeof self, "%s", info.dli_fname);
-            *strrchr(self, '/') = 0;
-        }
-        dir = self;
-    }
-    snprintf(out, n, "%s/iccard-m1.bin", dir);
+    char dir[PATH_MAX];
+    snprintf(out, n, "%s/iccard-m1.bin", devices_folder(dir, sizeof dir));
 }
 
 /* 1 when the file is there, with the card memory's size in *size */

@@ -20,25 +20,12 @@
 #include <string.h>
 #include <unistd.h>
 
+#include "devices.h"
+
 #define MAX_JOBS 64
 
 static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
 static int job_fd[MAX_JOBS + 1];
-
-static const char *devices_folder(char *buf, size_t len)
-{
-    const char *env = getenv("POS_DEVICES");
-    Dl_info info;
-    if (env && *env)
-        snprintf(buf, len, "%s", env);
-    else if (dladdr((void *)devices_folder, &info) && info.dli_fname && strchr(info.dli_fname, '/')) {
-        char tmp[PATH_MAX];
-        snprintf(tmp, sizeof tmp, "%s", info.dli_fname);
-        snprintf(buf, len, "%s", dirname(tmp));
-    } else
-        snprintf(buf, len, ".");
-    return buf;
-}
 
 int uniOpenUsbByVidPid(int vid, int pid)
 {

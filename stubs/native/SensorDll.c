@@ -24,6 +24,8 @@
 #include <termios.h>
 #include <unistd.h>
 
+#include "devices.h"
+
 #define CAPACITY 30000 /* grams */
 
 typedef void (*is1_info)(const char *status, const char *sign, const char *weight, const char *unit, int flag);
@@ -40,21 +42,6 @@ static int unit_value;
 static long last_gross = -1;   /* last load read by the poller */
 static char last_status;       /* last status reported */
 static long last_net;
-
-static const char *devices_folder(char *buf, size_t len)
-{
-    const char *env = getenv("POS_DEVICES");
-    Dl_info info;
-    if (env && *env)
-        snprintf(buf, len, "%s", env);
-    else if (dladdr((void *)devices_folder, &info) && info.dli_fname && strchr(info.dli_fname, '/')) {
-        char tmp[PATH_MAX];
-        snprintf(tmp, sizeof tmp, "%s", info.dli_fname);
-        snprintf(buf, len, "%s", dirname(tmp));
-    } else
-        snprintf(buf, len, ".");
-    return buf;
-}
 
 /* The load on the pan in grams; 0 when there is no scale (no load file). */
 static int read_load(long *grams)

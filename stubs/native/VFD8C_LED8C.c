@@ -18,26 +18,13 @@
 #include <stdlib.h>
 #include <string.h>
 
+#include "devices.h"
+
 static const char *lamps[] = { "", "Price", "Total", "Receive", "Change" };
 
 static int port;        /* 0: closed */
 static char values[256][64]; /* what each port's display shows */
 static int lamps_lit[256];
-
-static const char *devices_folder(char *buf, size_t len)
-{
-    const char *env = getenv("POS_DEVICES");
-    Dl_info info;
-    if (env && *env)
-        snprintf(buf, len, "%s", env);
-    else if (dladdr((void *)devices_folder, &info) && info.dli_fname && strchr(info.dli_fname, '/')) {
-        char tmp[PATH_MAX];
-        snprintf(tmp, sizeof tmp, "%s", info.dli_fname);
-        snprintf(buf, len, "%s", dirname(tmp));
-    } else
-        snprintf(buf, len, ".");
-    return buf;
-}
 
 static int show(void)
 {
