@@ -19,6 +19,7 @@
 #include <sys/stat.h>
 
 #include "devices.h"
+#include "hex.h"
 
 #define MAIN_SIZE 256
 #define CARD_SIZE 260
@@ -115,33 +116,17 @@ int dv_beep(int icdev, int time)
     return valid(icdev) ? 0 : -1;
 }
 
-static int hexval(unsigned char c)
-{
-    if (c >= '0' && c <= '9') return c - '0';
-    if (c >= 'a' && c <= 'f') return c - 'a' + 10;
-    if (c >= 'A' && c <= 'F') return c - 'A' + 10;
-    return 0;
-}
-
 /* len hex characters become len / 2 bytes */
 int asc_hex(const unsigned char *asc, unsigned char *hex, int len)
 {
-    int i;
-    for (i = 0; i + 1 < len; i += 2)
-        hex[i / 2] = (unsigned char)(hexval(asc[i]) << 4 | hexval(asc[i + 1]));
+    to_bytes(asc, hex, len);
     return 0;
 }
 
 /* len bytes become 2 * len upper-case hex characters (no terminator) */
 int hex_asc(const unsigned char *hex, unsigned char *asc, int len)
 {
-    static const char digits[] = "0123456789ABCDEF";
-    int i;
-    for (i = 0; i < len; i++)
-    {
-        asc[2 * i] = digits[hex[i] >> 4];
-        asc[2 * i + 1] = digits[hex[i] & 15];
-    }
+    to_hex(hex, asc, len);
     return 0;
 }
 
