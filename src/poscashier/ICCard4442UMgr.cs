@@ -8,8 +8,8 @@ namespace poscashier
     /// </summary>
     public class ICCard4442UMgr
     {
-        int icdev;
-        int st = 0;
+        protected int icdev;
+        protected int st = 0;
         string icKey = "ffffff";
 
         public string errMsg = "";
