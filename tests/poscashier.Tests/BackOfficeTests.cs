@@ -13,22 +13,6 @@ namespace poscashier.Tests
     /// </summary>
     public class BackOfficeTests
     {
-        private static string Captured(Action job)
-        {
-            TextWriter before = Console.Out;
-            var output = new StringWriter();
-            Console.SetOut(output);
-            try
-            {
-                job();
-            }
-            finally
-            {
-                Console.SetOut(before);
-            }
-            return output.ToString();
-        }
-
         [Fact]
         public void GoToBackstage_OpensTheBackOfficeOnQuickLoginWithTheSidEncryptedByTheInterfaceKey()
         {
@@ -44,7 +28,7 @@ namespace poscashier.Tests
                 form.GoToBackstage("{\"CompCode\":\"C001\",\"Account\":\"admin\",\"Password\":\"123\",\"InterfaceKey\":\"\",\"Url\":\"https://back.example\"}");
                 Assert.Equal("https://back.example/QuickLogin.html?CompCode=C001&sid=admin|123", form.BackstageFrm.Url);
 
-                string js = Captured(() => form.BackstageFrm.GoToPosCashier());
+                string js = Browser.Captured(() => form.BackstageFrm.GoToPosCashier());
                 Assert.Contains("doLogin()", js);
                 Assert.True(form.Visible);
                 form.BackstageFrm.Dispose();
@@ -105,15 +89,15 @@ namespace poscashier.Tests
             {
                 for (int i = 0; i < cashierKeys.Length; i++)
                 {
-                    string js = Captured(() => form.ProcessHotkey((9999 - i).ToString()));
+                    string js = Browser.Captured(() => form.ProcessHotkey((9999 - i).ToString()));
                     Assert.Equal("js: shortcuts.executeCommand('" + cashierKeys[i] + "')", js.Trim());
                 }
             }
             using (var backstage = new FrmBackstage("https://back.example/QuickLogin.html"))
             {
-                Assert.Contains("shortcutKeysF2()", Captured(() => backstage.ProcessHotkey("9999")));
-                Assert.Contains("shortcutKeysF3()", Captured(() => backstage.ProcessHotkey("9998")));
-                Assert.Contains("F5相关操作", Captured(() => backstage.ProcessHotkey("9997")));
+                Assert.Contains("shortcutKeysF2()", Browser.Captured(() => backstage.ProcessHotkey("9999")));
+                Assert.Contains("shortcutKeysF3()", Browser.Captured(() => backstage.ProcessHotkey("9998")));
+                Assert.Contains("F5相关操作", Browser.Captured(() => backstage.ProcessHotkey("9997")));
             }
         }
     }

@@ -5,8 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using DSkin.DirectUI;
-using DSkin.Forms;
 using Xunit;
 
 namespace poscashier.Tests
@@ -22,8 +20,6 @@ namespace poscashier.Tests
         /// </summary>
         private static string Run(string devices, Action openCamera)
         {
-            var stdout = Console.Out;
-            var output = new StringWriter();
             var timer = new Timer { Interval = 200 };
             bool taken = false;
             int ticks = 0;
@@ -38,21 +34,19 @@ namespace poscashier.Tests
                 else if (select.Enabled) { timer.Stop(); select.PerformClick(); }
             };
             Environment.SetEnvironmentVariable("POS_DEVICES", devices);
-            // The browser stand-in sets the console's encoding once, which replaces Console.Out: let it do so first.
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(MiniBlinkForm).TypeHandle);
-            Console.SetOut(output);
             try
             {
-                timer.Start();
-                openCamera();
+                return Browser.Captured(() =>
+                {
+                    timer.Start();
+                    openCamera();
+                });
             }
             finally
             {
                 timer.Dispose();
-                Console.SetOut(stdout);
                 Environment.SetEnvironmentVariable("POS_DEVICES", null);
             }
-            return output.ToString();
         }
 
         private static string NewFolder()
@@ -60,17 +54,6 @@ namespace poscashier.Tests
             string folder = Path.Combine(Path.GetTempPath(), "camera-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             return folder;
-        }
-
-        /// <summary>The page create, bound to a browser window as location.href = "create.html" binds it.</summary>
-        private static pages.create CreatePage()
-        {
-            lock (MiniblinkPInvoke.ResourceAssemblys)
-            {
-                MiniblinkPInvoke.ResourceAssemblys["poscashier"] = typeof(Camera).Assembly;
-                MiniblinkPInvoke.PageNameSpace = "poscashier.pages";
-            }
-            return (pages.create)new MiniBlinkForm("create.html").Page;
         }
 
         [Fact]
@@ -88,7 +71,7 @@ namespace poscashier.Tests
             }
             DateTime start = DateTime.Now.AddSeconds(-1);
 
-            string output = Run(devices, () => CreatePage().OpenCamera());
+            string output = Run(devices, () => Browser.Page<pages.create>("create.html").OpenCamera());
 
             Match js = Regex.Match(output, "js: Cashier_video\\(\"([^\"]+)\"\\)");
             Assert.True(js.Success, output);

@@ -2,8 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using DSkin.DirectUI;
-using DSkin.Forms;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -65,8 +63,6 @@ namespace poscashier.Tests
             Setting.ICCardType = type;
             Setting.ICCardCom = "COM3";
             Setting.ICCardBaudRate = "9600";
-            var stdout = Console.Out;
-            var output = new StringWriter();
             string shown = null;
             var timer = new Timer { Interval = 3000 };
             timer.Tick += (s, e) =>
@@ -77,33 +73,20 @@ namespace poscashier.Tests
                 ((Button)form.Controls.Find("Button_Close", true)[0]).PerformClick();
             };
             Environment.SetEnvironmentVariable("POS_DEVICES", devices);
-            // The browser stand-in sets the console's encoding once, which replaces Console.Out: let it do so first.
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(MiniBlinkForm).TypeHandle);
-            Console.SetOut(output);
             try
             {
-                timer.Start();
-                job();
+                return Browser.Captured(() =>
+                {
+                    timer.Start();
+                    job();
+                });
             }
             finally
             {
                 timer.Dispose();
-                Console.SetOut(stdout);
                 Environment.SetEnvironmentVariable("POS_DEVICES", null);
+                label = shown;
             }
-            label = shown;
-            return output.ToString();
-        }
-
-        /// <summary>The settings page, bound to a browser window as location.href = "settings.html" binds it.</summary>
-        private static pages.settings SettingsPage()
-        {
-            lock (MiniblinkPInvoke.ResourceAssemblys)
-            {
-                MiniblinkPInvoke.ResourceAssemblys["poscashier"] = typeof(Setting).Assembly;
-                MiniblinkPInvoke.PageNameSpace = "poscashier.pages";
-            }
-            return (pages.settings)new MiniBlinkForm("settings.html").Page;
         }
 
         [Theory]
@@ -137,7 +120,7 @@ namespace poscashier.Tests
             string devices = Devices("2", Number);
             string label;
             string answer = null;
-            string output = Run(devices, "2", () => answer = SettingsPage().InitICCard(), out label);
+            string output = Run(devices, "2", () => answer = Browser.Page<pages.settings>("settings.html").InitICCard(), out label);
 
             Assert.Equal(1, (int)JObject.Parse(answer)["status"]);
             Assert.Contains("js: $.luck.error(\"初始化成功\")", output);
@@ -151,10 +134,10 @@ namespace poscashier.Tests
         {
             string label;
             string answer = null;
-            Run(Devices("1", Number), "", () => answer = SettingsPage().InitICCard(), out label);
+            Run(Devices("1", Number), "", () => answer = Browser.Page<pages.settings>("settings.html").InitICCard(), out label);
             Assert.Equal("请先保存IC卡的相关设置，再进行此操作！", (string)JObject.Parse(answer)["msg"]);
 
-            string output = Run(Devices("2", Number), "1", () => answer = SettingsPage().InitICCard(), out label);
+            string output = Run(Devices("2", Number), "1", () => answer = Browser.Page<pages.settings>("settings.html").InitICCard(), out label);
             Assert.Contains("js: $.luck.error(\"未检测到正确的IC卡设备", output);
             Assert.Null(label);
         }
@@ -162,7 +145,7 @@ namespace poscashier.Tests
         [Fact]
         public void SaveICCardSetting_IsWhatGetICCardSettingGives()
         {
-            var page = SettingsPage();
+            var page = Browser.Page<pages.settings>("settings.html");
             string json = "{\"IsEnableICCard\":1,\"ICCardType\":\"3\",\"ICCardCom\":\"COM5\",\"ICCardBaudRate\":\"115200\"}";
 
             Assert.Equal(1, (int)JObject.Parse(page.SaveICCardSetting(json))["status"]);
