@@ -83,7 +83,8 @@ namespace DSkin.Forms
         /// <summary>当前绑定的页面类，页面不对应类时为 null</summary>
         public MiniBlinkPage Page { get; private set; }
 
-        public float ZoomFactor { get; set; }
+        /// <summary>页面缩放：这里不缩放</summary>
+        public float ZoomFactor { get { return 1; } }
 
         static MiniBlinkForm()
         {
@@ -100,14 +101,8 @@ namespace DSkin.Forms
             }
         }
 
-        public MiniBlinkForm()
-            : this("about:blank")
-        {
-        }
-
         public MiniBlinkForm(string url)
         {
-            ZoomFactor = 1;
             Url = url;
         }
 
