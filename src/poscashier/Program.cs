@@ -167,10 +167,14 @@ namespace poscashier
                 Process[] ps = Process.GetProcesses();
                 foreach (var p in ps)
                 {
-                    if (p.ProcessName.ToLower() == "poscashier" && p.Id != Process.GetCurrentProcess().Id)
+                    try
                     {
-                        p.Kill();
+                        if (p.ProcessName.ToLower() == "poscashier" && p.Id != Process.GetCurrentProcess().Id)
+                        {
+                            p.Kill();
+                        }
                     }
+                    catch (InvalidOperationException) { }//扫描期间已退出的进程
                 }
                 #endregion
 
