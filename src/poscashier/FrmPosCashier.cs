@@ -251,7 +251,9 @@ namespace poscashier
                     foreach (var item in items)
                     {
                         HttpWebResponse response = HttpWebResponseUtility.CreatePostHttpResponse(item.Api + "/api/GeneralInterface/ApiTest", null, 600 * 1000, null, Encoding.UTF8, null);
-                        if (response.StatusCode == HttpStatusCode.OK)
+                        HttpStatusCode statusCode = response.StatusCode;
+                        response.Close();//不读应答，关闭以释放连接
+                        if (statusCode == HttpStatusCode.OK)
                         {
                             UrlItem = item;
                             break;

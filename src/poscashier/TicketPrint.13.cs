@@ -311,6 +311,7 @@ namespace poscashier
             dictionary.Add("size", size.ToString());
             HttpWebResponse httpWebResponse = HttpWebResponseUtility.CreatePostHttpResponseByJson(Configs.AppSettingsValue("CloudPrintUrl") + "/api/GeneralInterface/CloudPrint", JsonConvert.SerializeObject(dictionary), 600000, null, Encoding.UTF8, null);
             string text = new StreamReader(httpWebResponse.GetResponseStream(), Encoding.UTF8).ReadToEnd();
+            httpWebResponse.Close();
             LoggerHelper.Info("云打印：" + text);
         }
 

@@ -77,6 +77,10 @@ def to_int(v, default=0):
 
 
 class Handler(BaseHTTPRequestHandler):
+    # HTTP/1.1, keeping the connection between requests, as the vendor's servers do: every answer has a
+    # Content-Length, and every request's body is read.
+    protocol_version = "HTTP/1.1"
+
     def answer(self, code, body, ctype="application/json; charset=utf-8"):
         if isinstance(body, (dict, list)):
             body = json.dumps(body, ensure_ascii=False)
@@ -106,6 +110,7 @@ class Handler(BaseHTTPRequestHandler):
             return self.new_print_ticket(self.body_json())
         if path.endswith("/api/GeneralInterface/CloudPrint"):
             return self.cloud_print(self.body_json())
+        self.body_json()
         return self.answer(404, {"status": 0, "code": "009904", "msg": "接口不存在"})
 
     def new_print_ticket(self, req):

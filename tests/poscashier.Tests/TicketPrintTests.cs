@@ -111,7 +111,7 @@ namespace poscashier.Tests
             Assert.Contains("现金找零:4", text);
         }
 
-        /// <summary>Printer One on the network printer gets the ESC/POS ticket and a cut, printer Two on the cloud at once.</summary>
+        /// <summary>Printer One on the network printer gets the ESC/POS ticket and a cut, printer Two on the cloud at once, ticket after ticket.</summary>
         [Fact]
         public void TicketPrint_RoutesEachOpenPrinterByItsType_NetworkGetsEscPosAndCloudRecordsTheJob()
         {
@@ -123,7 +123,8 @@ namespace poscashier.Tests
                 Setting.TwoPrintCode = "P002";
                 Setting.TwoPrintNum = 2;
 
-                new Frmposcashier("https://cashier.example").TicketPrint(Sale("XS0001"), 2);
+                var form = new Frmposcashier("https://cashier.example");
+                form.TicketPrint(Sale("XS0001"), 2);
 
                 byte[] bytes = Recorded(Path.Combine(server.Record, "printer", "job-1.bin"));
                 string text = Encoding.UTF8.GetString(bytes);
@@ -139,6 +140,14 @@ namespace poscashier.Tests
                 Assert.Equal("2", (string)job["num"]);
                 Assert.Equal("2", (string)job["type"]);
                 Assert.Contains("XS0001", (string)job["ticketMsg"]);
+
+                // Each answer frees its connection: the tickets after the first two reach the cloud as well.
+                for (int n = 2; n <= 3; n++)
+                {
+                    form.TicketPrint(Sale("XS000" + n), 2);
+                    job = JObject.Parse(Encoding.UTF8.GetString(Recorded(Path.Combine(server.Record, "cloudprint", "job-" + n + ".json"))));
+                    Assert.Contains("XS000" + n, (string)job["ticketMsg"]);
+                }
             }
         }
 
