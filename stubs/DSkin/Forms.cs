@@ -33,6 +33,18 @@ namespace DSkin.Forms
         private Rectangle? maximizedBounds;
         private bool created;
 
+        /// <summary>皮肤窗体自己画标题栏和边框，也不按字体缩放：设计时的位置、大小就是显示的</summary>
+        public DSkinForm()
+        {
+            FormBorderStyle = FormBorderStyle.None;
+        }
+
+        protected override bool ScaleChildren { get { return false; } }
+
+        protected override void ScaleControl(SizeF factor, BoundsSpecified specified)
+        {
+        }
+
         /// <summary>
         /// 窗体状态。Maximized 时窗体自己铺满所在的屏幕（这里没有窗口管理器替它做）：所在屏幕是
         /// 位置所在的屏幕，几块屏幕重叠时（Xvfb 的 Xinerama 把每块屏幕都放在 0,0）取最后一块。

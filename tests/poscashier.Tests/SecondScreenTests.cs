@@ -41,6 +41,12 @@ namespace poscashier.Tests
             form.ShowShoppingCart("{\"details\":[{\"GoodsName\":\"可乐\",\"Qty\":2,\"TotalMoney\":6},{\"GoodsName\":\"面包\",\"Qty\":1,\"TotalMoney\":14}],\"dismoney\":\"2.00\",\"paymoney\":\"18.00\"}");
 
             Assert.Equal(new[] { "可乐|x2|￥6", "面包|x1|￥14" }, Rows(form));
+            Control list = form.SecondaryScreenPointListFrm.Controls.Find("lbxShoppingCart_ShowGoodsList", true).Single();
+            foreach (Control row in list.Controls)
+            {
+                Control amount = row.Controls.Find("dlblStock", true).Single();
+                Assert.True(list.RectangleToScreen(list.ClientRectangle).Contains(amount.RectangleToScreen(amount.ClientRectangle)));
+            }
             Assert.Equal("共02项", Text(form.SecondaryScreenPointListFrm, "btnTotalNum"));
             Assert.Equal("优惠：2.00元\n应付：18.00元", Text(form.SecondaryScreenPointListFrm, "btnTotalMoney"));
         }
