@@ -36,7 +36,8 @@ namespace DSkin.Controls
         public Image RightBottom { get; set; }
     }
 
-    public class DSkinLabel : Label
+    /// <summary>标签：同 DuiLabel 画出放得下的文字</summary>
+    public class DSkinLabel : DSkin.DirectUI.DuiLabel
     {
     }
 
@@ -70,15 +71,10 @@ namespace DSkin.Controls
         }
 
         /// <summary>
-        /// 纯色按钮：底色上画文字（可多行，禁用时也用 ForeColor）。Mono 的 Button 放不下的行不画。
+        /// 底色上画文字（可多行，禁用时也用 ForeColor）；窗体给的按钮图片都是空的，不画图片。Mono 的 Button 放不下的行不画。
         /// </summary>
         protected override void OnPaint(PaintEventArgs e)
         {
-            if (!IsPureColor)
-            {
-                base.OnPaint(e);
-                return;
-            }
             e.Graphics.Clear(baseColor);
             using (var brush = new SolidBrush(ForeColor))
             using (var format = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
