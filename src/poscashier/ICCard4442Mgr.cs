@@ -13,30 +13,13 @@ namespace poscashier
         public bool IC4442Connect(short port, int baudRate)
         {
             st = 0;
-            byte[] snr = new byte[30];
-
             icdev = ICCard4442U.ic_init(port, baudRate);
             if (icdev <= 0)
             {
                 errMsg = "打开串口失败！";
                 return false;
             }
-
-            byte[] status = new byte[5];
-            st = ICCard4442U.get_status(icdev, status);
-            if (st != 0)
-            {
-                //get_status  获取设备状态字节
-                errMsg = "获取设备状态失败！";
-                return false;
-            }
-            st = ICCard4442U.srd_ver(icdev, 18, snr);
-            if (st != 0)
-            {
-                errMsg = "读取硬件版本号失败！";
-                return false;
-            }
-            return true;
+            return CheckDevice();
         }
     }
 }

@@ -24,7 +24,6 @@ namespace poscashier
         public bool IC4442Connect()
         {
             st = 0;
-            byte[] snr = new byte[30];
 
             // A handle of zero or below means the port did not open. icdev keeps that value and
             // later calls receive it.
@@ -34,7 +33,14 @@ namespace poscashier
                 errMsg = "打开USB接口失败！";
                 return false;
             }
-
+            return CheckDevice();
+        }
+        /// <summary>
+        /// 读取已打开的读卡器的状态和硬件版本号
+        /// </summary>
+        protected bool CheckDevice()
+        {
+            byte[] snr = new byte[30];
             byte[] status = new byte[5];
             st = ICCard4442U.get_status(icdev, status);
             if (st != 0)
