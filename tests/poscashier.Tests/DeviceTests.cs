@@ -199,22 +199,21 @@ namespace poscashier.Tests
         public void Scale_WithoutTheScaleFile_IsNotFound()
         {
             File.Delete(Path.Combine(Devices, "scale.txt"));
-            TextWriter stdout = Console.Out;
-            var output = new StringWriter();
             Process port = OpenSerialPort();
-            Console.SetOut(output);
             try
             {
-                var form = new Frmposcashier("https://cashier.example");
-                form.Show();
-                Assert.False(form.isSupportWeight());
-                Assert.Equal(0f, form.DJOS2GetWeight());
-                form.Close();
-                Assert.DoesNotContain("rejudge_isOpen_weight", output.ToString());
+                string output = Browser.Captured(() =>
+                {
+                    var form = new Frmposcashier("https://cashier.example");
+                    form.Show();
+                    Assert.False(form.isSupportWeight());
+                    Assert.Equal(0f, form.DJOS2GetWeight());
+                    form.Close();
+                });
+                Assert.DoesNotContain("rejudge_isOpen_weight", output);
             }
             finally
             {
-                Console.SetOut(stdout);
                 port.Kill();
                 File.Delete("/dev/ttyUSB77");
             }
