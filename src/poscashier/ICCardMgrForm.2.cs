@@ -209,8 +209,8 @@ namespace PosCashier
             else if (ICSwipingType == ICCardSwipingType.PublishCard)
             {
                 // Block 2 is where the issue date is written below. Any content other than all F
-                // or all 0 counts as an already issued card, and that content, with F removed, is
-                // reported instead of issuing a new number.
+                // or all 0 counts as an already issued card, and its number in block 1, with F
+                // removed, is reported instead of issuing a new number.
                 StringBuilder sbData = new StringBuilder();
                 //读取卡号
                 if (!icM1.ICM1ReadMsg(sbData, 2))
@@ -223,7 +223,11 @@ namespace PosCashier
                     // ToLower lets both upper-case and lower-case F padding count as blank.
                     if (sbData.ToString().ToLower() != "ffffffffffffffffffffffffffffffff" && sbData.ToString() != "00000000000000000000000000000000")
                     {
-                        ICCardClosed(sbData.Replace("F", "").ToString());
+                        sbData.Clear();
+                        if (icM1.ICM1ReadMsg(sbData, 1))
+                            ICCardClosed(sbData.Replace("F", "").ToString());
+                        else
+                            label_Result.Text = "数据读取失败，请重试！";
                         return;
                     }
                     else
@@ -248,15 +252,14 @@ namespace PosCashier
             }
             else if (ICSwipingType == ICCardSwipingType.ReInitCard)
             {
-                // The old number must be read before blocks 1 and 2 are erased. Its read result is
-                // not checked, so a failed read leaves the builder empty and an empty string is
-                // written to block 3.
+                // The old number must be read before blocks 1 and 2 are erased; a failed read
+                // erases nothing.
                 StringBuilder theCardNoData = new StringBuilder();
                 //读取原卡号
-                icM1.ICM1ReadMsg(theCardNoData, 1);
+                bool flag = icM1.ICM1ReadMsg(theCardNoData, 1);
 
                 //擦除
-                bool flag = icM1.ICM1WriteMsg("", 1);
+                flag = flag && icM1.ICM1WriteMsg("", 1);
                 flag = flag && icM1.ICM1WriteMsg("", 2);
                 //重置
                 flag = flag && icM1.ICM1WriteMsg(theCardNoData.ToString(), 3);
@@ -273,9 +276,9 @@ namespace PosCashier
                 if (icM1.ICM1ReadMsg(fcData, 1))
                 {
                     // StringBuilder.Replace changes fcData in place, so the number passed on below
-                    // has its F padding already removed. A block made only of F is an unissued
-                    // card.
-                    if (fcData.Replace("F", "").ToString() == "")
+                    // has its F padding already removed. A block made only of F, f or 0 is an
+                    // unissued card.
+                    if (fcData.Replace("F", "").ToString().ToLower().Trim('f', '0') == "")
                     {
                         label_Result.Text = "此卡还未进行发卡操作，请先发卡！";
                         return;
@@ -311,7 +314,11 @@ namespace PosCashier
                 {
                     if (sbData.ToString().ToLower() != "ffffffffffffffffffffffffffffffff" && sbData.ToString() != "00000000000000000000000000000000")
                     {
-                        ICCardClosed(sbData.Replace("F", "").ToString());
+                        sbData.Clear();
+                        if (ic4442_U.IC4442ReadMsg(sbData, 1))
+                            ICCardClosed(sbData.Replace("F", "").ToString());
+                        else
+                            label_Result.Text = "数据读取失败，请重试！";
                         return;
                     }
                     else
@@ -334,9 +341,9 @@ namespace PosCashier
             {
                 StringBuilder theCardNoData = new StringBuilder();
                 //读取原卡号
-                ic4442_U.IC4442ReadMsg(theCardNoData, 1);
+                bool flag = ic4442_U.IC4442ReadMsg(theCardNoData, 1);
                 //擦除               
-                bool flag = ic4442_U.IC4442WriteMsg("", 1);
+                flag = flag && ic4442_U.IC4442WriteMsg("", 1);
                 flag = flag && ic4442_U.IC4442WriteMsg("", 2);
                 //复合
                 flag = flag && ic4442_U.IC4442WriteMsg(theCardNoData.ToString(), 3);
@@ -358,7 +365,7 @@ namespace PosCashier
                 {
                     label_Result.Text = "数据读取失败，请重试！";
                 }
-                else if (fcData.Replace("F", "").ToString() == "")
+                else if (fcData.Replace("F", "").ToString().ToLower().Trim('f', '0') == "")
                 {
                     label_Result.Text = "此卡还未进行发卡操作，请先发卡！";
                 }
@@ -396,7 +403,11 @@ namespace PosCashier
                 {
                     if (sbData.ToString().ToLower() != "ffffffffffffffffffffffffffffffff" && sbData.ToString() != "00000000000000000000000000000000")
                     {
-                        ICCardClosed(sbData.Replace("F", "").ToString());
+                        sbData.Clear();
+                        if (ic4442.IC4442ReadMsg(sbData, 1))
+                            ICCardClosed(sbData.Replace("F", "").ToString());
+                        else
+                            label_Result.Text = "数据读取失败，请重试！";
                         return;
                     }
                     else
@@ -419,9 +430,9 @@ namespace PosCashier
             {
                 StringBuilder theCardNoData = new StringBuilder();
                 //读取原卡号
-                ic4442.IC4442ReadMsg(theCardNoData, 1);
+                bool flag = ic4442.IC4442ReadMsg(theCardNoData, 1);
                 //擦除               
-                bool flag = ic4442.IC4442WriteMsg("", 1);
+                flag = flag && ic4442.IC4442WriteMsg("", 1);
                 flag = flag && ic4442.IC4442WriteMsg("", 2);
                 //复合
                 flag = flag && ic4442.IC4442WriteMsg(theCardNoData.ToString(), 3);
@@ -445,7 +456,7 @@ namespace PosCashier
                 {
                     label_Result.Text = "数据读取失败，请重试！";
                 }
-                else if (fcData.Replace("F", "").ToString() == "")
+                else if (fcData.Replace("F", "").ToString().ToLower().Trim('f', '0') == "")
                 {
                     label_Result.Text = "此卡还未进行发卡操作，请先发卡！";
                 }
@@ -482,7 +493,11 @@ namespace PosCashier
                 {
                     if (sbData.ToString().ToLower() != "ffffffffffffffffffffffffffffffff" && sbData.ToString() != "00000000000000000000000000000000")
                     {
-                        ICCardClosed(sbData.Replace("F", "").ToString());
+                        sbData.Clear();
+                        if (ic4442_R310.IC4442ReadMsg(sbData, 1))
+                            ICCardClosed(sbData.Replace("F", "").ToString());
+                        else
+                            label_Result.Text = "数据读取失败，请重试！";
                         return;
                     }
                     else
@@ -505,9 +520,9 @@ namespace PosCashier
             {
                 StringBuilder theCardNoData = new StringBuilder();
                 //读取原卡号
-                ic4442_R310.IC4442ReadMsg(theCardNoData, 1);
+                bool flag = ic4442_R310.IC4442ReadMsg(theCardNoData, 1);
                 //擦除               
-                bool flag = ic4442_R310.IC4442WriteMsg("", 1);
+                flag = flag && ic4442_R310.IC4442WriteMsg("", 1);
                 flag = flag && ic4442_R310.IC4442WriteMsg("", 2);
                 //复合
                 flag = flag && ic4442_R310.IC4442WriteMsg(theCardNoData.ToString(), 3);
@@ -529,7 +544,7 @@ namespace PosCashier
                 {
                     label_Result.Text = "数据读取失败，请重试！";
                 }
-                else if (fcData.Replace("F", "").ToString() == "")
+                else if (fcData.Replace("F", "").ToString().ToLower().Trim('f', '0') == "")
                 {
                     label_Result.Text = "此卡还未进行发卡操作，请先发卡！";
                 }

@@ -274,9 +274,13 @@ namespace poscashier
                 }
                 if (Str.ToString().ToLower() != "ffffffffffffffffffffffffffffffff" && Str.ToString() != "00000000000000000000000000000000")
                 {
-                    // The card was already issued, so no ID is written. The block 2 content with
-                    // 'F' removed is returned instead of the block 1 ID.
-                    ICCardClosed(Str.Replace("F", "").ToString());
+                    // The card was already issued, so no ID is written. The block 1 ID with 'F'
+                    // removed is returned.
+                    Str.Clear();
+                    if (icM1.ICM1ReadMsg(Str, 1))
+                        ICCardClosed(Str.Replace("F", "").ToString());
+                    else
+                        label_Result.Text = "数据读取失败，请重试！";
                     return;
                 }
 
@@ -302,9 +306,12 @@ namespace poscashier
             {
                 StringBuilder Str = new StringBuilder();
                 // Reinitialisation moves the block 1 ID into block 3 and then blanks blocks 1 and
-                // 2. The read result is not checked, so a failed read leaves an empty string to be
-                // written to block 3.
-                icM1.ICM1ReadMsg(Str, 1);
+                // 2. A failed read stops here, before the ID is blanked.
+                if (!icM1.ICM1ReadMsg(Str, 1))
+                {
+                    label_Result.Text = icM1.errMsg;
+                    return;
+                }
                 // Once block 1 has been blanked, a failure at a later step leaves the card looking
                 // unissued while block 3 may not yet hold the old ID.
                 if (icM1.ICM1WriteMsg("", 1))
@@ -331,15 +338,13 @@ namespace poscashier
                 {
                     return;
                 }
-                // A block that is all 'F' (uppercase) counts as never issued. Replace changes Str
-                // itself, but the whole block was 'F' in that case, so nothing else is lost.
-                if (Str.Replace("F", "").ToString() == "")
+                // A block of only 'F', 'f' or '0' counts as never issued, as in issuing. Replace
+                // changes Str itself and strips the 'F' padding from the ID returned below.
+                if (Str.Replace("F", "").ToString().ToLower().Trim('f', '0') == "")
                 {
                     label_Result.Text = "此卡还未进行发卡操作，请先发卡！";
                     return;
                 }
-                // The raw block 1 content is returned without stripping 'F' padding, unlike the
-                // already-issued branch of issuing.
                 ICCardClosed(Str.ToString());
             }
         }
@@ -373,7 +378,11 @@ namespace poscashier
                 }
                 if (Str.ToString().ToLower() != "ffffffffffffffffffffffffffffffff" && Str.ToString() != "00000000000000000000000000000000")
                 {
-                    ICCardClosed(Str.Replace("F", "").ToString());
+                    Str.Clear();
+                    if (ic4442_U.IC4442ReadMsg(Str, 1))
+                        ICCardClosed(Str.Replace("F", "").ToString());
+                    else
+                        label_Result.Text = "数据读取失败，请重试！";
                     return;
                 }
 
@@ -392,7 +401,11 @@ namespace poscashier
             else if (ICSwipingType == ICCardSwipingType.ReInitCard)
             {
                 StringBuilder Str = new StringBuilder();
-                ic4442_U.IC4442ReadMsg(Str, 1);
+                if (!ic4442_U.IC4442ReadMsg(Str, 1))
+                {
+                    label_Result.Text = "数据读取失败，请重试！";
+                    return;
+                }
                 if (ic4442_U.IC4442WriteMsg("", 1))
                 {
                     if (ic4442_U.IC4442WriteMsg("", 2))
@@ -426,7 +439,7 @@ namespace poscashier
                     label_Result.Text = "数据读取失败，请重试！";
                     return;
                 }
-                else if (Str.Replace("F", "").ToString() == "")
+                else if (Str.Replace("F", "").ToString().ToLower().Trim('f', '0') == "")
                 {
                     label_Result.Text = "此卡还未进行发卡操作，请先发卡！";
                     return;
@@ -464,7 +477,11 @@ namespace poscashier
                 }
                 if (Str.ToString().ToLower() != "ffffffffffffffffffffffffffffffff" && Str.ToString() != "00000000000000000000000000000000")
                 {
-                    ICCardClosed(Str.Replace("F", "").ToString());
+                    Str.Clear();
+                    if (ic4442.IC4442ReadMsg(Str, 1))
+                        ICCardClosed(Str.Replace("F", "").ToString());
+                    else
+                        label_Result.Text = "数据读取失败，请重试！";
                     return;
                 }
 
@@ -485,9 +502,11 @@ namespace poscashier
             else if (ICSwipingType == ICCardSwipingType.ReInitCard)
             {
                 StringBuilder Str = new StringBuilder();
-                // The read result is ignored here as well; an empty Str is written to block 3 if
-                // the read failed.
-                ic4442.IC4442ReadMsg(Str, 1);
+                if (!ic4442.IC4442ReadMsg(Str, 1))
+                {
+                    label_Result.Text = "数据读取失败，请重试！";
+                    return;
+                }
                 if (ic4442.IC4442WriteMsg("", 1))
                 {
                     if (ic4442.IC4442WriteMsg("", 2))
@@ -519,7 +538,7 @@ namespace poscashier
                     label_Result.Text = "数据读取失败，请重试！";
                     return;
                 }
-                else if (Str.Replace("F", "").ToString() == "")
+                else if (Str.Replace("F", "").ToString().ToLower().Trim('f', '0') == "")
                 {
                     label_Result.Text = "此卡还未进行发卡操作，请先发卡！";
                     return;
@@ -557,7 +576,11 @@ namespace poscashier
                 }
                 if (Str.ToString().ToLower() != "ffffffffffffffffffffffffffffffff" && Str.ToString() != "00000000000000000000000000000000")
                 {
-                    ICCardClosed(Str.Replace("F", "").ToString());
+                    Str.Clear();
+                    if (ic4442_R310.IC4442ReadMsg(Str, 1))
+                        ICCardClosed(Str.Replace("F", "").ToString());
+                    else
+                        label_Result.Text = "数据读取失败，请重试！";
                     return;
                 }
 
@@ -577,7 +600,11 @@ namespace poscashier
             else if (ICSwipingType == ICCardSwipingType.ReInitCard)
             {
                 StringBuilder Str = new StringBuilder();
-                ic4442_R310.IC4442ReadMsg(Str, 1);
+                if (!ic4442_R310.IC4442ReadMsg(Str, 1))
+                {
+                    label_Result.Text = "数据读取失败，请重试！";
+                    return;
+                }
                 if (ic4442_R310.IC4442WriteMsg("", 1))
                 {
                     if (ic4442_R310.IC4442WriteMsg("", 2))
@@ -609,7 +636,7 @@ namespace poscashier
                     label_Result.Text = "数据读取失败，请重试！";
                     return;
                 }
-                else if (Str.Replace("F", "").ToString() == "")
+                else if (Str.Replace("F", "").ToString().ToLower().Trim('f', '0') == "")
                 {
                     label_Result.Text = "此卡还未进行发卡操作，请先发卡！";
                     return;

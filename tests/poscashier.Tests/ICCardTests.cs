@@ -112,6 +112,10 @@ namespace poscashier.Tests
             output = Run(Devices("1", ""), "1", () => new Frmposcashier("about:blank").ProcessHotkey("9999"), out label);
             Assert.DoesNotContain("getMemberCardMsg", output);
             Assert.Equal("此卡还未进行发卡操作，请先发卡！", label);
+
+            output = Run(Devices("1", new string('0', 32)), "1", () => new Frmposcashier("about:blank").ProcessHotkey("9999"), out label);
+            Assert.DoesNotContain("getMemberCardMsg", output);
+            Assert.Equal("此卡还未进行发卡操作，请先发卡！", label);
         }
 
         [Fact]
