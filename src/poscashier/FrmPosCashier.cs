@@ -1008,7 +1008,7 @@ namespace poscashier
                 }
                 if (nodeDic != null && nodeDic.ContainsKey("DownLoadUpdateExe"))
                 {
-                    filepath = updateDir + nodeDic["DownLoadUpdateExe"];
+                    filepath = updateDir + Path.GetFileName(nodeDic["DownLoadUpdateExe"]);
                     wc = new WebClient();
                     // FileCompleted of update.zip reads the updater and updatelist.xml: they are fetched here,
                     // before it (it runs on this thread when this call is done), not alongside it.
@@ -1031,15 +1031,16 @@ namespace poscashier
         private void FileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
         {
             ///文件下载完成重新创建updatelist文件，实现主程序更新过并要求是否覆盖文件。
-            CreateUpdateList();
+            if (e.Error == null)
+                CreateUpdateList();
         }
         private void CreateUpdateList()
         {
             try
             {
-                if (nodeDic != null && nodeDic.ContainsKey("DownLoadUpdateExe") && File.Exists(updateDir + nodeDic["DownLoadUpdateExe"]))
+                if (nodeDic != null && nodeDic.ContainsKey("DownLoadUpdateExe") && File.Exists(updateDir + Path.GetFileName(nodeDic["DownLoadUpdateExe"])))
                 {
-                    File.Copy(updateDir + nodeDic["DownLoadUpdateExe"], Application.StartupPath + "\\AutoUpdate.exe", true);
+                    File.Copy(updateDir + Path.GetFileName(nodeDic["DownLoadUpdateExe"]), Application.StartupPath + "\\AutoUpdate.exe", true);
 
                     XmlDocument xml = new XmlDocument();
                     xml.XmlResolver = null;

@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 namespace poscashier.Tests
@@ -7,7 +9,8 @@ namespace poscashier.Tests
     /// <summary>
     /// The update at the start (Program.DoMain): a newer version in update\updatelist.xml and Setting.IsUpdate 1
     /// start AutoUpdate.exe and end the program; otherwise the cashier window starts. Each start is a run of
-    /// the program (TestProgram), since the update ends the process.
+    /// the program (TestProgram), since the update ends the process. Also the update's download (DownLoadUpdate),
+    /// in the tests' process.
     /// </summary>
     public class UpdateTests
     {
@@ -59,6 +62,42 @@ namespace poscashier.Tests
             Assert.False(File.Exists(Path.Combine(folder, "AutoUpdate.log")));
             Assert.Contains("IsUpdate=" + isUpdate, File.ReadAllText(Path.Combine(folder, "config.ini")));
             Directory.Delete(folder, true);
+        }
+
+        /// <summary>
+        /// The window's and the settings page's DownLoadUpdate: when update.zip cannot be downloaded, IsUpdate stays 0
+        /// and the page is not told the download is done.
+        /// </summary>
+        [Fact]
+        public void DownLoadUpdate_WhenTheZipIsMissing_LeavesIsUpdateAndDoesNotTellThePage()
+        {
+            string nodes = "{\"Verson\":\"9.9.9.9\",\"DownLoad\":\"update.zip\"}";
+            Setting.IsUpdate = 0;
+            using (var server = new StubServer())
+            using (var form = new Frmposcashier("https://cashier.example?skin=luck"))
+            {
+                var page = Browser.Page<pages.settings>("settings.html");
+                string js = Browser.Captured(() =>
+                {
+                    form.DownLoadUpdate(nodes, server.Url);
+                    Pump();
+                    page.DownLoadUpdate(nodes, server.Url);
+                    Pump();
+                });
+                Directory.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "update"), true);
+
+                Assert.Equal(0, Setting.IsUpdate);
+                Assert.DoesNotContain("updateDown()", js);
+            }
+        }
+
+        private static void Pump()
+        {
+            for (int i = 0; i < 20; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(100);
+            }
         }
     }
 }

@@ -450,19 +450,21 @@ namespace PosCashier.Pages
                     {
                         filePath = GetUpdateFilePath(nodeDic["DownLoadUpdateExe"]);
                         client = new WebClient();
-                        client.DownloadFileAsync(new Uri(GlobalSettings.PosCashierUpdateUrl + nodeDic["DownLoadUpdateExe"]), filePath);
+                        // FileCompleted of update.zip reads the updater and updatelist.xml: they are fetched here,
+                        // before it (it runs on this thread when this call is done), not alongside it.
+                        client.DownloadFile(new Uri(GlobalSettings.PosCashierUpdateUrl + nodeDic["DownLoadUpdateExe"]), filePath);
                     }
                 }
 
                 client = new WebClient();
                 filePath = updateDir + "updatelist.xml";
                 //下载升级列表
-                client.DownloadFileAsync(new Uri(GlobalSettings.PosCashierUpdateUrl + "updatelist.xml"), filePath);
+                client.DownloadFile(new Uri(GlobalSettings.PosCashierUpdateUrl + "updatelist.xml"), filePath);
 
                 client = new WebClient();
                 //下载升级日志
                 filePath = updateDir + "update.txt";
-                client.DownloadFileAsync(new Uri(GlobalSettings.PosCashierUpdateUrl + "update.txt"), filePath);
+                client.DownloadFile(new Uri(GlobalSettings.PosCashierUpdateUrl + "update.txt"), filePath);
             }
             catch (Exception ex)
             {
@@ -477,6 +479,8 @@ namespace PosCashier.Pages
         /// <param name="e"></param>
         void FileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
         {
+            if (e.Error != null)
+                return;
             CreateUpdateList();
             this.InvokeJS("updateDown()");
         }

@@ -813,7 +813,7 @@ namespace poscashier.pages
                 if (nodeDic != null && nodeDic.ContainsKey("DownLoadUpdateExe"))
                 {
                     //发起下载 自动更新的exe
-                    filePath = updateDir + nodeDic["DownLoadUpdateExe"];
+                    filePath = updateDir + Path.GetFileName(nodeDic["DownLoadUpdateExe"]);
                     client = new WebClient();
                     // FileCompleted of update.zip reads the updater and updatelist.xml: they are fetched here,
                     // before it (it runs on this thread when this call is done), not alongside it.
@@ -839,6 +839,8 @@ namespace poscashier.pages
 
         private void FileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
         {
+            if (e.Error != null)
+                return;
             CreateUpdateList();
             InvokeJS("updateDown()");
         }
@@ -848,9 +850,9 @@ namespace poscashier.pages
             try
             {
                 if (nodeDic != null && nodeDic.ContainsKey("DownLoadUpdateExe") &&
-                    File.Exists(updateDir + nodeDic["DownLoadUpdateExe"]))
+                    File.Exists(updateDir + Path.GetFileName(nodeDic["DownLoadUpdateExe"])))
                 {
-                    File.Copy(updateDir + nodeDic["DownLoadUpdateExe"], Application.StartupPath + "\\AutoUpdate.exe", true);
+                    File.Copy(updateDir + Path.GetFileName(nodeDic["DownLoadUpdateExe"]), Application.StartupPath + "\\AutoUpdate.exe", true);
 
                     var xml = new XmlDocument();
                     xml.XmlResolver = null;
