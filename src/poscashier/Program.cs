@@ -161,7 +161,8 @@ namespace poscashier
             try
             {
                 #region 清理上次退出可能未结束的应用程序进程
-                // Every other process named poscashier is killed, in any session. This runs before
+                // Every other process named poscashier is killed, in any session, where this user may
+                // end it; one it may not end is left running. This runs before
                 // elevation, so the elevated relaunch also kills the non-elevated copy that
                 // started it, if that copy is still alive.
                 Process[] ps = Process.GetProcesses();
@@ -175,6 +176,7 @@ namespace poscashier
                         }
                     }
                     catch (InvalidOperationException) { }//扫描期间已退出的进程
+                    catch (System.ComponentModel.Win32Exception) { }//无权结束的进程（其他用户或会话）
                 }
                 #endregion
 
@@ -296,8 +298,8 @@ namespace poscashier
 
                     Console.WriteLine(xmlDoc.InnerXml);
                     Console.WriteLine(Setting.IsUpdate);
-                    int isExe = Convert.ToInt32(exeVersion.Replace(".", ""));
-                    int isAuto = Convert.ToInt32(autoVersion.Replace(".", ""));
+                    Version isExe = new Version(exeVersion);
+                    Version isAuto = new Version(autoVersion);
                     Console.WriteLine(string.Format("exe:{0}", isExe));
                     Console.WriteLine(string.Format("autoexe:{0}", isAuto));
                     if (isAuto > isExe && Setting.IsUpdate == 1)

@@ -52,8 +52,9 @@ namespace poscashier.Tests
 
         [Theory]
         [InlineData("1.0.0.0", 1)]
+        [InlineData("0.9.10.0", 1)]
         [InlineData("9.9.9.9", 0)]
-        public void Start_WithTheSameVersionOrIsUpdate0_StartsTheWindow(string version, int isUpdate)
+        public void Start_WithTheSameOrAnOlderVersionOrIsUpdate0_StartsTheWindow(string version, int isUpdate)
         {
             string output;
             string folder = Start(version, isUpdate, out output);
