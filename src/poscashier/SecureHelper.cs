@@ -242,7 +242,7 @@ namespace poscashier
             return RV;
         }
 
-        static Regex _base64regex = new Regex(@"[A-Za-z0-9\=\/\+]");
+        static Regex _base64regex = new Regex(@"^[A-Za-z0-9\=\/\+]+$");
 
         /// <summary>
         /// 判断一个字符串是不是一个Base64的字符串
@@ -257,8 +257,8 @@ namespace poscashier
                 return true;
         }
 
-        static Regex _sqlkeywordregex1 = new Regex(@"(select|insert|delete|from|count\(|drop|table|update|truncate|asc\(|mid\(|char\(|xp_cmdshell|exec|master|net|local|group|administrators|user|or|and|-|;|,|\(|\)|\[|\]|\{|\}|%|\*|!|\')", RegexOptions.IgnoreCase);
-        static Regex _sqlkeywordregex2 = new Regex(@"(select|insert|delete|from|count\(|drop|table|update|truncate|asc\(|mid\(|char\(|xp_cmdshell|exec|master|net|local|group|administrators|user|or|and|-|;|,|\(|\)|\[|\]|\{|\}|%|@|\*|!|\')", RegexOptions.IgnoreCase);
+        static Regex _sqlkeywordregex1 = new Regex(@"(\b(?:select|insert|delete|from)\b|count\(|\b(?:drop|table|update|truncate)\b|asc\(|mid\(|char\(|\b(?:xp_cmdshell|exec|master|net|local|group|administrators|user|or|and)\b|-|;|,|\(|\)|\[|\]|\{|\}|%|\*|!|\')", RegexOptions.IgnoreCase);
+        static Regex _sqlkeywordregex2 = new Regex(@"(\b(?:select|insert|delete|from)\b|count\(|\b(?:drop|table|update|truncate)\b|asc\(|mid\(|char\(|\b(?:xp_cmdshell|exec|master|net|local|group|administrators|user|or|and)\b|-|;|,|\(|\)|\[|\]|\{|\}|%|@|\*|!|\')", RegexOptions.IgnoreCase);
 
         /// <summary>
         /// 判断一个字符串是不是安全的Sql字符串，可以用于防Sql注入，默认是严格的判断

@@ -9,8 +9,8 @@ namespace poscashier.Tests
     /// <summary>
     /// The update at the start (Program.DoMain): a newer version in update\updatelist.xml and Setting.IsUpdate 1
     /// start AutoUpdate.exe and end the program; otherwise the cashier window starts. Each start is a run of
-    /// the program (TestProgram), since the update ends the process. Also the update's download (DownLoadUpdate),
-    /// in the tests' process.
+    /// the program (TestProgram), since the update ends the process. Also the update's download (DownLoadUpdate)
+    /// and SecureHelper's checks, in the tests' process.
     /// </summary>
     public class UpdateTests
     {
@@ -99,6 +99,15 @@ namespace poscashier.Tests
                 Application.DoEvents();
                 Thread.Sleep(100);
             }
+        }
+
+        [Fact]
+        public void SecureHelper_ChecksTheWholeStringForBase64_AndWholeWordsForSql()
+        {
+            Assert.True(SecureHelper.IsBase64String("YWJj"));
+            Assert.False(SecureHelper.IsBase64String("a!!"));
+            Assert.True(SecureHelper.IsSafeSqlString("Gordon"));
+            Assert.False(SecureHelper.IsSafeSqlString("drop table x"));
         }
     }
 }
