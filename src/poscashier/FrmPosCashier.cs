@@ -250,14 +250,18 @@ namespace poscashier
                 {
                     foreach (var item in items)
                     {
-                        HttpWebResponse response = HttpWebResponseUtility.CreatePostHttpResponse(item.Api + "/api/GeneralInterface/ApiTest", null, 600 * 1000, null, Encoding.UTF8, null);
-                        HttpStatusCode statusCode = response.StatusCode;
-                        response.Close();//不读应答，关闭以释放连接
-                        if (statusCode == HttpStatusCode.OK)
+                        try
                         {
-                            UrlItem = item;
-                            break;
+                            HttpWebResponse response = HttpWebResponseUtility.CreatePostHttpResponse(item.Api + "/api/GeneralInterface/ApiTest", null, 600 * 1000, null, Encoding.UTF8, null);
+                            HttpStatusCode statusCode = response.StatusCode;
+                            response.Close();//不读应答，关闭以释放连接
+                            if (statusCode == HttpStatusCode.OK)
+                            {
+                                UrlItem = item;
+                                break;
+                            }
                         }
+                        catch (WebException) { }//连不上的服务器，试下一个
                     }
                 }
                 if (UrlItem != null)

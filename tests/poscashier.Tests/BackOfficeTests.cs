@@ -77,6 +77,10 @@ namespace poscashier.Tests
                 form.UrlItem = null;
                 File.WriteAllText(Path.Combine(server.Root, "network.json"), "[" + downEntry + "]");
                 Assert.Equal(0, (int)JObject.Parse(form.GetUrlItem())["status"]);
+
+                // an entry whose API nothing listens at is passed over too
+                File.WriteAllText(Path.Combine(server.Root, "network.json"), "[{\"NetworkName\":\"gone\",\"Api\":\"http://127.0.0.1:1\"}," + upEntry + "]");
+                Assert.Equal(1, (int)JObject.Parse(form.GetUrlItem())["status"]);
             }
         }
 
