@@ -64,24 +64,25 @@ namespace poscashier.Tests
         }
 
         /// <summary>
-        /// The check always tries port 9100 of the host: a printer listening there on 127.0.0.1 is online,
+        /// The check tries the given port of the host: a printer listening there on 127.0.0.1 is online,
         /// 127.0.0.2 where nothing listens is not.
         /// </summary>
         [Fact]
-        public void NewCheckIPPrint_AnswersOnlineOnlyWhenPort9100Listens()
+        public void NewCheckIPPrint_AnswersOnlineOnlyWhenTheGivenPortListens()
         {
-            var printer = new TcpListener(IPAddress.Loopback, 9100);
-            try { printer.Start(); } catch (SocketException) { printer = null; } // already listening
+            var printer = new TcpListener(IPAddress.Loopback, 0);
+            printer.Start();
             try
             {
                 var page = new pages.settings();
+                int port = ((IPEndPoint)printer.LocalEndpoint).Port;
 
-                Assert.Contains("已成功连接打印机", page.NewCheckIPPrint("{\"ip\":\"127.0.0.1,9100\"}"));
-                Assert.Contains("打印机不在线", page.NewCheckIPPrint("{\"ip\":\"127.0.0.2,9100\"}"));
+                Assert.Contains("已成功连接打印机", page.NewCheckIPPrint("{\"ip\":\"127.0.0.1," + port + "\"}"));
+                Assert.Contains("打印机不在线", page.NewCheckIPPrint("{\"ip\":\"127.0.0.2," + port + "\"}"));
             }
             finally
             {
-                printer?.Stop();
+                printer.Stop();
             }
         }
     }

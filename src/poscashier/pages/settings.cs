@@ -405,9 +405,9 @@ namespace poscashier.pages
                 System.Net.Sockets.Socket s = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Stream, System.Net.Sockets.ProtocolType.Tcp);
                 try
                 {
-                    IPEndPoint poin = new IPEndPoint(IPAddress.Parse(ip), 9100);
+                    IPEndPoint poin = new IPEndPoint(IPAddress.Parse(ip), port);
                     //设置连接超时时间（毫秒）
-                    IAsyncResult result = s.BeginConnect(IPAddress.Parse(ip), 9100, null, null);
+                    IAsyncResult result = s.BeginConnect(IPAddress.Parse(ip), port, null, null);
                     //等待0.5秒
                     result.AsyncWaitHandle.WaitOne(500, true);
 
