@@ -52,16 +52,19 @@ namespace PosCashier
             HotKey.CancelHotKey(this.Handle, 9999);
             HotKey.CancelHotKey(this.Handle, 9998);
             HotKey.CancelHotKey(this.Handle, 9997);
-            HotKey.CancelHotKey(this.Handle, 9997);
-            HotKey.CancelHotKey(this.Handle, 9997);
-            HotKey.CancelHotKey(this.Handle, 9997);
-            HotKey.CancelHotKey(this.Handle, 9997);
-            HotKey.CancelHotKey(this.Handle, 9997);
-            HotKey.CancelHotKey(this.Handle, 9997);
-            HotKey.CancelHotKey(this.Handle, 9997);
-            HotKey.CancelHotKey(this.Handle, 9997);
-            HotKey.CancelHotKey(this.Handle, 9997);
-            HotKey.CancelHotKey(this.Handle, 9997);
+            HotKey.CancelHotKey(this.Handle, 9996);
+            HotKey.CancelHotKey(this.Handle, 9995);
+            HotKey.CancelHotKey(this.Handle, 9994);
+            HotKey.CancelHotKey(this.Handle, 9993);
+            HotKey.CancelHotKey(this.Handle, 9992);
+            HotKey.CancelHotKey(this.Handle, 9991);
+            HotKey.CancelHotKey(this.Handle, 9990);
+            HotKey.CancelHotKey(this.Handle, 9989);
+            HotKey.CancelHotKey(this.Handle, 9988);
+            HotKey.CancelHotKey(this.Handle, 9987);
+            HotKey.CancelHotKey(this.Handle, 9986);
+            HotKey.CancelHotKey(this.Handle, 9985);
+            HotKey.CancelHotKey(this.Handle, 9984);
         }
 
         /// <summary>
