@@ -151,6 +151,7 @@ namespace PosCashier
                         icmf.ICCardReaded += new ICCardReadedHandler(iccard_ICCardReaded);
                         icmf.ICCardNoDriver += new ICCardNoDriverHandler(iccard_ICCardNoDriver);
                         icmf.ShowDialog();
+                        icmf.Dispose();
                     }
                     else
                     {

@@ -164,6 +164,7 @@ namespace poscashier
                         icform.ICCardReaded += new ICCardReadedHandler(iccard_ICCardReaded);
                         icform.ICCardNoDriver += new ICCardNoDriverHandler(iccard_ICCardNoDriver);
                         icform.ShowDialog();
+                        icform.Dispose();
                     }
                     else
                     {

@@ -284,6 +284,7 @@ namespace poscashier
                             // Modal. The ICCardReaded and ICCardNoDriver handlers below report
                             // back to the page while it is open.
                             iccard.ShowDialog();
+                            iccard.Dispose();
                             break;
                         }
                     }
