@@ -341,7 +341,7 @@ namespace PosCashier
                 {
                     // 第一因为联网状态有企业编码是不加密的，所以特殊处理，然后根据sKey有没有值判断是否加密
                     if (k == "CompCode" || string.IsNullOrEmpty(sKey))
-                        sb.AppendFormat("&{0}={1}", k, parameters[k]);
+                        sb.AppendFormat("&{0}={1}", k, HttpUtility.UrlEncode(parameters[k]));
                     else
                         sb.AppendFormat("&{0}={1}", k, HttpUtility.UrlEncode(DESEncryptHelper.Encrypt(parameters[k], sKey)));
                 }
@@ -349,7 +349,7 @@ namespace PosCashier
                 {
                     // 第一因为联网状态有企业编码是不加密的，所以特殊处理，然后根据sKey有没有值判断是否加密
                     if (k == "CompCode" || string.IsNullOrEmpty(sKey))
-                        sb.AppendFormat("{0}={1}", k, parameters[k]);
+                        sb.AppendFormat("{0}={1}", k, HttpUtility.UrlEncode(parameters[k]));
                     else
                         sb.AppendFormat("{0}={1}", k, HttpUtility.UrlEncode(DESEncryptHelper.Encrypt(parameters[k], sKey)));
                 }

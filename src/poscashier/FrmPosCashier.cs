@@ -893,14 +893,14 @@ namespace poscashier
                 if (count > 0)
                 {
                     if (key == "CompCode" || string.IsNullOrEmpty(sKey))
-                        postData.AppendFormat("&{0}={1}", key, parameters[key]);
+                        postData.AppendFormat("&{0}={1}", key, HttpUtility.UrlEncode(parameters[key]));
                     else
                         postData.AppendFormat("&{0}={1}", key, System.Web.HttpUtility.UrlEncode(DESEncryptHelper.Encrypt(parameters[key], sKey)));
                 }
                 else
                 {
                     if (key == "CompCode" || string.IsNullOrEmpty(sKey))
-                        postData.AppendFormat("{0}={1}", key, parameters[key]);
+                        postData.AppendFormat("{0}={1}", key, HttpUtility.UrlEncode(parameters[key]));
                     else
                         postData.AppendFormat("{0}={1}", key, HttpUtility.UrlEncode(DESEncryptHelper.Decrypt(parameters[key], sKey)));
                 }

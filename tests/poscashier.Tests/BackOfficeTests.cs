@@ -26,7 +26,7 @@ namespace poscashier.Tests
                 Assert.Equal("admin|123", DESEncryptHelper.Decrypt(query["sid"], "abcdefgh"));
 
                 form.GoToBackstage("{\"CompCode\":\"C001\",\"Account\":\"admin\",\"Password\":\"123\",\"InterfaceKey\":\"\",\"Url\":\"https://back.example\"}");
-                Assert.Equal("https://back.example/QuickLogin.html?CompCode=C001&sid=admin|123", form.BackstageFrm.Url);
+                Assert.Equal("https://back.example/QuickLogin.html?CompCode=C001&sid=admin%7c123", form.BackstageFrm.Url);
 
                 string js = Browser.Captured(() => form.BackstageFrm.GoToPosCashier());
                 Assert.Contains("doLogin()", js);
