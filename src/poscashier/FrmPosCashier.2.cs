@@ -52,16 +52,19 @@ namespace PosCashier
             HotKey.CancelHotKey(this.Handle, 9999);
             HotKey.CancelHotKey(this.Handle, 9998);
             HotKey.CancelHotKey(this.Handle, 9997);
-            HotKey.CancelHotKey(this.Handle, 9997);
-            HotKey.CancelHotKey(this.Handle, 9997);
-            HotKey.CancelHotKey(this.Handle, 9997);
-            HotKey.CancelHotKey(this.Handle, 9997);
-            HotKey.CancelHotKey(this.Handle, 9997);
-            HotKey.CancelHotKey(this.Handle, 9997);
-            HotKey.CancelHotKey(this.Handle, 9997);
-            HotKey.CancelHotKey(this.Handle, 9997);
-            HotKey.CancelHotKey(this.Handle, 9997);
-            HotKey.CancelHotKey(this.Handle, 9997);
+            HotKey.CancelHotKey(this.Handle, 9996);
+            HotKey.CancelHotKey(this.Handle, 9995);
+            HotKey.CancelHotKey(this.Handle, 9994);
+            HotKey.CancelHotKey(this.Handle, 9993);
+            HotKey.CancelHotKey(this.Handle, 9992);
+            HotKey.CancelHotKey(this.Handle, 9991);
+            HotKey.CancelHotKey(this.Handle, 9990);
+            HotKey.CancelHotKey(this.Handle, 9989);
+            HotKey.CancelHotKey(this.Handle, 9988);
+            HotKey.CancelHotKey(this.Handle, 9987);
+            HotKey.CancelHotKey(this.Handle, 9986);
+            HotKey.CancelHotKey(this.Handle, 9985);
+            HotKey.CancelHotKey(this.Handle, 9984);
         }
 
         /// <summary>
@@ -148,6 +151,7 @@ namespace PosCashier
                         icmf.ICCardReaded += new ICCardReadedHandler(iccard_ICCardReaded);
                         icmf.ICCardNoDriver += new ICCardNoDriverHandler(iccard_ICCardNoDriver);
                         icmf.ShowDialog();
+                        icmf.Dispose();
                     }
                     else
                     {
@@ -337,7 +341,7 @@ namespace PosCashier
                 {
                     // 第一因为联网状态有企业编码是不加密的，所以特殊处理，然后根据sKey有没有值判断是否加密
                     if (k == "CompCode" || string.IsNullOrEmpty(sKey))
-                        sb.AppendFormat("&{0}={1}", k, parameters[k]);
+                        sb.AppendFormat("&{0}={1}", k, HttpUtility.UrlEncode(parameters[k]));
                     else
                         sb.AppendFormat("&{0}={1}", k, HttpUtility.UrlEncode(DESEncryptHelper.Encrypt(parameters[k], sKey)));
                 }
@@ -345,7 +349,7 @@ namespace PosCashier
                 {
                     // 第一因为联网状态有企业编码是不加密的，所以特殊处理，然后根据sKey有没有值判断是否加密
                     if (k == "CompCode" || string.IsNullOrEmpty(sKey))
-                        sb.AppendFormat("{0}={1}", k, parameters[k]);
+                        sb.AppendFormat("{0}={1}", k, HttpUtility.UrlEncode(parameters[k]));
                     else
                         sb.AppendFormat("{0}={1}", k, HttpUtility.UrlEncode(DESEncryptHelper.Encrypt(parameters[k], sKey)));
                 }

@@ -164,6 +164,7 @@ namespace poscashier
                         icform.ICCardReaded += new ICCardReadedHandler(iccard_ICCardReaded);
                         icform.ICCardNoDriver += new ICCardNoDriverHandler(iccard_ICCardNoDriver);
                         icform.ShowDialog();
+                        icform.Dispose();
                     }
                     else
                     {
@@ -250,14 +251,18 @@ namespace poscashier
                 {
                     foreach (var item in items)
                     {
-                        HttpWebResponse response = HttpWebResponseUtility.CreatePostHttpResponse(item.Api + "/api/GeneralInterface/ApiTest", null, 600 * 1000, null, Encoding.UTF8, null);
-                        HttpStatusCode statusCode = response.StatusCode;
-                        response.Close();//不读应答，关闭以释放连接
-                        if (statusCode == HttpStatusCode.OK)
+                        try
                         {
-                            UrlItem = item;
-                            break;
+                            HttpWebResponse response = HttpWebResponseUtility.CreatePostHttpResponse(item.Api + "/api/GeneralInterface/ApiTest", null, 600 * 1000, null, Encoding.UTF8, null);
+                            HttpStatusCode statusCode = response.StatusCode;
+                            response.Close();//不读应答，关闭以释放连接
+                            if (statusCode == HttpStatusCode.OK)
+                            {
+                                UrlItem = item;
+                                break;
+                            }
                         }
+                        catch (WebException) { }//连不上的服务器，试下一个
                     }
                 }
                 if (UrlItem != null)
@@ -888,14 +893,14 @@ namespace poscashier
                 if (count > 0)
                 {
                     if (key == "CompCode" || string.IsNullOrEmpty(sKey))
-                        postData.AppendFormat("&{0}={1}", key, parameters[key]);
+                        postData.AppendFormat("&{0}={1}", key, HttpUtility.UrlEncode(parameters[key]));
                     else
                         postData.AppendFormat("&{0}={1}", key, System.Web.HttpUtility.UrlEncode(DESEncryptHelper.Encrypt(parameters[key], sKey)));
                 }
                 else
                 {
                     if (key == "CompCode" || string.IsNullOrEmpty(sKey))
-                        postData.AppendFormat("{0}={1}", key, parameters[key]);
+                        postData.AppendFormat("{0}={1}", key, HttpUtility.UrlEncode(parameters[key]));
                     else
                         postData.AppendFormat("{0}={1}", key, HttpUtility.UrlEncode(DESEncryptHelper.Decrypt(parameters[key], sKey)));
                 }
@@ -1008,7 +1013,7 @@ namespace poscashier
                 }
                 if (nodeDic != null && nodeDic.ContainsKey("DownLoadUpdateExe"))
                 {
-                    filepath = updateDir + nodeDic["DownLoadUpdateExe"];
+                    filepath = updateDir + Path.GetFileName(nodeDic["DownLoadUpdateExe"]);
                     wc = new WebClient();
                     // FileCompleted of update.zip reads the updater and updatelist.xml: they are fetched here,
                     // before it (it runs on this thread when this call is done), not alongside it.
@@ -1031,15 +1036,16 @@ namespace poscashier
         private void FileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
         {
             ///文件下载完成重新创建updatelist文件，实现主程序更新过并要求是否覆盖文件。
-            CreateUpdateList();
+            if (e.Error == null)
+                CreateUpdateList();
         }
         private void CreateUpdateList()
         {
             try
             {
-                if (nodeDic != null && nodeDic.ContainsKey("DownLoadUpdateExe") && File.Exists(updateDir + nodeDic["DownLoadUpdateExe"]))
+                if (nodeDic != null && nodeDic.ContainsKey("DownLoadUpdateExe") && File.Exists(updateDir + Path.GetFileName(nodeDic["DownLoadUpdateExe"])))
                 {
-                    File.Copy(updateDir + nodeDic["DownLoadUpdateExe"], Application.StartupPath + "\\AutoUpdate.exe", true);
+                    File.Copy(updateDir + Path.GetFileName(nodeDic["DownLoadUpdateExe"]), Application.StartupPath + "\\AutoUpdate.exe", true);
 
                     XmlDocument xml = new XmlDocument();
                     xml.XmlResolver = null;

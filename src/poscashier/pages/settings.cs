@@ -405,9 +405,9 @@ namespace poscashier.pages
                 System.Net.Sockets.Socket s = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Stream, System.Net.Sockets.ProtocolType.Tcp);
                 try
                 {
-                    IPEndPoint poin = new IPEndPoint(IPAddress.Parse(ip), 9100);
+                    IPEndPoint poin = new IPEndPoint(IPAddress.Parse(ip), port);
                     //设置连接超时时间（毫秒）
-                    IAsyncResult result = s.BeginConnect(IPAddress.Parse(ip), 9100, null, null);
+                    IAsyncResult result = s.BeginConnect(IPAddress.Parse(ip), port, null, null);
                     //等待0.5秒
                     result.AsyncWaitHandle.WaitOne(500, true);
 
@@ -813,7 +813,7 @@ namespace poscashier.pages
                 if (nodeDic != null && nodeDic.ContainsKey("DownLoadUpdateExe"))
                 {
                     //发起下载 自动更新的exe
-                    filePath = updateDir + nodeDic["DownLoadUpdateExe"];
+                    filePath = updateDir + Path.GetFileName(nodeDic["DownLoadUpdateExe"]);
                     client = new WebClient();
                     // FileCompleted of update.zip reads the updater and updatelist.xml: they are fetched here,
                     // before it (it runs on this thread when this call is done), not alongside it.
@@ -839,6 +839,8 @@ namespace poscashier.pages
 
         private void FileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
         {
+            if (e.Error != null)
+                return;
             CreateUpdateList();
             InvokeJS("updateDown()");
         }
@@ -848,9 +850,9 @@ namespace poscashier.pages
             try
             {
                 if (nodeDic != null && nodeDic.ContainsKey("DownLoadUpdateExe") &&
-                    File.Exists(updateDir + nodeDic["DownLoadUpdateExe"]))
+                    File.Exists(updateDir + Path.GetFileName(nodeDic["DownLoadUpdateExe"])))
                 {
-                    File.Copy(updateDir + nodeDic["DownLoadUpdateExe"], Application.StartupPath + "\\AutoUpdate.exe", true);
+                    File.Copy(updateDir + Path.GetFileName(nodeDic["DownLoadUpdateExe"]), Application.StartupPath + "\\AutoUpdate.exe", true);
 
                     var xml = new XmlDocument();
                     xml.XmlResolver = null;
