@@ -90,7 +90,7 @@ namespace poscashier
                 _dataTable = new DataTable();
                 // An empty or missing centre template falls back to all five descriptive columns.
                 // Quantity and amount are always added last, which the width rules depend on.
-                if (ticketMsg.template.center != null && ticketMsg.template.center.Any())
+                if (ticketMsg.template != null && ticketMsg.template.center != null && ticketMsg.template.center.Any())
                 {
                     if (ticketMsg.template.center.Any(it => it.key == "GoodCode"))//商品编码
                     {
@@ -128,7 +128,7 @@ namespace poscashier
                 foreach (var item in ticketMsg.detaillist)
                 {
                     var dr = _dataTable.NewRow();
-                    if (ticketMsg.template.center != null && ticketMsg.template.center.Any())
+                    if (ticketMsg.template != null && ticketMsg.template.center != null && ticketMsg.template.center.Any())
                     {
                         if (ticketMsg.template.center.Any(it => it.key == "GoodCode"))//商品编码
                         {
@@ -466,7 +466,7 @@ namespace poscashier
                 }
                 int height = 20;
                 int widthTop = _pLeft + 10;
-                if (ticketMsg.template.top != null)
+                if (ticketMsg.template != null && ticketMsg.template.top != null)
                 {
                     int topLen = ticketMsg.template.top.Count;
                     if (topLen > 0)
@@ -772,7 +772,7 @@ namespace poscashier
 
                 r += 20;
                 int robejin = 0;
-                if (ticketMsg.template.bottom != null)
+                if (ticketMsg.template != null && ticketMsg.template.bottom != null)
                 {
                     if (ticketMsg.template.bottom.Count > 0)
                     {
@@ -841,7 +841,7 @@ namespace poscashier
                     }
                 }
 
-                if (ticketMsg.template.footer != null)
+                if (ticketMsg.template != null && ticketMsg.template.footer != null)
                 {
                     if (ticketMsg.template.footer.enable==1)
                     {

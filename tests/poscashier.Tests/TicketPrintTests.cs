@@ -283,6 +283,27 @@ namespace poscashier.Tests
             Assert.Matches(@"壹佰元整\s+4\s+100", text);
         }
 
+        /// <summary>Prints a three-part form of <paramref name="rows"/> rows (codes G001…, specs S001…) on PDF; returns its text.</summary>
+        private static string Triplicate(string template, int rows, string bill, string firstName = "商品")
+        {
+            Setting.Triplicate = 1;
+            Setting.TriplicatePrintName = "PDF";
+            Setting.TriplicateTicketCount = 1;
+            DateTime since = DateTime.UtcNow.AddSeconds(-1);
+            string details = string.Join(",", Enumerable.Range(1, rows).Select(i => "{\"GoodsCode\":\"G" + i.ToString("000") + "\",\"GoodsName\":\""
+                + (i == 1 ? firstName : "商品") + "\",\"SpecsValue\":\"S" + i.ToString("000") + "\",\"Unit\":\"个\",\"DiscountMoney\":1,\"Number\":1,\"TotalMoney\":1}"));
+            new Frmposcashier("https://cashier.example").TriplicatePrint("{" + template + "\"detaillist\":[" + details + "],"
+                + "\"combined\":{\"CombinedStr\":\"" + bill + "\",\"Number\":" + rows + ",\"SumMoney\":" + rows + "}}");
+            return Pdfs(since, bill)[0];
+        }
+
+        [Fact]
+        public void TriplicatePrint_PrintsAllColumnsAndTheTotals_OfAFormWithoutATemplate()
+        {
+            string bill = Marker();
+            Assert.Matches(@"G001\s+商品\s+S001\s+个\s+1\s+1\s+1\s+合计（大写）：" + bill, Triplicate("", 1, bill));
+        }
+
         [Fact]
         public void TicketPrint_Tag_PrintsTheLinesNewPrintTicketAnswersForTheOrder()
         {
