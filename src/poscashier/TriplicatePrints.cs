@@ -233,12 +233,12 @@ namespace poscashier
                 // mode.
                 if (_dataTable.Rows.Count + twoRowNum + 1 > _printRecordNumber)
                 {
-                    // After the first page, whole pages are counted. When the division leaves a
-                    // remainder, the decimal quotient plus one is rounded up, which adds one page
-                    // for the first page and one for the partly filled page.
+                    // After the first page, whole pages are counted, plus one for the first page.
+                    // When the division leaves a remainder, the decimal quotient plus one is rounded
+                    // up, which adds one page for the first page and one for the partly filled page.
                     if ((_dataTable.Rows.Count + twoRowNum + 1 - _firstPrintRecordNumber) % _printRecordNumber == 0)
                     {
-                        _totalPage =Convert.ToInt32((_dataTable.Rows.Count + twoRowNum + 1 - _firstPrintRecordNumber) / _printRecordNumber);
+                        _totalPage =Convert.ToInt32((_dataTable.Rows.Count + twoRowNum + 1 - _firstPrintRecordNumber) / _printRecordNumber) + 1;
                     }
                     else
                     {

@@ -298,6 +298,15 @@ namespace poscashier.Tests
         }
 
         [Fact]
+        public void TriplicatePrint_PrintsEveryRow_WhenTheRowsAfterTheFirstPageFillLaterPagesExactly()
+        {
+            // On this queue's page a first page holds 27 rows and a later one 31 lines: 57 rows and the totals line leave 31.
+            // A longer name keeps the table from the fixed widths of a narrow one, which would wrap from the second page.
+            string text = Triplicate("\"template\":{},", 57, Marker(), "一种名称较长的商品名称");
+            Assert.Contains("G057", text);
+        }
+
+        [Fact]
         public void TriplicatePrint_PrintsAllColumnsAndTheTotals_OfAFormWithoutATemplate()
         {
             string bill = Marker();
