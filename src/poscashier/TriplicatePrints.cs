@@ -626,6 +626,12 @@ namespace poscashier
                     _pageRecordNumber = 9;
                 }
             }
+            // In wrap mode the page total is counted again from the rows left after this page, at
+            // 12 rows to each later page.
+            if (flag)
+            {
+                _totalPage = _printingPageNumber + (_dataTable.Rows.Count - _printRecordComplete - _pageRecordNumber + 11) / 12;
+            }
 
             while (printed < _pageRecordNumber)
             {

@@ -307,6 +307,14 @@ namespace poscashier.Tests
         }
 
         [Fact]
+        public void TriplicatePrint_PrintsEveryRow_OfAWrappedTableAfterTheNineOfItsFirstPage()
+        {
+            string bill = Marker();
+            string text = Triplicate("\"template\":{\"header\":[{\"value\":\"" + bill + "\"}]},", 12, bill, string.Concat(Enumerable.Repeat("很长的商品名称", 8)));
+            Assert.Contains("S012", text);
+        }
+
+        [Fact]
         public void TriplicatePrint_PrintsAllColumnsAndTheTotals_OfAFormWithoutATemplate()
         {
             string bill = Marker();
