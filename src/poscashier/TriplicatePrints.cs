@@ -454,10 +454,10 @@ namespace poscashier
                         {
                             @event.Graphics.DrawString(headTitle[i],
                                 new Font(FontName, 12, FontStyle.Regular), _drawBrush_Black,
-                                new Point(@event.PageBounds.Width/ 2, _pTop+HeadHeight + 20), sf);
+                                new Point(@event.PageBounds.Width/ 2, _pTop+HeadHeight + il), sf);
                             // Each subtitle line adds the height of a 10-point font to il, which
-                            // pushes down everything drawn later on the first page. The subtitles
-                            // themselves are all drawn at the same y position.
+                            // pushes down the next subtitle and everything drawn later on the first
+                            // page.
                             il += new Font(FontName, 10, FontStyle.Regular).Height;
                         }
                     }

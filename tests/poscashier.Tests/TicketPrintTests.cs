@@ -322,6 +322,14 @@ namespace poscashier.Tests
         }
 
         [Fact]
+        public void TriplicatePrint_DrawsEachSubtitleOnItsOwnLine()
+        {
+            string bill = Marker();
+            string text = Triplicate("\"template\":{\"header\":[{\"value\":\"销售单\"},{\"value\":\"一" + bill + "\"},{\"value\":\"二" + bill + "\"}]},", 1, bill);
+            Assert.Matches("一" + bill + @"\s*\n\s*二" + bill, text);
+        }
+
+        [Fact]
         public void TicketPrint_Tag_PrintsTheLinesNewPrintTicketAnswersForTheOrder()
         {
             using (var server = new StubServer())
