@@ -45,9 +45,10 @@ namespace poscashier
             TagPrintModel model = JsonConvert.DeserializeObject<TagPrintModel>(detail);
             if (model != null)
             {
+                int iHandle = -1;
                 try
                 {
-                    int iHandle = DllClass.uniOpenUsbByVidPid(this.vid, this.pid);
+                    iHandle = DllClass.uniOpenUsbByVidPid(this.vid, this.pid);
                     model.detailsList = model.detailsList.OrderBy(x => x.FieldSort).ToList();
                     foreach (TagGoods goods in model.GoodsList)
                     {
@@ -219,6 +220,7 @@ namespace poscashier
                 catch (Exception ex)
                 {
                     LoggerHelper.Error(ex.Message, ex);
+                    if (iHandle != -1) DllClass.uniClose(iHandle);
                 }
             }
         }
@@ -246,9 +248,10 @@ namespace poscashier
             TagPrintModel model = JsonConvert.DeserializeObject<TagPrintModel>(TicketJson);
             if (model != null)
             {
+                int iHandle = -1;
                 try
                 {
-                    int iHandle = DllClass.uniOpenUsbByVidPid(Setting.LightTagVID, Setting.LightTagPID);
+                    iHandle = DllClass.uniOpenUsbByVidPid(Setting.LightTagVID, Setting.LightTagPID);
                     model.detailsList = model.detailsList.OrderBy(x => x.FieldSort).ToList();
                     foreach (TagGoods goods in model.GoodsList)
                     {
@@ -413,6 +416,7 @@ namespace poscashier
                 catch (Exception ex)
                 {
                     LoggerHelper.Error(ex.Message, ex);
+                    if (iHandle != -1) DllClass.uniClose(iHandle);
                 }
             }
             #endregion

@@ -76,11 +76,12 @@ namespace poscashier
             TagPrintModel model = JsonConvert.DeserializeObject<TagPrintModel>(TicketJson);
             if (model != null)
             {
+                int printerId = -1;
                 try
                 {
                     // This path opens the printer from Setting, not from the vid and pid given to
                     // the other constructor.
-                    int printerId = DllClass.uniOpenUsbByVidPid(Setting.TagVID, Setting.TagPID);
+                    printerId = DllClass.uniOpenUsbByVidPid(Setting.TagVID, Setting.TagPID);
                     // Fields are laid out top to bottom in FieldSort order, since h only grows as
                     // each one is added.
                     model.detailsList = model.detailsList.OrderBy(x => x.FieldSort).ToList();
@@ -227,12 +228,13 @@ namespace poscashier
                         byte[] bufferBytes = Encoding.Default.GetBytes(buffer.ToString());
                         int hr = DllClass.uniWrite(printerId, bufferBytes, bufferBytes.Length);
                     }
-                    // Skipped when an exception is thrown, leaving the handle open.
+                    // Skipped when an exception is thrown; the catch then closes the handle.
                     DllClass.uniClose(printerId);
                 }
                 catch (Exception ex)
                 {
                     LoggerHelper.Error(ex.Message, ex);
+                    if (printerId != -1) DllClass.uniClose(printerId);
                 }
             }
         }

@@ -87,6 +87,38 @@ namespace poscashier.Tests
             Assert.StartsWith("SIZE 30 mm,20 mm\nCLS\nDENSITY 10\nDIRECTION 0\n", job);
         }
 
+        /// <summary>Whether this process keeps a label job of the printer open (checked for up to 5 s after the job's file appears).</summary>
+        private static bool LabelJobKeptOpen(int vid)
+        {
+            for (int i = 0; i < 50; i++, Thread.Sleep(100))
+            {
+                var info = new ProcessStartInfo("ls", "-l /proc/" + Process.GetCurrentProcess().Id + "/fd") { UseShellExecute = false, RedirectStandardOutput = true };
+                using (Process ls = Process.Start(info))
+                {
+                    string fds = ls.StandardOutput.ReadToEnd();
+                    ls.WaitForExit();
+                    if (Directory.GetFiles(Devices, "label-" + vid + "-*.prn").Any() && !fds.Contains("label-" + vid + "-"))
+                        return false;
+                }
+            }
+            return true;
+        }
+
+        [Fact]
+        public void LabelPrints_CloseThePrinter_WhenAJobFails()
+        {
+            ClearLabels(4619);
+            ClearLabels(4620);
+            new pages.settings().SaveTagPrintSetting("{\"TagVID\":4619,\"TagPID\":1}");
+            var form = new Frmposcashier("https://cashier.example");
+            form.SaveLightTagPrintSetting("{\"LightTagVID\":4620,\"LightTagPID\":1}");
+
+            form.TagsPrint(4030, "{\"detailsList\":[]}");
+            Assert.False(LabelJobKeptOpen(4619));
+            form.LightTagsPrint(6040, "{\"detailsList\":[]}");
+            Assert.False(LabelJobKeptOpen(4620));
+        }
+
         [Fact]
         public void UsbPrinterList_IsEmptyWithStatus1_WhereWmiDoesNotRun()
         {
