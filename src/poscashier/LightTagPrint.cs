@@ -74,7 +74,7 @@ namespace poscashier
                                 }
                                 else
                                 {
-                                    text = goods.GetType().GetProperty(field.FieldCode).GetValue(goods, null).ToString();
+                                    text = Convert.ToString(goods.GetType().GetProperty(field.FieldCode)?.GetValue(goods, null));
                                 }
                             }
                             else
@@ -277,7 +277,7 @@ namespace poscashier
                                 }
                                 else
                                 {
-                                    text = goods.GetType().GetProperty(field.FieldCode).GetValue(goods, null).ToString();
+                                    text = Convert.ToString(goods.GetType().GetProperty(field.FieldCode)?.GetValue(goods, null));
                                 }
                             }
                             else

@@ -103,9 +103,8 @@ namespace poscashier
                             if (key.IsRepalce == 1)
                             {
                                 // Reads the goods property named by FieldCode; a wrong name or a
-                                // null value throws, which the catch logs and which stops all
-                                // remaining labels.
-                                VAL = item.GetType().GetProperty(key.FieldCode).GetValue(item, null).ToString();
+                                // null value gives an empty value.
+                                VAL = Convert.ToString(item.GetType().GetProperty(key.FieldCode)?.GetValue(item, null));
                             }
                             else
                             {

@@ -87,6 +87,23 @@ namespace poscashier.Tests
             Assert.StartsWith("SIZE 30 mm,20 mm\nCLS\nDENSITY 10\nDIRECTION 0\n", job);
         }
 
+        [Fact]
+        public void LabelPrints_LeaveAValueTheGoodsLacksEmpty_AndPrintTheOtherGoods()
+        {
+            ClearLabels(4617);
+            ClearLabels(4618);
+            new pages.settings().SaveTagPrintSetting("{\"TagVID\":4617,\"TagPID\":1}");
+            var form = new Frmposcashier("https://cashier.example");
+            form.SaveLightTagPrintSetting("{\"LightTagVID\":4618,\"LightTagPID\":1,\"LightTagPrintNum\":1}");
+            string goods = "{\"detailsList\":[{\"FieldCode\":\"SpecsName\",\"FieldName\":\"规格\",\"IsRepalce\":1,\"IsShowName\":1,\"IsRow\":1}],"
+                + "\"GoodsList\":[{\"GoodsName\":\"散装糖\",\"PrintNum\":1},{\"GoodsName\":\"面包\",\"SpecsName\":\"袋\",\"PrintNum\":1}]}";
+
+            form.TagsPrint(4030, goods);
+            Assert.Contains("\"规格：\"\nPRINT 1,1\n", LabelJob(4617, 1, "\"规格：袋\"\nPRINT 1,1"));
+            form.LightTagsPrint(6040, goods);
+            Assert.Contains("\"规格：\"\nPRINT 1,1\n", LabelJob(4618, 1, "\"规格：袋\"\nPRINT 1,1"));
+        }
+
         /// <summary>Whether this process keeps a label job of the printer open (checked for up to 5 s after the job's file appears).</summary>
         private static bool LabelJobKeptOpen(int vid)
         {
