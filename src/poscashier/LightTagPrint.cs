@@ -126,6 +126,7 @@ namespace poscashier
                                     n++;
                                     if (field.IsRow == 1)
                                     {
+                                        r = 0;
                                         if (field.AlignType == 0)
                                         {
                                             sb.AppendLine("TEXT 0," + t.ToString() + ",\"TSS24.BF2\",0,1,1,\"" + text + "\"");
@@ -147,7 +148,7 @@ namespace poscashier
                                             t = t - 30;
                                         }
                                         sb.AppendLine("TEXT " + r.ToString() + "," + t.ToString() + ",\"TSS24.BF2\",0,1,1,\"" + text + "\"");
-                                        r = 150;
+                                        r = r == 0 ? 150 : 0;
                                     }
                                 }
                             }
@@ -181,6 +182,7 @@ namespace poscashier
                                         {
                                             t = t + 5;
                                         }
+                                        r = 0;
                                         if (field.AlignType == 0)
                                         {
                                             if (!string.IsNullOrEmpty(field.FontSize))
@@ -205,7 +207,7 @@ namespace poscashier
                                             t = t + 30;
                                         }
                                         sb.AppendLine("TEXT " + r.ToString() + "," + t.ToString() + ",\"TSS24.BF2\",0,1,1,\"" + text + "\"");
-                                        r = 150;
+                                        r = r == 0 ? 150 : 0;
                                     }
                                     n++;
                                 }
@@ -329,6 +331,7 @@ namespace poscashier
                                     n++;
                                     if (field.IsRow == 1)
                                     {
+                                        r = 0;
                                         if (field.AlignType == 0)
                                         {
                                             sb.AppendLine("TEXT 0," + t.ToString() + ",\"TSS24.BF2\",0,1,1,\"" + text + "\"");
@@ -350,7 +353,7 @@ namespace poscashier
                                             t = t - 30;
                                         }
                                         sb.AppendLine("TEXT " + r.ToString() + "," + t.ToString() + ",\"TSS24.BF2\",0,1,1,\"" + text + "\"");
-                                        r = 150;
+                                        r = r == 0 ? 150 : 0;
                                     }
                                 }
                             }
@@ -377,6 +380,7 @@ namespace poscashier
                                     if (field.IsRow == 1)
                                     {
                                         t = t + 30;
+                                        r = 0;
                                         if (field.AlignType == 0)
                                         {
                                             if (!string.IsNullOrEmpty(field.FontSize))
@@ -401,7 +405,7 @@ namespace poscashier
                                             t = t + 30;
                                         }
                                         sb.AppendLine("TEXT " + r.ToString() + "," + t.ToString() + ",\"TSS24.BF2\",0,1,1,\"" + text + "\"");
-                                        r = 150;
+                                        r = r == 0 ? 150 : 0;
                                     }
                                 }
                             }

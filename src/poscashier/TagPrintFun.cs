@@ -196,6 +196,7 @@ namespace poscashier
                                     if (key.IsRow == 1)
                                     {
                                         h += 30;
+                                        count = 0;
                                         if (key.AlignType == 0)
                                         {
                                             buffer.AppendLine("TEXT 0," + h + ",\"TSS24.BF2\",0,1,1,\"" + VAL + "\"");
@@ -208,15 +209,15 @@ namespace poscashier
                                     }
                                     else
                                     {
-                                        // Non-row fields pair up on one line: the first starts a
-                                        // new line at x 0, every later one prints at x 150 on that
-                                        // same line until a row field moves h on.
+                                        // Non-row fields pair up on one line: the first of a pair
+                                        // starts a new line at x 0, the second prints at x 150 on
+                                        // that same line; a row field ends the pair.
                                         if (count == 0)
                                         {
                                             h += 30;
                                         }
                                         buffer.AppendLine("TEXT " + count + "," + h + ",\"TSS24.BF2\",0,1,1,\"" + VAL + "\"");
-                                        count = 150;
+                                        count = count == 0 ? 150 : 0;
                                     }
                                 }
                             }

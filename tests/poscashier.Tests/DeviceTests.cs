@@ -88,6 +88,28 @@ namespace poscashier.Tests
         }
 
         [Fact]
+        public void LabelPrints_PairNonRowFieldsTwoToALine_AndARowFieldEndsThePair()
+        {
+            ClearLabels(4615);
+            ClearLabels(4616);
+            new pages.settings().SaveTagPrintSetting("{\"TagVID\":4615,\"TagPID\":1}");
+            var form = new Frmposcashier("https://cashier.example");
+            form.SaveLightTagPrintSetting("{\"LightTagVID\":4616,\"LightTagPID\":1,\"LightTagPrintNum\":1}");
+            string fields = "{\"detailsList\":[{\"FieldValue\":\"A\",\"FieldSort\":1},{\"FieldValue\":\"B\",\"FieldSort\":2},{\"FieldValue\":\"C\",\"FieldSort\":3},"
+                + "{\"FieldValue\":\"D\",\"IsRow\":1,\"FieldSort\":4},{\"FieldValue\":\"E\",\"FieldSort\":5}],\"GoodsList\":[{\"PrintNum\":1}]}";
+            string wide = "TEXT 0,30,\"TSS24.BF2\",0,1,1,\"A\"\nTEXT 150,30,\"TSS24.BF2\",0,1,1,\"B\"\nTEXT 0,60,\"TSS24.BF2\",0,1,1,\"C\"\n"
+                + "TEXT 0,90,\"TSS24.BF2\",0,1,1,\"D\"\nTEXT 0,120,\"TSS24.BF2\",0,1,1,\"E\"\nPRINT 1,1";
+
+            form.TagsPrint(4030, fields);
+            Assert.EndsWith(wide + "\n", LabelJob(4615, 1, "PRINT 1,1"));
+            form.LightTagsPrint(6040, fields);
+            Assert.EndsWith(wide + "\n", LabelJob(4616, 1, "PRINT 1,1"));
+            form.LightTagsTestPrint(4616, 2, 0, 3020, fields);
+            Assert.EndsWith("TEXT 0,46,\"TSS24.BF2\",0,1,1,\"A\"\nTEXT 150,46,\"TSS24.BF2\",0,1,1,\"B\"\nTEXT 0,106,\"TSS24.BF2\",0,1,1,\"C\"\n"
+                + "TEXT 0,136,\"TSS24.BF2\",0,1,1,\"D\"\nTEXT 0,196,\"TSS24.BF2\",0,1,1,\"E\"\nPRINT 1,1\n", LabelJob(4616, 2, "PRINT 1,1"));
+        }
+
+        [Fact]
         public void LabelPrints_LeaveAValueTheGoodsLacksEmpty_AndPrintTheOtherGoods()
         {
             ClearLabels(4617);
