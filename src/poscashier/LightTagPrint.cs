@@ -45,9 +45,10 @@ namespace poscashier
             TagPrintModel model = JsonConvert.DeserializeObject<TagPrintModel>(detail);
             if (model != null)
             {
+                int iHandle = -1;
                 try
                 {
-                    int iHandle = DllClass.uniOpenUsbByVidPid(this.vid, this.pid);
+                    iHandle = DllClass.uniOpenUsbByVidPid(this.vid, this.pid);
                     model.detailsList = model.detailsList.OrderBy(x => x.FieldSort).ToList();
                     foreach (TagGoods goods in model.GoodsList)
                     {
@@ -73,7 +74,7 @@ namespace poscashier
                                 }
                                 else
                                 {
-                                    text = goods.GetType().GetProperty(field.FieldCode).GetValue(goods, null).ToString();
+                                    text = Convert.ToString(goods.GetType().GetProperty(field.FieldCode)?.GetValue(goods, null));
                                 }
                             }
                             else
@@ -125,6 +126,7 @@ namespace poscashier
                                     n++;
                                     if (field.IsRow == 1)
                                     {
+                                        r = 0;
                                         if (field.AlignType == 0)
                                         {
                                             sb.AppendLine("TEXT 0," + t.ToString() + ",\"TSS24.BF2\",0,1,1,\"" + text + "\"");
@@ -146,7 +148,7 @@ namespace poscashier
                                             t = t - 30;
                                         }
                                         sb.AppendLine("TEXT " + r.ToString() + "," + t.ToString() + ",\"TSS24.BF2\",0,1,1,\"" + text + "\"");
-                                        r = 150;
+                                        r = r == 0 ? 150 : 0;
                                     }
                                 }
                             }
@@ -180,6 +182,7 @@ namespace poscashier
                                         {
                                             t = t + 5;
                                         }
+                                        r = 0;
                                         if (field.AlignType == 0)
                                         {
                                             if (!string.IsNullOrEmpty(field.FontSize))
@@ -204,7 +207,7 @@ namespace poscashier
                                             t = t + 30;
                                         }
                                         sb.AppendLine("TEXT " + r.ToString() + "," + t.ToString() + ",\"TSS24.BF2\",0,1,1,\"" + text + "\"");
-                                        r = 150;
+                                        r = r == 0 ? 150 : 0;
                                     }
                                     n++;
                                 }
@@ -219,6 +222,7 @@ namespace poscashier
                 catch (Exception ex)
                 {
                     LoggerHelper.Error(ex.Message, ex);
+                    if (iHandle != -1) DllClass.uniClose(iHandle);
                 }
             }
         }
@@ -246,9 +250,10 @@ namespace poscashier
             TagPrintModel model = JsonConvert.DeserializeObject<TagPrintModel>(TicketJson);
             if (model != null)
             {
+                int iHandle = -1;
                 try
                 {
-                    int iHandle = DllClass.uniOpenUsbByVidPid(Setting.LightTagVID, Setting.LightTagPID);
+                    iHandle = DllClass.uniOpenUsbByVidPid(Setting.LightTagVID, Setting.LightTagPID);
                     model.detailsList = model.detailsList.OrderBy(x => x.FieldSort).ToList();
                     foreach (TagGoods goods in model.GoodsList)
                     {
@@ -274,7 +279,7 @@ namespace poscashier
                                 }
                                 else
                                 {
-                                    text = goods.GetType().GetProperty(field.FieldCode).GetValue(goods, null).ToString();
+                                    text = Convert.ToString(goods.GetType().GetProperty(field.FieldCode)?.GetValue(goods, null));
                                 }
                             }
                             else
@@ -326,6 +331,7 @@ namespace poscashier
                                     n++;
                                     if (field.IsRow == 1)
                                     {
+                                        r = 0;
                                         if (field.AlignType == 0)
                                         {
                                             sb.AppendLine("TEXT 0," + t.ToString() + ",\"TSS24.BF2\",0,1,1,\"" + text + "\"");
@@ -347,7 +353,7 @@ namespace poscashier
                                             t = t - 30;
                                         }
                                         sb.AppendLine("TEXT " + r.ToString() + "," + t.ToString() + ",\"TSS24.BF2\",0,1,1,\"" + text + "\"");
-                                        r = 150;
+                                        r = r == 0 ? 150 : 0;
                                     }
                                 }
                             }
@@ -374,6 +380,7 @@ namespace poscashier
                                     if (field.IsRow == 1)
                                     {
                                         t = t + 30;
+                                        r = 0;
                                         if (field.AlignType == 0)
                                         {
                                             if (!string.IsNullOrEmpty(field.FontSize))
@@ -398,7 +405,7 @@ namespace poscashier
                                             t = t + 30;
                                         }
                                         sb.AppendLine("TEXT " + r.ToString() + "," + t.ToString() + ",\"TSS24.BF2\",0,1,1,\"" + text + "\"");
-                                        r = 150;
+                                        r = r == 0 ? 150 : 0;
                                     }
                                 }
                             }
@@ -413,6 +420,7 @@ namespace poscashier
                 catch (Exception ex)
                 {
                     LoggerHelper.Error(ex.Message, ex);
+                    if (iHandle != -1) DllClass.uniClose(iHandle);
                 }
             }
             #endregion

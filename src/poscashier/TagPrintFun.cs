@@ -76,11 +76,12 @@ namespace poscashier
             TagPrintModel model = JsonConvert.DeserializeObject<TagPrintModel>(TicketJson);
             if (model != null)
             {
+                int printerId = -1;
                 try
                 {
                     // This path opens the printer from Setting, not from the vid and pid given to
                     // the other constructor.
-                    int printerId = DllClass.uniOpenUsbByVidPid(Setting.TagVID, Setting.TagPID);
+                    printerId = DllClass.uniOpenUsbByVidPid(Setting.TagVID, Setting.TagPID);
                     // Fields are laid out top to bottom in FieldSort order, since h only grows as
                     // each one is added.
                     model.detailsList = model.detailsList.OrderBy(x => x.FieldSort).ToList();
@@ -102,9 +103,8 @@ namespace poscashier
                             if (key.IsRepalce == 1)
                             {
                                 // Reads the goods property named by FieldCode; a wrong name or a
-                                // null value throws, which the catch logs and which stops all
-                                // remaining labels.
-                                VAL = item.GetType().GetProperty(key.FieldCode).GetValue(item, null).ToString();
+                                // null value gives an empty value.
+                                VAL = Convert.ToString(item.GetType().GetProperty(key.FieldCode)?.GetValue(item, null));
                             }
                             else
                             {
@@ -196,6 +196,7 @@ namespace poscashier
                                     if (key.IsRow == 1)
                                     {
                                         h += 30;
+                                        count = 0;
                                         if (key.AlignType == 0)
                                         {
                                             buffer.AppendLine("TEXT 0," + h + ",\"TSS24.BF2\",0,1,1,\"" + VAL + "\"");
@@ -208,15 +209,15 @@ namespace poscashier
                                     }
                                     else
                                     {
-                                        // Non-row fields pair up on one line: the first starts a
-                                        // new line at x 0, every later one prints at x 150 on that
-                                        // same line until a row field moves h on.
+                                        // Non-row fields pair up on one line: the first of a pair
+                                        // starts a new line at x 0, the second prints at x 150 on
+                                        // that same line; a row field ends the pair.
                                         if (count == 0)
                                         {
                                             h += 30;
                                         }
                                         buffer.AppendLine("TEXT " + count + "," + h + ",\"TSS24.BF2\",0,1,1,\"" + VAL + "\"");
-                                        count = 150;
+                                        count = count == 0 ? 150 : 0;
                                     }
                                 }
                             }
@@ -227,12 +228,13 @@ namespace poscashier
                         byte[] bufferBytes = Encoding.Default.GetBytes(buffer.ToString());
                         int hr = DllClass.uniWrite(printerId, bufferBytes, bufferBytes.Length);
                     }
-                    // Skipped when an exception is thrown, leaving the handle open.
+                    // Skipped when an exception is thrown; the catch then closes the handle.
                     DllClass.uniClose(printerId);
                 }
                 catch (Exception ex)
                 {
                     LoggerHelper.Error(ex.Message, ex);
+                    if (printerId != -1) DllClass.uniClose(printerId);
                 }
             }
         }

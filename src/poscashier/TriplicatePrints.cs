@@ -90,7 +90,7 @@ namespace poscashier
                 _dataTable = new DataTable();
                 // An empty or missing centre template falls back to all five descriptive columns.
                 // Quantity and amount are always added last, which the width rules depend on.
-                if (ticketMsg.template.center != null && ticketMsg.template.center.Any())
+                if (ticketMsg.template != null && ticketMsg.template.center != null && ticketMsg.template.center.Any())
                 {
                     if (ticketMsg.template.center.Any(it => it.key == "GoodCode"))//商品编码
                     {
@@ -128,7 +128,7 @@ namespace poscashier
                 foreach (var item in ticketMsg.detaillist)
                 {
                     var dr = _dataTable.NewRow();
-                    if (ticketMsg.template.center != null && ticketMsg.template.center.Any())
+                    if (ticketMsg.template != null && ticketMsg.template.center != null && ticketMsg.template.center.Any())
                     {
                         if (ticketMsg.template.center.Any(it => it.key == "GoodCode"))//商品编码
                         {
@@ -233,12 +233,12 @@ namespace poscashier
                 // mode.
                 if (_dataTable.Rows.Count + twoRowNum + 1 > _printRecordNumber)
                 {
-                    // After the first page, whole pages are counted. When the division leaves a
-                    // remainder, the decimal quotient plus one is rounded up, which adds one page
-                    // for the first page and one for the partly filled page.
+                    // After the first page, whole pages are counted, plus one for the first page.
+                    // When the division leaves a remainder, the decimal quotient plus one is rounded
+                    // up, which adds one page for the first page and one for the partly filled page.
                     if ((_dataTable.Rows.Count + twoRowNum + 1 - _firstPrintRecordNumber) % _printRecordNumber == 0)
                     {
-                        _totalPage =Convert.ToInt32((_dataTable.Rows.Count + twoRowNum + 1 - _firstPrintRecordNumber) / _printRecordNumber);
+                        _totalPage =Convert.ToInt32((_dataTable.Rows.Count + twoRowNum + 1 - _firstPrintRecordNumber) / _printRecordNumber) + 1;
                     }
                     else
                     {
@@ -454,10 +454,10 @@ namespace poscashier
                         {
                             @event.Graphics.DrawString(headTitle[i],
                                 new Font(FontName, 12, FontStyle.Regular), _drawBrush_Black,
-                                new Point(@event.PageBounds.Width/ 2, _pTop+HeadHeight + 20), sf);
+                                new Point(@event.PageBounds.Width/ 2, _pTop+HeadHeight + il), sf);
                             // Each subtitle line adds the height of a 10-point font to il, which
-                            // pushes down everything drawn later on the first page. The subtitles
-                            // themselves are all drawn at the same y position.
+                            // pushes down the next subtitle and everything drawn later on the first
+                            // page.
                             il += new Font(FontName, 10, FontStyle.Regular).Height;
                         }
                     }
@@ -466,7 +466,7 @@ namespace poscashier
                 }
                 int height = 20;
                 int widthTop = _pLeft + 10;
-                if (ticketMsg.template.top != null)
+                if (ticketMsg.template != null && ticketMsg.template.top != null)
                 {
                     int topLen = ticketMsg.template.top.Count;
                     if (topLen > 0)
@@ -626,6 +626,12 @@ namespace poscashier
                     _pageRecordNumber = 9;
                 }
             }
+            // In wrap mode the page total is counted again from the rows left after this page, at
+            // 12 rows to each later page.
+            if (flag)
+            {
+                _totalPage = _printingPageNumber + (_dataTable.Rows.Count - _printRecordComplete - _pageRecordNumber + 11) / 12;
+            }
 
             while (printed < _pageRecordNumber)
             {
@@ -772,7 +778,7 @@ namespace poscashier
 
                 r += 20;
                 int robejin = 0;
-                if (ticketMsg.template.bottom != null)
+                if (ticketMsg.template != null && ticketMsg.template.bottom != null)
                 {
                     if (ticketMsg.template.bottom.Count > 0)
                     {
@@ -841,7 +847,7 @@ namespace poscashier
                     }
                 }
 
-                if (ticketMsg.template.footer != null)
+                if (ticketMsg.template != null && ticketMsg.template.footer != null)
                 {
                     if (ticketMsg.template.footer.enable==1)
                     {

@@ -88,6 +88,77 @@ namespace poscashier.Tests
         }
 
         [Fact]
+        public void LabelPrints_PairNonRowFieldsTwoToALine_AndARowFieldEndsThePair()
+        {
+            ClearLabels(4615);
+            ClearLabels(4616);
+            new pages.settings().SaveTagPrintSetting("{\"TagVID\":4615,\"TagPID\":1}");
+            var form = new Frmposcashier("https://cashier.example");
+            form.SaveLightTagPrintSetting("{\"LightTagVID\":4616,\"LightTagPID\":1,\"LightTagPrintNum\":1}");
+            string fields = "{\"detailsList\":[{\"FieldValue\":\"A\",\"FieldSort\":1},{\"FieldValue\":\"B\",\"FieldSort\":2},{\"FieldValue\":\"C\",\"FieldSort\":3},"
+                + "{\"FieldValue\":\"D\",\"IsRow\":1,\"FieldSort\":4},{\"FieldValue\":\"E\",\"FieldSort\":5}],\"GoodsList\":[{\"PrintNum\":1}]}";
+            string wide = "TEXT 0,30,\"TSS24.BF2\",0,1,1,\"A\"\nTEXT 150,30,\"TSS24.BF2\",0,1,1,\"B\"\nTEXT 0,60,\"TSS24.BF2\",0,1,1,\"C\"\n"
+                + "TEXT 0,90,\"TSS24.BF2\",0,1,1,\"D\"\nTEXT 0,120,\"TSS24.BF2\",0,1,1,\"E\"\nPRINT 1,1";
+
+            form.TagsPrint(4030, fields);
+            Assert.EndsWith(wide + "\n", LabelJob(4615, 1, "PRINT 1,1"));
+            form.LightTagsPrint(6040, fields);
+            Assert.EndsWith(wide + "\n", LabelJob(4616, 1, "PRINT 1,1"));
+            form.LightTagsTestPrint(4616, 2, 0, 3020, fields);
+            Assert.EndsWith("TEXT 0,46,\"TSS24.BF2\",0,1,1,\"A\"\nTEXT 150,46,\"TSS24.BF2\",0,1,1,\"B\"\nTEXT 0,106,\"TSS24.BF2\",0,1,1,\"C\"\n"
+                + "TEXT 0,136,\"TSS24.BF2\",0,1,1,\"D\"\nTEXT 0,196,\"TSS24.BF2\",0,1,1,\"E\"\nPRINT 1,1\n", LabelJob(4616, 2, "PRINT 1,1"));
+        }
+
+        [Fact]
+        public void LabelPrints_LeaveAValueTheGoodsLacksEmpty_AndPrintTheOtherGoods()
+        {
+            ClearLabels(4617);
+            ClearLabels(4618);
+            new pages.settings().SaveTagPrintSetting("{\"TagVID\":4617,\"TagPID\":1}");
+            var form = new Frmposcashier("https://cashier.example");
+            form.SaveLightTagPrintSetting("{\"LightTagVID\":4618,\"LightTagPID\":1,\"LightTagPrintNum\":1}");
+            string goods = "{\"detailsList\":[{\"FieldCode\":\"SpecsName\",\"FieldName\":\"规格\",\"IsRepalce\":1,\"IsShowName\":1,\"IsRow\":1}],"
+                + "\"GoodsList\":[{\"GoodsName\":\"散装糖\",\"PrintNum\":1},{\"GoodsName\":\"面包\",\"SpecsName\":\"袋\",\"PrintNum\":1}]}";
+
+            form.TagsPrint(4030, goods);
+            Assert.Contains("\"规格：\"\nPRINT 1,1\n", LabelJob(4617, 1, "\"规格：袋\"\nPRINT 1,1"));
+            form.LightTagsPrint(6040, goods);
+            Assert.Contains("\"规格：\"\nPRINT 1,1\n", LabelJob(4618, 1, "\"规格：袋\"\nPRINT 1,1"));
+        }
+
+        /// <summary>Whether this process keeps a label job of the printer open (checked for up to 5 s after the job's file appears).</summary>
+        private static bool LabelJobKeptOpen(int vid)
+        {
+            for (int i = 0; i < 50; i++, Thread.Sleep(100))
+            {
+                var info = new ProcessStartInfo("ls", "-l /proc/" + Process.GetCurrentProcess().Id + "/fd") { UseShellExecute = false, RedirectStandardOutput = true };
+                using (Process ls = Process.Start(info))
+                {
+                    string fds = ls.StandardOutput.ReadToEnd();
+                    ls.WaitForExit();
+                    if (Directory.GetFiles(Devices, "label-" + vid + "-*.prn").Any() && !fds.Contains("label-" + vid + "-"))
+                        return false;
+                }
+            }
+            return true;
+        }
+
+        [Fact]
+        public void LabelPrints_CloseThePrinter_WhenAJobFails()
+        {
+            ClearLabels(4619);
+            ClearLabels(4620);
+            new pages.settings().SaveTagPrintSetting("{\"TagVID\":4619,\"TagPID\":1}");
+            var form = new Frmposcashier("https://cashier.example");
+            form.SaveLightTagPrintSetting("{\"LightTagVID\":4620,\"LightTagPID\":1}");
+
+            form.TagsPrint(4030, "{\"detailsList\":[]}");
+            Assert.False(LabelJobKeptOpen(4619));
+            form.LightTagsPrint(6040, "{\"detailsList\":[]}");
+            Assert.False(LabelJobKeptOpen(4620));
+        }
+
+        [Fact]
         public void UsbPrinterList_IsEmptyWithStatus1_WhereWmiDoesNotRun()
         {
             JObject list = JObject.Parse(new Frmposcashier("https://cashier.example").GetTagPrintList());
