@@ -477,21 +477,29 @@ namespace poscashier
             dic.Add("IsRest", dto.IsRest.ToString());
             dic.Add("TicketPageWidth", dto.TicketPageWidth);//前端页面宽度
 
-            // The timeout is 600000 ms, that is 10 minutes, during which this print thread blocks.
-            HttpWebResponse responses = HttpWebResponseUtility
-                  .CreatePostHttpResponseByJson(Configs.AppSettingsValue("ApiUrl") + "/api/GeneralInterface/NewPrintTicket",
-                 Newtonsoft.Json.JsonConvert.SerializeObject(dic), 600000, null, System.Text.Encoding.UTF8, null
-                 );
-            Stream stream2 = responses.GetResponseStream();
-            // The response is read as UTF-8; only the reader is closed explicitly, not the
-            // response object.
-            StreamReader sr2 = new StreamReader(stream2, System.Text.Encoding.UTF8);
-            string jsonResponData = sr2.ReadToEnd();
-            sr2.Close();
-            LoggerHelper.Info("获取打印内容-GetPrintTicketMsg：" + jsonResponData);
-            // A body that is not JSON makes the deserialization throw; nothing in this method
-            // catches it, so the exception escapes the print thread.
-            ToResultJson res = Newtonsoft.Json.JsonConvert.DeserializeObject<ToResultJson>(jsonResponData);
+            // A failed request or a body that is not JSON is logged and answered with status 0
+            // (the default), so the print thread goes on without printing this ticket.
+            ToResultJson res = new ToResultJson();
+            try
+            {
+                // The timeout is 600000 ms, that is 10 minutes, during which this print thread blocks.
+                HttpWebResponse responses = HttpWebResponseUtility
+                      .CreatePostHttpResponseByJson(Configs.AppSettingsValue("ApiUrl") + "/api/GeneralInterface/NewPrintTicket",
+                     Newtonsoft.Json.JsonConvert.SerializeObject(dic), 600000, null, System.Text.Encoding.UTF8, null
+                     );
+                Stream stream2 = responses.GetResponseStream();
+                // The response is read as UTF-8; only the reader is closed explicitly, not the
+                // response object.
+                StreamReader sr2 = new StreamReader(stream2, System.Text.Encoding.UTF8);
+                string jsonResponData = sr2.ReadToEnd();
+                sr2.Close();
+                LoggerHelper.Info("获取打印内容-GetPrintTicketMsg：" + jsonResponData);
+                res = Newtonsoft.Json.JsonConvert.DeserializeObject<ToResultJson>(jsonResponData) ?? res;
+            }
+            catch (Exception ex)
+            {
+                LoggerHelper.Error("获取打印内容-GetPrintTicketMsg：" + ex.Message, ex);
+            }
             return res;
         }
     }

@@ -309,10 +309,18 @@ namespace poscashier
             dictionary.Add("type", ((int)TicketType).ToString());
             dictionary.Add("ticketMsg", TicketJson);
             dictionary.Add("size", size.ToString());
-            HttpWebResponse httpWebResponse = HttpWebResponseUtility.CreatePostHttpResponseByJson(Configs.AppSettingsValue("CloudPrintUrl") + "/api/GeneralInterface/CloudPrint", JsonConvert.SerializeObject(dictionary), 600000, null, Encoding.UTF8, null);
-            string text = new StreamReader(httpWebResponse.GetResponseStream(), Encoding.UTF8).ReadToEnd();
-            httpWebResponse.Close();
-            LoggerHelper.Info("云打印：" + text);
+            // 云打印服务连不上或出错时记日志，另一台小票机照常打印
+            try
+            {
+                HttpWebResponse httpWebResponse = HttpWebResponseUtility.CreatePostHttpResponseByJson(Configs.AppSettingsValue("CloudPrintUrl") + "/api/GeneralInterface/CloudPrint", JsonConvert.SerializeObject(dictionary), 600000, null, Encoding.UTF8, null);
+                string text = new StreamReader(httpWebResponse.GetResponseStream(), Encoding.UTF8).ReadToEnd();
+                httpWebResponse.Close();
+                LoggerHelper.Info("云打印：" + text);
+            }
+            catch (Exception ex)
+            {
+                LoggerHelper.Error("云打印：" + ex.Message, ex);
+            }
         }
 
         #endregion

@@ -80,12 +80,21 @@ namespace poscashier
                             // The timeout is 600000 ms, which is ten minutes. This background
                             // thread blocks until the service answers. The response body is only
                             // logged and is not checked.
-                            HttpWebResponse myResponse = HttpWebResponseUtility.CreatePostHttpResponseByJson(Configs.AppSettingsValue("CloudPrintUrl") + "/api/GeneralInterface/CloudPrint", JsonConvert.SerializeObject(parameters), 600000, null, Encoding.UTF8);
+                            // A service that can't be reached or fails is logged, and printer 2 still prints.
+                            try
+                            {
+                                HttpWebResponse myResponse = HttpWebResponseUtility.CreatePostHttpResponseByJson(Configs.AppSettingsValue("CloudPrintUrl") + "/api/GeneralInterface/CloudPrint", JsonConvert.SerializeObject(parameters), 600000, null, Encoding.UTF8);
 
-                            Stream stream = myResponse.GetResponseStream();
-                            StreamReader reader = new StreamReader(stream, Encoding.UTF8);
-                            string data = reader.ReadToEnd();
-                            LoggerHelper.Info("云打印：" + data);         //记录打印数据到日志        
+                                Stream stream = myResponse.GetResponseStream();
+                                StreamReader reader = new StreamReader(stream, Encoding.UTF8);
+                                string data = reader.ReadToEnd();
+                                myResponse.Close();
+                                LoggerHelper.Info("云打印：" + data);         //记录打印数据到日志        
+                            }
+                            catch (Exception ex)
+                            {
+                                LoggerHelper.Error("云打印：" + ex.Message, ex);
+                            }
                             break;
                         case (int)PrinterOneAndTwoType.NetWorkPrint:
                             // One receipt is sent per copy in OnePrintNum. A count of zero or less
@@ -137,12 +146,21 @@ namespace poscashier
                             parameters.Add("ticketMsg", TicketJson);
                             parameters.Add("size", Setting.TwoSize.ToString());
 
-                            HttpWebResponse myResponse = HttpWebResponseUtility.CreatePostHttpResponseByJson(Configs.AppSettingsValue("CloudPrintUrl") + "/api/GeneralInterface/CloudPrint", JsonConvert.SerializeObject(parameters), 600000, null, Encoding.UTF8);
+                            // A service that can't be reached or fails is logged.
+                            try
+                            {
+                                HttpWebResponse myResponse = HttpWebResponseUtility.CreatePostHttpResponseByJson(Configs.AppSettingsValue("CloudPrintUrl") + "/api/GeneralInterface/CloudPrint", JsonConvert.SerializeObject(parameters), 600000, null, Encoding.UTF8);
 
-                            Stream stream = myResponse.GetResponseStream();
-                            StreamReader reader = new StreamReader(stream, Encoding.UTF8);
-                            string data = reader.ReadToEnd();
-                            LoggerHelper.Info("云打印：" + data);         //记录打印数据到日志 
+                                Stream stream = myResponse.GetResponseStream();
+                                StreamReader reader = new StreamReader(stream, Encoding.UTF8);
+                                string data = reader.ReadToEnd();
+                                myResponse.Close();
+                                LoggerHelper.Info("云打印：" + data);         //记录打印数据到日志 
+                            }
+                            catch (Exception ex)
+                            {
+                                LoggerHelper.Error("云打印：" + ex.Message, ex);
+                            }
                             break;
                         case (int)PrinterOneAndTwoType.NetWorkPrint:
                             // Copies and pauses follow TwoPrintNum and TwoInterval in the same way

@@ -54,14 +54,20 @@ namespace poscashier
                                 string postDataStr = JsonConvert.SerializeObject(dictionary2);
                                 // The timeout argument is 0x927c0, which is 600000 milliseconds,
                                 // so a slow service can block this thread for up to ten minutes.
-                                HttpWebResponse httpWebResponse = HttpWebResponseUtility.CreatePostHttpResponseByJson(Configs.AppSettingsValue("ApiUrl") + "/api/GeneralInterface/CloudPrint", postDataStr, 0x927c0, null, Encoding.UTF8, null);
-                                // The response and its reader are not disposed or wrapped in try;
-                                // a failed request throws out of this method and printer two is
-                                // not attempted.
-                                Stream stream = httpWebResponse.GetResponseStream();
-                                StreamReader sr = new StreamReader(stream, Encoding.UTF8);
-                                string strResult = sr.ReadToEnd();
-                                LoggerHelper.Info("云打印：" + strResult);
+                                // A failed request is logged, and printer two is still attempted.
+                                try
+                                {
+                                    HttpWebResponse httpWebResponse = HttpWebResponseUtility.CreatePostHttpResponseByJson(Configs.AppSettingsValue("ApiUrl") + "/api/GeneralInterface/CloudPrint", postDataStr, 0x927c0, null, Encoding.UTF8, null);
+                                    Stream stream = httpWebResponse.GetResponseStream();
+                                    StreamReader sr = new StreamReader(stream, Encoding.UTF8);
+                                    string strResult = sr.ReadToEnd();
+                                    httpWebResponse.Close();
+                                    LoggerHelper.Info("云打印：" + strResult);
+                                }
+                                catch (Exception ex)
+                                {
+                                    LoggerHelper.Error("云打印：" + ex.Message, ex);
+                                }
                                 break;
                             }
                         case 2: 
@@ -113,11 +119,20 @@ namespace poscashier
                                 dictionary2.Add("ticketMsg", TicketJson);
                                 dictionary2.Add("size", Setting.TwoSize.ToString());
                                 string postDataStr = JsonConvert.SerializeObject(dictionary2);
-                                HttpWebResponse httpWebResponse = HttpWebResponseUtility.CreatePostHttpResponseByJson(Configs.AppSettingsValue("ApiUrl") + "/api/GeneralInterface/CloudPrint", postDataStr, 0x927c0, null, Encoding.UTF8, null);
-                                Stream stream = httpWebResponse.GetResponseStream();
-                                StreamReader sr = new StreamReader(stream, Encoding.UTF8);
-                                string strResult = sr.ReadToEnd();
-                                LoggerHelper.Info("云打印：" + strResult);
+                                // A failed request is logged.
+                                try
+                                {
+                                    HttpWebResponse httpWebResponse = HttpWebResponseUtility.CreatePostHttpResponseByJson(Configs.AppSettingsValue("ApiUrl") + "/api/GeneralInterface/CloudPrint", postDataStr, 0x927c0, null, Encoding.UTF8, null);
+                                    Stream stream = httpWebResponse.GetResponseStream();
+                                    StreamReader sr = new StreamReader(stream, Encoding.UTF8);
+                                    string strResult = sr.ReadToEnd();
+                                    httpWebResponse.Close();
+                                    LoggerHelper.Info("云打印：" + strResult);
+                                }
+                                catch (Exception ex)
+                                {
+                                    LoggerHelper.Error("云打印：" + ex.Message, ex);
+                                }
                                 break;
                             }
                         case 2: 

@@ -70,10 +70,19 @@ namespace poscashier
 						// The timeout is 600000 ms, which is ten minutes. A slow cloud service
 						// blocks only this background thread, but the second printer waits until
 						// this call returns.
-						System.Net.HttpWebResponse httpWebResponse = HttpWebResponseUtility.CreatePostHttpResponseByJson(Configs.AppSettingsValue("CloudPrintUrl") + "/api/GeneralInterface/CloudPrint", JsonConvert.SerializeObject(dictionary), 600000, null, System.Text.Encoding.UTF8, null);
-						System.IO.Stream responseStream = httpWebResponse.GetResponseStream();
-						string text = new System.IO.StreamReader(responseStream, System.Text.Encoding.UTF8).ReadToEnd();
-						LoggerHelper.Info("云打印：" + text);
+						// A service that can't be reached or fails is logged, and the second printer still prints.
+						try
+						{
+							System.Net.HttpWebResponse httpWebResponse = HttpWebResponseUtility.CreatePostHttpResponseByJson(Configs.AppSettingsValue("CloudPrintUrl") + "/api/GeneralInterface/CloudPrint", JsonConvert.SerializeObject(dictionary), 600000, null, System.Text.Encoding.UTF8, null);
+							System.IO.Stream responseStream = httpWebResponse.GetResponseStream();
+							string text = new System.IO.StreamReader(responseStream, System.Text.Encoding.UTF8).ReadToEnd();
+							httpWebResponse.Close();
+							LoggerHelper.Info("云打印：" + text);
+						}
+						catch (Exception ex)
+						{
+							LoggerHelper.Error("云打印：" + ex.Message, ex);
+						}
 						break;
 					}
 					case 2:
@@ -129,10 +138,19 @@ namespace poscashier
 						dictionary2.Add("type", 90.ToString() ?? "");
 						dictionary2.Add("ticketMsg", TicketJson);
 						dictionary2.Add("size", Setting.TwoSize.ToString());
-						System.Net.HttpWebResponse httpWebResponse2 = HttpWebResponseUtility.CreatePostHttpResponseByJson(Configs.AppSettingsValue("CloudPrintUrl") + "/api/GeneralInterface/CloudPrint", JsonConvert.SerializeObject(dictionary2), 600000, null, System.Text.Encoding.UTF8, null);
-						System.IO.Stream responseStream2 = httpWebResponse2.GetResponseStream();
-						string text2 = new System.IO.StreamReader(responseStream2, System.Text.Encoding.UTF8).ReadToEnd();
-						LoggerHelper.Info("云打印：" + text2);
+						// A service that can't be reached or fails is logged.
+						try
+						{
+							System.Net.HttpWebResponse httpWebResponse2 = HttpWebResponseUtility.CreatePostHttpResponseByJson(Configs.AppSettingsValue("CloudPrintUrl") + "/api/GeneralInterface/CloudPrint", JsonConvert.SerializeObject(dictionary2), 600000, null, System.Text.Encoding.UTF8, null);
+							System.IO.Stream responseStream2 = httpWebResponse2.GetResponseStream();
+							string text2 = new System.IO.StreamReader(responseStream2, System.Text.Encoding.UTF8).ReadToEnd();
+							httpWebResponse2.Close();
+							LoggerHelper.Info("云打印：" + text2);
+						}
+						catch (Exception ex)
+						{
+							LoggerHelper.Error("云打印：" + ex.Message, ex);
+						}
 						break;
 					}
 					case 2:

@@ -10,8 +10,9 @@
 # Both listen on 127.0.0.1; a port of 0 takes a free one. The first line printed says which:
 #   listening http=PORT printer=PORT
 # ROOT: files served by GET (network.json, update.zip, updatelist.xml, ...), and orders/<OrderID>.json,
-# the orders NewPrintTicket prints. RECORD (default ROOT/record): cloudprint/job-N.json, one per
-# cloud print job; printer/job-N.bin, the bytes of each printer connection, and job-N.txt, its text.
+# the orders NewPrintTicket prints (an order file that is not JSON gets a plain-text error 500).
+# RECORD (default ROOT/record): cloudprint/job-N.json, one per cloud print job; printer/job-N.bin,
+# the bytes of each printer connection, and job-N.txt, its text.
 import json, os, re, socket, sys, threading, unicodedata
 from http.server import ThreadingHTTPServer, BaseHTTPRequestHandler
 from urllib.parse import urlparse, unquote
@@ -121,7 +122,11 @@ class Handler(BaseHTTPRequestHandler):
         if not order_id or not os.path.isfile(file):
             return self.answer(200, {"status": 0, "code": "009903", "msg": "订单不存在"})
         with open(file, encoding="utf-8") as f:
-            order = json.load(f)
+            try:
+                order = json.load(f)
+            except ValueError:
+                # An order file that is not JSON: the service fails with a plain-text error page.
+                return self.answer(500, "Internal Server Error", "text/plain")
         lines = ticket_lines(order, to_int(req.get("TicketPageWidth"), 32),
                              to_int(req.get("LineNum")), to_int(req.get("Cut")))
         if str(req.get("IsCloudPrint")) == "1":

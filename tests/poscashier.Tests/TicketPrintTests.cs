@@ -3,8 +3,14 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
+using log4net.Appender;
+using log4net.Config;
+using log4net.Core;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -36,6 +42,21 @@ namespace poscashier.Tests
         public TicketPrintTests()
         {
             File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config.ini"));
+        }
+
+        /// <summary>What the program logs, kept in memory.</summary>
+        private static readonly MemoryAppender Log = StartLog();
+
+        private static MemoryAppender StartLog()
+        {
+            var log = new MemoryAppender();
+            BasicConfigurator.Configure(log);
+            return log;
+        }
+
+        private static bool LoggedError(string start)
+        {
+            return Log.GetEvents().Any(e => e.Level == Level.Error && e.RenderedMessage.StartsWith(start));
         }
 
         private static string PdfText(string file)
@@ -366,6 +387,55 @@ namespace poscashier.Tests
             Assert.Equal("1,6", (string)print["OneFunc"]);
             Assert.Equal("PDF", (string)triplicate["TriplicatePrintName"]);
             Assert.Equal(3, (int)triplicate["TriplicateTicketCount"]);
+        }
+
+        /// <summary>With the cloud service down, printer One's cloud print fails and printer Two still prints.</summary>
+        [Fact]
+        public void TicketPrintOnline_WithTheCloudServiceDown_StillPrintsOnPrinterTwo()
+        {
+            var printer = new TcpListener(IPAddress.Loopback, 0);
+            printer.Start();
+            try
+            {
+                Setting.IsOpenOnePrint = 1;
+                Setting.OneType = 1;
+                Setting.OnePrintCode = "P001";
+                Setting.OneFunc = "1";
+                Setting.IsOpenTwoPrint = 1;
+                Setting.TwoType = 2;
+                Setting.TwoPrintIp = "127.0.0.1," + ((IPEndPoint)printer.LocalEndpoint).Port;
+                Setting.TwoPrintNum = 1;
+                Setting.TwoSize = 32;
+
+                new Frmposcashier("https://cashier.example").TicketPrintOnline("{\"template\":{\"top\":[{\"name\":\"取餐号\",\"value\":\"A13\"}]},\"order\":{\"TotalNum\":1," +
+                    "\"DiscountMoney\":6},\"details\":[{\"GoodsName\":\"奶茶\",\"GoodsType\":1,\"Number\":1,\"DiscountPrice\":6,\"TotalMoney\":6}]}");
+
+                Task<TcpClient> accepted = printer.AcceptTcpClientAsync();
+                Assert.True(accepted.Wait(30000));
+                using (TcpClient client = accepted.Result)
+                    Assert.Contains("取餐号:A13\n", new StreamReader(client.GetStream(), Encoding.UTF8).ReadToEnd());
+            }
+            finally
+            {
+                printer.Stop();
+            }
+        }
+
+        [Fact]
+        public void TicketPrint_Tag_WhenTheTicketServiceFails_LogsTheError()
+        {
+            using (var server = new StubServer())
+            {
+                Directory.CreateDirectory(Path.Combine(server.Root, "orders"));
+                File.WriteAllText(Path.Combine(server.Root, "orders", "XS0005.json"), "{");
+                PrinterOneNetwork(server, "1");
+
+                new Frmposcashier("https://cashier.example").TicketPrint_Tag("XS0005", 2, 0, "C001", "S001");
+
+                for (int i = 0; i < 50 && !LoggedError("获取打印内容-GetPrintTicketMsg"); i++)
+                    Thread.Sleep(200);
+                Assert.True(LoggedError("获取打印内容-GetPrintTicketMsg"));
+            }
         }
     }
 }
