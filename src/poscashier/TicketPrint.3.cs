@@ -455,6 +455,7 @@ namespace poscashier
                     PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "折扣优惠", StringExtension.RemoveZero(item.PreferentialDetail.DiscountAmount)), pageWidth, "..."), ref NetStream);
                     PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "整单优惠", StringExtension.RemoveZero(item.PreferentialDetail.SingleAmount)), pageWidth, "..."), ref NetStream);
                     PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "抹零金额", StringExtension.RemoveZero(item.PreferentialDetail.ZeroAmount)), pageWidth, "..."), ref NetStream);
+                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "优惠活动", StringExtension.RemoveZero(item.PreferentialDetail.ActivityAmount)), pageWidth, "..."), ref NetStream);
                     PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "优惠券优惠", StringExtension.RemoveZero(item.PreferentialDetail.CouponAmount)), pageWidth, "..."), ref NetStream);
                 }
                 // Postage is printed only when it is strictly positive, so a zero or negative
@@ -521,8 +522,9 @@ namespace poscashier
                 NetStream.Close();
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                LoggerHelper.Error("交班单网口打印：" + ex.Message, ex);
             }
             finally
             {

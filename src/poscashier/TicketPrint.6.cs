@@ -31,8 +31,8 @@ namespace poscashier
 
             try {
                 // The whole receipt comes from TicketJson. Deserializing inside the try means a
-                // malformed or empty payload ends the method quietly, and finally still closes the
-                // client.
+                // malformed or empty payload ends the method with the error logged, and finally
+                // still closes the client.
                 GMUserShiftTurnoverStatisticsDto ticketDto = JsonConvert.DeserializeObject<GMUserShiftTurnoverStatisticsDto>(TicketJson);
                 client.Connect(server, port);
                 // ESC @ is the ESC/POS initialise command. It clears alignment and other modes
@@ -153,8 +153,9 @@ namespace poscashier
 
                 // Every section from here on that is not always printed is switched on by its own
                 // flag in SysShiftTurnOverParam, and only the value 1 enables it. If
-                // SysShiftTurnOverParam is null, the first flag read throws. The catch then drops
-                // the rest of the receipt after the part already sent, and the paper is not cut.
+                // SysShiftTurnOverParam is null, the first flag read throws. The catch then logs it
+                // and drops the rest of the receipt after the part already sent, and the paper is
+                // not cut.
                 PrintSplitLine(pageWidth, ref networkStream);
 
                 //油品折扣统计
@@ -805,7 +806,8 @@ namespace poscashier
                 // left to client.Close in finally, which runs on every path once the client
                 // exists.
                 networkStream.Close();
-            } catch (Exception) {
+            } catch (Exception ex) {
+                LoggerHelper.Error("门店交班单网口打印：" + ex.Message, ex);
             } finally {
                 client.Close();
             }

@@ -389,6 +389,21 @@ namespace poscashier.Tests
             Assert.Equal(3, (int)triplicate["TriplicateTicketCount"]);
         }
 
+        [Fact]
+        public void UserShiftTurnoverPrint_OnTheNetworkPrinter_PrintsTheActivityDiscountAsThePageDoes()
+        {
+            using (var server = new StubServer())
+            {
+                PrinterOneNetwork(server, "6");
+
+                new Frmposcashier("https://cashier.example").UserShiftTurnoverPrint("{\"ShopName\":\"门店\",\"MasterName\":\"张三\"," +
+                    "\"PreferentialDetail\":{\"DiscountAmount\":1,\"SingleAmount\":2,\"ZeroAmount\":3,\"ActivityAmount\":5,\"CouponAmount\":4}}");
+
+                string text = Encoding.UTF8.GetString(Recorded(Path.Combine(server.Record, "printer", "job-1.bin")));
+                Assert.Contains("抹零金额:3\n优惠活动:5\n优惠券优惠:4\n", text);
+            }
+        }
+
         /// <summary>With the cloud service down, printer One's cloud print fails and printer Two still prints.</summary>
         [Fact]
         public void TicketPrintOnline_WithTheCloudServiceDown_StillPrintsOnPrinterTwo()
@@ -435,6 +450,21 @@ namespace poscashier.Tests
                 for (int i = 0; i < 50 && !LoggedError("获取打印内容-GetPrintTicketMsg"); i++)
                     Thread.Sleep(200);
                 Assert.True(LoggedError("获取打印内容-GetPrintTicketMsg"));
+            }
+        }
+
+        /// <summary>A store statement the network printer can't finish (no statement settings) is logged, not dropped silently.</summary>
+        [Fact]
+        public void UserGMShiftTurnoverPrint_OnTheNetworkPrinter_LogsAStatementItCannotFinish()
+        {
+            using (var server = new StubServer())
+            {
+                PrinterOneNetwork(server, "6");
+
+                new Frmposcashier("https://cashier.example").UserGMShiftTurnoverPrint("{\"ShopName\":\"门店\",\"MasterName\":\"店长\"}");
+
+                Recorded(Path.Combine(server.Record, "printer", "job-1.bin"));
+                Assert.True(LoggedError("门店交班单网口打印"));
             }
         }
     }
