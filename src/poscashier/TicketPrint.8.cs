@@ -640,10 +640,10 @@ namespace poscashier
             //支付方式描述
             string payDescribe = string.Empty;
             // ExchangeType 3 prints "免费" and never reads Payments. Every other value walks
-            // Payments, so Payments must not be null then.
+            // Payments; a missing list gives no payment lines.
             if(order.ExchangeType != 3)
             {
-                foreach (OrderPaymentPrintOutputDto pay in order.Payments)
+                foreach (OrderPaymentPrintOutputDto pay in order.Payments ?? new List<OrderPaymentPrintOutputDto>())
                 {
                     // A WeChat payment of zero or less under ExchangeType 1 is shown as "-"
                     // instead of a name and amount. Entries are appended in order, so several

@@ -57,7 +57,7 @@ namespace poscashier
                         {
                             PrintText("券包明细：\n", ref stream);
                             int buyNum = 1;
-                            if (item.ExchangeConpon != null)
+                            if (!string.IsNullOrEmpty(item.ExchangeConpon))
                             {
                                 // ExchangeConpon is a JSON list; only the first entry's
                                 // ExchangeNum is used as the bundle count, and it multiplies each

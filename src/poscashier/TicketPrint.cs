@@ -678,7 +678,7 @@ namespace poscashier
                                         // the factor stays 1.
                                         int multiplier = 1;
 
-                                        if (item.ExchangeConpon != null)
+                                        if (!string.IsNullOrEmpty(item.ExchangeConpon))
                                         {
                                             // ExchangeConpon is a JSON list. Only the first
                                             // entry's ExchangeNum is used as the factor.
@@ -733,10 +733,10 @@ namespace poscashier
 
                         string way = string.Empty;//支付方式
                         // ExchangeType 3 on the order is printed as "免费" with no payment lines.
-                        // For any other type, Payments is read here without a null check.
+                        // For any other type, a missing Payments list gives no payment lines.
                         if(ticketMsg.order.ExchangeType != 3)
                         {
-                            foreach (OrderPaymentPrintOutputDto opay in ticketMsg.order.Payments)
+                            foreach (OrderPaymentPrintOutputDto opay in ticketMsg.order.Payments ?? new List<OrderPaymentPrintOutputDto>())
                             {
                                 // For a money-only redemption (ExchangeType 1), a WeChat payment
                                 // of zero or less prints "-" instead of a zero amount.

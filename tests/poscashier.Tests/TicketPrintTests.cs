@@ -389,6 +389,36 @@ namespace poscashier.Tests
             Assert.Equal(3, (int)triplicate["TriplicateTicketCount"]);
         }
 
+        /// <summary>A coupon bundle whose exchange coupon is empty, in a redemption with no payments list, prints whole on both printers.</summary>
+        [Fact]
+        public void TicketPrint_ARedemptionWithAnEmptyExchangeCouponAndNoPayments_PrintsTheWholeTicket()
+        {
+            using (var server = new StubServer())
+            {
+                PrinterOneDriver();
+                Setting.IsOpenTwoPrint = 1;
+                Setting.TwoType = 2;
+                Setting.TwoPrintIp = "127.0.0.1," + server.PrinterPort;
+                Setting.TwoPrintNum = 1;
+                Setting.TwoSize = 32;
+                string bill = Marker();
+                DateTime since = DateTime.UtcNow.AddSeconds(-1);
+
+                new Frmposcashier("https://cashier.example").TicketPrint("{\"template\":{\"top\":[{\"name\":\"单号\",\"value\":\"" + bill + "\"}]," +
+                    "\"footer\":{\"value\":\"谢谢惠顾\"}},\"order\":{\"TotalNum\":1,\"ExchangeType\":1},\"details\":[{\"GoodsName\":\"券包A\",\"GoodsType\":7," +
+                    "\"Number\":1,\"ExchangeType\":1,\"TotalMoney\":5,\"ExchangeConpon\":\"\",\"ConponDetail\":[{\"ConponName\":\"满10减2\",\"ExchangeNum\":2}]}]}", 4);
+
+                string text = Pdfs(since, bill)[0];
+                Assert.Contains("满10减2×2", text);
+                Assert.Contains("支付方式:", text);
+                Assert.Contains("谢谢惠顾", text);
+                text = Encoding.UTF8.GetString(Recorded(Path.Combine(server.Record, "printer", "job-1.bin")));
+                Assert.Contains("  满10减2×2\n", text);
+                Assert.Contains("支付方式:\n", text);
+                Assert.Contains("谢谢惠顾", text);
+            }
+        }
+
         [Fact]
         public void UserShiftTurnoverPrint_OnTheNetworkPrinter_PrintsTheActivityDiscountAsThePageDoes()
         {
