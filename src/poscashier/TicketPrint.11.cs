@@ -294,13 +294,15 @@ namespace poscashier
 
                 //内容打印
                 PrintTicketMsg_Tag(ticketMsg, pageWidth, 2, print, ref stream);
-
-                // The handle is closed after all content has been written.
-                DllClass.uniClose(print);
             }
             catch (Exception ex)
             {
                 LoggerHelper.Error("标签指令打印异常-UniPrint_Tag：" + ex.Message, ex);
+            }
+            finally
+            {
+                // The handle is closed after the content is written, or after a failed write.
+                DllClass.uniClose(print);
             }
         }
 
@@ -496,8 +498,9 @@ namespace poscashier
                     bytes = Convert.FromBase64String(content);
                     MemoryStream ms = new MemoryStream(bytes);
                     Bitmap image = new Bitmap(ms);
-                    ms.Close();
                     image = new TicketPrint().ToGrey(image);
+                    // The stream stays open while the Bitmap read from it is converted.
+                    ms.Close();
                     image = new TicketPrint().Thresholding(image);
                     bytes = new TicketPrint().draw2PxPoint(image);
                     break;

@@ -48,9 +48,9 @@ namespace poscashier
                     bytes = Convert.FromBase64String(data.template.logo.value);
                     MemoryStream ms = new MemoryStream(bytes);
                     Bitmap bitmap = new Bitmap(ms);
-                    ms.Close();
                     //转换为2点法的点控制数据
                     bytes = draw2PxPoint(bitmap);
+                    ms.Close();
                     stream.Write(bytes, 0, bytes.Length);
                     NextLine(ref stream);
                 }
@@ -167,9 +167,9 @@ namespace poscashier
                     bytes = Convert.FromBase64String(data.template.qrcode.value);
                     MemoryStream ms = new MemoryStream(bytes);
                     Bitmap bitmap = new Bitmap(ms);
-                    ms.Close();
                     //转换为2点法的点控制数据
                     bytes = draw2PxPoint(bitmap);
+                    ms.Close();
                     stream.Write(bytes, 0, bytes.Length);
                 }
                 // Support text gets two blank lines above it to set it apart from the QR code or
@@ -243,9 +243,9 @@ namespace poscashier
                     bytes = Convert.FromBase64String(ticketMsg.template.logo.value);
                     MemoryStream ms = new MemoryStream(bytes);
                     Bitmap bitmap = new Bitmap(ms);
-                    ms.Close();
                     //将彩色图片转换为灰度图片
                     bitmap = ToGrey(bitmap);
+                    ms.Close();
                     //将灰度图位图转为二值图位图
                     bitmap = Thresholding(bitmap);
                     //转换为2点法的点控制数据
@@ -377,9 +377,9 @@ namespace poscashier
                     bytes = Convert.FromBase64String(ticketMsg.template.qrcode.value);
                     MemoryStream ms = new MemoryStream(bytes);
                     Bitmap bitmap = new Bitmap(ms);
-                    ms.Close();
                     //将彩色图片转换为灰度图片
                     bitmap = ToGrey(bitmap);
+                    ms.Close();
                     //将灰度图位图转为二值图位图
                     bitmap = Thresholding(bitmap);
                     //转换为2点法的点控制数据
