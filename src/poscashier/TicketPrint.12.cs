@@ -678,13 +678,12 @@ namespace PosCashier
                                 DateTime start = StringExtension.ToDateTime(StringExtension.ToDate(startTime.ToString()), now);
                                 DateTime end = StringExtension.ToDateTime(StringExtension.ToDate(endTme.ToString()), now);
                                 TimeSpan ts2 = end.Subtract(start);
-                                // Hours are shown only above one full hour, rounded by "f0". For
-                                // 1h40m, TotalHours is 1.67, which prints as "2时40分": the hours
-                                // are rounded up while the minutes remain. Exactly one hour prints
-                                // nothing.
-                                if (ts2.TotalHours > 1)
+                                // Hours are shown from one full hour on, as whole hours. For 1h40m,
+                                // TotalHours is 1.67, which prints as "1时40分"; exactly one hour
+                                // prints "1时".
+                                if (ts2.TotalHours >= 1)
                                 {
-                                    durationShow += ts2.TotalHours.ToString("f0") + "时";
+                                    durationShow += ((int)ts2.TotalHours).ToString() + "时";
                                 }
                                 // Minutes come from the Minutes component (0 to 59), not from the
                                 // total. A booking shorter than one minute shows an empty
@@ -1462,10 +1461,10 @@ namespace PosCashier
                 {
                     strings.Add(text.Substring(miny));
                 }
-                else if (miniy + 1 < text.Length && text.Substring(miniy, 2) == "\\r\\n\\")
+                else if (miniy + 1 < text.Length && text.Substring(miniy, 2) == "\r\n")
                 {
                     strings.Add(text.Substring(miny, miniy - miny));
-                    i = i + 2;
+                    i = i + 1;
                     miniy = miny = miniy + 2;
                 }
                 else if (graphic.MeasureString(text.Substring(miny, miniy - miny + 1), font).Width > width)

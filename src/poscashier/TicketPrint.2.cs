@@ -421,7 +421,7 @@ namespace poscashier
             // including, the character being checked.
             int cut = 0;  //截取的起始位置
             int position = 0;  //截取长度
-            const string STATEMENT = "\\r\\n\\";
+            const string STATEMENT = "\r\n";
             int length = text.Length;
             List<string> rows = new List<string>();
             for (int i = 0; i < length; i++)
@@ -438,10 +438,10 @@ namespace poscashier
                     if (position + 1 < text.Length && text.Substring(position, 2) == STATEMENT)  //换行情况
                     {
                         rows.Add(text.Substring(cut, position - cut));
-                        // Skips past the marker so it is not printed. The loop's own i++ then
-                        // moves forward one more.
-                        i = position = i + 2;
-                        cut = position;
+                        // Skips past the marker so it is not printed: the loop's own i++ then
+                        // moves to the character after it, where the next row starts.
+                        i = position = i + 1;
+                        cut = position + 1;
                     }
                     else if (graphic.MeasureString(text.Substring(cut, position - cut + 1), font).Width > width - 15)   //不足一行情况
                     {
