@@ -781,9 +781,8 @@ namespace poscashier
                     PrintText((String.Format("{0}:{1}\n", "扣除积分", order.ChangePoint.RemoveZero())).SubStringByByte(pageWidth, "..."), ref stream);
                     break;
                 default://清零
-                    // Clearing has no amount and no trailing newline, so the balance line that
-                    // follows is printed on the same line.
-                    PrintText("积分清零", ref stream);
+                    // Clearing has no amount; the balance line follows on its own line.
+                    PrintText("积分清零\n", ref stream);
                     break;
             }
 

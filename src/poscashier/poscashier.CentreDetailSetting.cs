@@ -12,9 +12,9 @@ namespace poscashier
             // columns, prints units and combo details, and tries one-line layout until stored
             // values replace them.
             GoodsNameShow = 1;
-            // This is a 0/1 switch like the others, not a point size; 9 selects title-sized names,
-            // while the size fields left unset stay 0, meaning 9-point text.
-            GoodsNameSize = 9;
+            // This is a 0/1 switch like the others, not a point size; 0 keeps names at 9-point text,
+            // as the size fields left unset do.
+            GoodsNameSize = 0;
             PriceShow = 1;
             NumberShow = 1;
             SubtotalShow = 1;
