@@ -474,6 +474,7 @@ namespace poscashier.Tests
                 Directory.CreateDirectory(Path.Combine(server.Root, "orders"));
                 File.WriteAllText(Path.Combine(server.Root, "orders", "XS0005.json"), "{");
                 PrinterOneNetwork(server, "1");
+                Log.Clear();
 
                 new Frmposcashier("https://cashier.example").TicketPrint_Tag("XS0005", 2, 0, "C001", "S001");
 
@@ -490,6 +491,7 @@ namespace poscashier.Tests
             using (var server = new StubServer())
             {
                 PrinterOneNetwork(server, "6");
+                Log.Clear();
 
                 new Frmposcashier("https://cashier.example").UserGMShiftTurnoverPrint("{\"ShopName\":\"门店\",\"MasterName\":\"店长\"}");
 
