@@ -76,6 +76,8 @@ namespace PosCashier
         /// <param name="Goods"></param>
         public void form_SetShowData(List<ShowGoods> Goods)
         {
+            if (Goods == null)
+                Goods = new List<ShowGoods>();
             this.lbxShoppingCart_ShowGoodsList.Template = typeof(Templates.ShowGoodsListItemTemplate);
             this.lbxShoppingCart_ShowGoodsList.DataSource = Goods;
             this.lbxShoppingCart_ShowGoodsList.DataBind();
@@ -116,7 +118,12 @@ namespace PosCashier
                 foreach (var item in q)
                 {
                     var img = GlobalSettings.CashierSetting.ImageDomain + item.FileUrl;
-                    filelist.Add(System.Drawing.Image.FromStream(System.Net.WebRequest.Create(img).GetResponse().GetResponseStream()));
+                    using (System.Net.WebResponse response = System.Net.WebRequest.Create(img).GetResponse())
+                    {
+                        System.IO.MemoryStream stream = new System.IO.MemoryStream();
+                        response.GetResponseStream().CopyTo(stream);
+                        filelist.Add(System.Drawing.Image.FromStream(stream));
+                    }
                 }
                 if (filelist != null && filelist.Count > 0)
                 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.IO;
 using System.Net;
 using System.Windows.Forms;
 using System.Drawing;
@@ -69,11 +70,13 @@ namespace poscashier
 
         public void form_SetShowData(List<ShowGoods> Goods, string disMoney = "", string payMoeny = "")
         {
+            if (Goods == null)
+                Goods = new List<ShowGoods>();
             lbxShoppingCart_ShowGoodsList.Template = typeof(Templates.ShowGoodsListItemTemplate);
             lbxShoppingCart_ShowGoodsList.DataSource = Goods;
             lbxShoppingCart_ShowGoodsList.DataBind();
-            // Goods must not be null here. Counts below 10 get a leading zero: 5 gives "共05项", 12
-            // gives "共12项".
+            // A null Goods shows as an empty cart. Counts below 10 get a leading zero: 5 gives "共05项",
+            // 12 gives "共12项".
             btnTotalNum.Text = string.Format("共{0}项", Goods.Count > 9 ? Goods.Count.ToString() : Goods.Count.ToString().PadLeft(2, '0'));
             if (string.IsNullOrEmpty(disMoney) && string.IsNullOrEmpty(payMoeny))
             {
@@ -125,7 +128,13 @@ namespace poscashier
                 foreach (var item in imgs)
                 {
                     // One failing download skips the remaining images and the interval below.
-                    filelist.Add(Image.FromStream(WebRequest.Create(GlobalSettings.CashierSetting.ImageDomain + item.FileUrl).GetResponse().GetResponseStream()));
+                    using (WebResponse response = WebRequest.Create(GlobalSettings.CashierSetting.ImageDomain + item.FileUrl).GetResponse())
+                    {
+                        // The image keeps reading its stream, so it gets a copy that outlives the response.
+                        MemoryStream stream = new MemoryStream();
+                        response.GetResponseStream().CopyTo(stream);
+                        filelist.Add(Image.FromStream(stream));
+                    }
                 }
                 if (filelist != null && filelist.Count > 0)
                 {

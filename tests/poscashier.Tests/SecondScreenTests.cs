@@ -63,6 +63,19 @@ namespace poscashier.Tests
         }
 
         [Fact]
+        public void CartWithoutDetailsEmptiesTheRowsAndTheTotals()
+        {
+            var form = FormWithSecondScreen();
+            form.ShowShoppingCart("{\"details\":[{\"GoodsName\":\"可乐\",\"Qty\":2,\"TotalMoney\":6}]}");
+
+            form.ShowShoppingCart("{\"details\":null}");
+
+            Assert.Empty(Rows(form));
+            Assert.Equal("共00项", Text(form.SecondaryScreenPointListFrm, "btnTotalNum"));
+            Assert.Equal("应付：0.00元", Text(form.SecondaryScreenPointListFrm, "btnTotalMoney"));
+        }
+
+        [Fact]
         public void SetCashierSetting_OpensTheSecondWindowOnTheSecondScreenOnlyWhenTheViceScreenIsOn()
         {
             Assert.Equal(2, Screen.AllScreens.Length);
