@@ -27,12 +27,15 @@ namespace poscashier
         {
             if (string.IsNullOrWhiteSpace(content))
                 return;
-            if (speckList == null)
+            lock (obj)
             {
-                speckList = new Queue<string>();
-                StartProcess();//开启语音播报
+                if (speckList == null)
+                {
+                    speckList = new Queue<string>();
+                    StartProcess();//开启语音播报
+                }
+                speckList.Enqueue(content);//队列添加
             }
-            speckList.Enqueue(content);//队列添加
         }
 
         /// <summary>
@@ -47,11 +50,17 @@ namespace poscashier
                 {
                     if (speckList != null && speckList.Count > 0)
                     {
-                        sendSound(speckList.Dequeue());
-                        if (speckList.Count == 0)
+                        string sound;
+                        lock (obj)
+                            sound = speckList.Dequeue();
+                        sendSound(sound);
+                        lock (obj)
                         {
-                            speckList = null;//注意空指针
-                            return;
+                            if (speckList.Count == 0)
+                            {
+                                speckList = null;//注意空指针
+                                return;
+                            }
                         }
                     }
                 }
