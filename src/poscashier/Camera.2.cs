@@ -185,6 +185,7 @@ namespace PosCashier
                 {
                     flag = 0;
                     //给NewFrame事件绑定视频图片获取函数
+                    videoSource.NewFrame -= new NewFrameEventHandler(videoSource_NewFrame);
                     videoSource.NewFrame += new NewFrameEventHandler(videoSource_NewFrame);
                     //睡眠1秒，等待截取视频图片
                     Thread.Sleep(1000);
@@ -213,12 +214,12 @@ namespace PosCashier
                 base64 = ImgToBase64String(image);
                 // Names have one-second resolution, so two snapshots in the same second write to
                 // the same file.
-                img = dirc + DateTime.Now.ToString("yyyyMMddhhmmss") + ".jpg";
+                img = dirc + DateTime.Now.ToString("yyyyMMddHHmmss") + ".jpg";
                 image.Save(Application.StartupPath + img);
                 flag = 1;
                 ShowImage();
             }
-
+            image.Dispose();
         }
 
         private string ImgToBase64String(Bitmap bmp)
@@ -245,8 +246,8 @@ namespace PosCashier
 
         private void ShowImage()
         {
-            // Called from the capture thread; Invoke hands the work to the UI thread and waits for
-            // it.
+            // Called from the capture thread; BeginInvoke hands the work to the UI thread without
+            // waiting, as Camera_FormClosing may be waiting there for the capture thread.
             if (!this.InvokeRequired)
             {
                 pictureBox_Show.Visible = true;
@@ -260,7 +261,7 @@ namespace PosCashier
             else
             {
                 ShowImageDelegate SID = new ShowImageDelegate(ShowImage);
-                this.Invoke(SID);
+                this.BeginInvoke(SID);
             }
         }
 

@@ -184,8 +184,8 @@ namespace poscashier
         try
         {
           flag = 0;
-          // Each click adds another handler without removing the old one, so later frames reach
-          // several handlers; the flag check limits saving to one per armed click.
+          // The handler of an earlier click is removed first, so each frame reaches it once.
+          videoSource.NewFrame -= new NewFrameEventHandler(videoSource_NewFrame);
           videoSource.NewFrame += new NewFrameEventHandler(videoSource_NewFrame);
           // Blocks the UI thread for a second while the capture thread delivers a frame.
           Thread.Sleep(1000);
@@ -213,9 +213,8 @@ namespace poscashier
       if (flag == 0)
       {
         base64 = ImgToBase64String(bitmap);
-        // Name has second resolution, e.g. 20240105031522.jpg; "hh" is a 12-hour clock, so morning
-        // and afternoon shots at the same time share a name.
-        img = dirc + DateTime.Now.ToString("yyyyMMddhhmmss") + ".jpg";
+        // Name has second resolution on a 24-hour clock, e.g. 20240105151522.jpg.
+        img = dirc + DateTime.Now.ToString("yyyyMMddHHmmss") + ".jpg";
         bitmap.Save(Application.StartupPath + img);
 
         flag = 1;
@@ -223,6 +222,7 @@ namespace poscashier
         // Runs on the capture thread; ShowImage marshals to the UI thread.
         ShowImage();
       }
+      bitmap.Dispose();
     }
 
     #region 字符与图片互转
@@ -269,8 +269,9 @@ namespace poscashier
       else
       {
         ShowImageDelegate deleg = new ShowImageDelegate(this.ShowImage);
-        // Invoke is synchronous, so the capture thread waits until the UI is updated.
-        this.Invoke(deleg);
+        // BeginInvoke does not wait: Camera_FormClosing may be waiting on the UI thread for the
+        // capture thread to stop.
+        this.BeginInvoke(deleg);
       }
     }
 

@@ -16,9 +16,10 @@ namespace poscashier.Tests
     {
         /// <summary>
         /// Runs <paramref name="openCamera"/> with POS_DEVICES set to <paramref name="devices"/>; while the camera
-        /// window is open a timer clicks 拍照 and, once the photo shows, 选定. Returns what the page was sent.
+        /// window is open a timer clicks 拍照 and, once the photo shows, 选定 (or, with <paramref name="close"/>,
+        /// closes the window right after 拍照). Returns what the page was sent.
         /// </summary>
-        private static string Run(string devices, Action openCamera)
+        private static string Run(string devices, Action openCamera, bool close = false)
         {
             var timer = new Timer { Interval = 200 };
             bool taken = false;
@@ -30,7 +31,7 @@ namespace poscashier.Tests
                 var take = (Button)form.Controls["btn_Camera"];
                 var select = (Button)form.Controls["btn_Selected"];
                 if (++ticks > 100) form.Close();
-                else if (!taken) { taken = true; take.PerformClick(); }
+                else if (!taken) { taken = true; take.PerformClick(); if (close) form.Close(); }
                 else if (select.Enabled) { timer.Stop(); select.PerformClick(); }
             };
             Environment.SetEnvironmentVariable("POS_DEVICES", devices);
@@ -88,6 +89,25 @@ namespace poscashier.Tests
             using (var file = Image.FromFile(saved))
                 Assert.Equal(new Size(320, 240), file.Size);
             File.Delete(saved);
+        }
+
+        [Fact]
+        public void ClosingRightAfterTheClickEndsTheWindow()
+        {
+            string devices = NewFolder();
+            using (var picture = new Bitmap(320, 240))
+                picture.Save(Path.Combine(devices, "camera.jpg"), ImageFormat.Jpeg);
+
+            DateTime start = DateTime.Now.AddSeconds(-1);
+            TextWriter stdout = Console.Out;
+            var thread = new System.Threading.Thread(() => Run(devices, () => Browser.Page<pages.addMember>("addMember.html").OpenCamera(), true)) { IsBackground = true };
+            thread.Start();
+
+            bool ended = thread.Join(20000);
+            Console.SetOut(stdout);
+            Assert.True(ended);
+            foreach (string photo in Directory.GetFiles(Path.Combine(Application.StartupPath, "UserFace"), "*.jpg").Where(f => File.GetLastWriteTime(f) >= start))
+                File.Delete(photo);
         }
 
         [Fact]
