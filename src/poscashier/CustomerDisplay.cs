@@ -62,6 +62,7 @@ namespace poscashier
             LED8C_Lib.VFD8C_LED8C_Clear();
             if (!LED8C_Lib.VFD8C_LED8C_DisplayNum(data.ToString()))
             {
+                LED8C_Lib.VFD8C_LED8C_CloseCom();
                 throw new Exception("无法写入客显，请确认客显是否运行正常。");
             }
             LED8C_Lib.VFD8C_LED8C_CloseCom();
@@ -90,6 +91,7 @@ namespace poscashier
             decimal value = Math.Round(data, 2, MidpointRounding.AwayFromZero);
             if (!LED8C_Lib.VFD8C_LED8C_DisplayNum(value.ToString("0.00")))
             {
+                LED8C_Lib.VFD8C_LED8C_CloseCom();
                 throw new Exception("无法写入客显，请确认客显是否运行正常。");
             }
             LED8C_Lib.VFD8C_LED8C_CloseCom();
@@ -121,6 +123,7 @@ namespace poscashier
             decimal value = Math.Round(data, 2, MidpointRounding.AwayFromZero);
             if (!LED8C_Lib.VFD8C_LED8C_DisplayNum(value.ToString("0.00")))
             {
+                LED8C_Lib.VFD8C_LED8C_CloseCom();
                 throw new Exception("无法写入客显，请确认客显是否运行正常。");
             }
             LED8C_Lib.VFD8C_LED8C_CloseCom();
