@@ -2,6 +2,7 @@ using DSkin.DirectUI;
 using DSkin.Forms;
 using DSkin.Win32;
 using System.Windows.Forms;
+using System.Web;
 
 
 namespace poscashier.pages
@@ -19,6 +20,7 @@ namespace poscashier.pages
             cameraFrm.CameraPhotoErrorMsg += cameraFrm_CameraPhotoErrorMsg;
             cameraFrm.CameraPhotoSelected += cameraFrm_CameraPhotoSelected;
             cameraFrm.ShowDialog();
+            cameraFrm.Dispose();
         }
 
         /// <summary>
@@ -35,7 +37,7 @@ namespace poscashier.pages
         /// <param name="msg"></param>
         private void cameraFrm_CameraPhotoErrorMsg(string msg)
         {
-            this.InvokeJS("$.luck.error(\"" + msg + "\")");
+            this.InvokeJS("$.luck.error(\"" + HttpUtility.JavaScriptStringEncode(msg) + "\")");
         }
     }
 }
