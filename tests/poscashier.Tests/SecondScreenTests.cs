@@ -1,3 +1,6 @@
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -73,6 +76,23 @@ namespace poscashier.Tests
             Assert.Empty(Rows(form));
             Assert.Equal("共00项", Text(form.SecondaryScreenPointListFrm, "btnTotalNum"));
             Assert.Equal("应付：0.00元", Text(form.SecondaryScreenPointListFrm, "btnTotalMoney"));
+        }
+
+        [Fact]
+        public void EachImageAdvertIsShown()
+        {
+            using (var server = new StubServer())
+            {
+                for (int i = 1; i <= 4; i++)
+                    using (var picture = new Bitmap(64, 48))
+                        picture.Save(Path.Combine(server.Root, "ad" + i + ".png"), ImageFormat.Png);
+                var form = new Frmposcashier("https://cashier.example");
+                form.SetCashierSetting(Setting.Replace("http://127.0.0.1:9", server.Url).Replace("[]", "[" + string.Join(",",
+                    Enumerable.Range(1, 4).Select(i => "{\"AdvertType\":1,\"FileUrl\":\"/ad" + i + ".png\"}")) + "]"));
+
+                Assert.Equal(4, ((DSkin.Controls.DSkinPictureBox)form.SecondaryScreenPointListFrm.Controls.Find("picImg", true).Single()).Images.Length);
+                form.SecondaryScreenPointListFrm.Close();
+            }
         }
 
         [Fact]
