@@ -771,6 +771,7 @@ namespace poscashier
             cameraFrm.CameraPhotoErrorMsg += new CameraPhotoErrorMsgHandler(cameraFrm_CameraPhotoErrorMsg);
             cameraFrm.CameraPhotoSelected += new CameraPhotoSelectedHandler(cameraFrm_CameraPhotoSelected);
             cameraFrm.ShowDialog();
+            cameraFrm.Dispose();
         }
 
         void cameraFrm_CameraPhotoSelected(string base64)
@@ -780,7 +781,7 @@ namespace poscashier
 
         void cameraFrm_CameraPhotoErrorMsg(string msg)
         {
-            InvokeJS("$.luck.error(\"" + msg + "\")");
+            InvokeJS("$.luck.error(\"" + HttpUtility.JavaScriptStringEncode(msg) + "\")");
         }
         #endregion
 

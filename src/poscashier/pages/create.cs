@@ -20,6 +20,7 @@ namespace poscashier.pages
             cameraFrm.CameraPhotoErrorMsg += cameraFrm_CameraPhotoErrorMsg;
             cameraFrm.CameraPhotoSelected += cameraFrm_CameraPhotoSelected;
             cameraFrm.ShowDialog();
+            cameraFrm.Dispose();
         }
        private void cameraFrm_CameraPhotoSelected(string base64)
         {
