@@ -41,8 +41,7 @@ namespace poscashier.Tests
             string log = Path.Combine(folder, "AutoUpdate.log");
             for (int i = 0; i < 100 && !File.Exists(log); i++)
                 Thread.Sleep(100);
-            // The updater ends right after its log line; a process that ends while the next start lists the
-            // processes makes that start fail (Program.Main), so let it end first.
+            // The updater ends right after its log line; let it end first.
             Thread.Sleep(1000);
             Assert.Contains("AutoUpdate 1.2.0.0 started", File.ReadAllText(log));
             Assert.Contains("IsUpdate=0", File.ReadAllText(Path.Combine(folder, "config.ini")));
