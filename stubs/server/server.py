@@ -2,8 +2,8 @@
 # Stand-in for the vendor's servers that the cashier program calls (the network list and its
 # ApiTest, the ticket service NewPrintTicket, the cloud print service CloudPrint, the download
 # site of update files, advert pictures and sounds), and for a network ESC/POS receipt printer.
-# Written from the callers in src/poscashier (FrmPosCashier.GetUrlItem, TicketPrint.10/.11,
-# TicketPrint.4/.7, DownLoadUpdate); standard library only.
+# Written from the callers in src/poscashier (FrmPosCashier.GetUrlItem, TicketPrint.Tag/.TagPrinters,
+# TicketPrint.GMShiftTurnOver/.Online, DownLoadUpdate); standard library only.
 #
 #   python3 server.py HTTP_PORT PRINTER_PORT ROOT [RECORD]
 #
@@ -43,7 +43,7 @@ def money(v):
 
 
 def ticket_lines(order, cols, line_num, cut):
-    """The tagged lines of a ticket for an order, as TicketPrint.11 reads them."""
+    """The tagged lines of a ticket for an order, as TicketPrint.TagPrinters reads them."""
     lines = ["<LOG>"]
     lines.append("<BC>%s</BC><BR>" % order.get("ShopName", ""))
     lines.append("<C>单号:%s</C><BR>" % order.get("BillCode", ""))

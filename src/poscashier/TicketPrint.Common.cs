@@ -81,16 +81,6 @@ namespace poscashier
         /// </summary>
         private const string FontName = "黑体";
 
-        /// <summary>
-        /// 二倍高字体的字号；TicketPrint.9 也拿它作时间文本里第一个冒号的位置
-        /// </summary>
-        private const int SecondaryFontSize = 13;
-
-        /// <summary>
-        /// 大字体的字号；TicketPrint.9 也拿它作时间文本里第二个冒号的位置
-        /// </summary>
-        private const int BigFontSize = 16;
-
         #endregion
 
         #region 构造函数

@@ -133,13 +133,11 @@ namespace poscashier
                     PrintText(((String.Format("{0}:{1}\n", "场地", item.VenueName)).SubStringByByte(pageWidth, "...")), ref stream);
                     // StartTime is assumed to print as a 14-digit yyyyMMddHHmmss number; each
                     // Insert shifts later positions by one, so 4, 7 and 10 place the date
-                    // separators and the two colon offsets reuse the SecondaryFontSize and
-                    // BigFontSize values as character positions. Changing either font constant
-                    // moves the colons here too.
-                    PrintText(((String.Format("{0}:{1}\n", "开始时间", item.StartTime.ToString().Insert(4, "-").Insert(7, "-").Insert(10, " ").Insert(SecondaryFontSize, ":").Insert(BigFontSize, ":"))).SubStringByByte(pageWidth, "...")), ref stream);
+                    // separators and the space, and 13 and 16 the two colons.
+                    PrintText(((String.Format("{0}:{1}\n", "开始时间", item.StartTime.ToString().Insert(4, "-").Insert(7, "-").Insert(10, " ").Insert(13, ":").Insert(16, ":"))).SubStringByByte(pageWidth, "...")), ref stream);
                     // Same positional formatting as the start time; EndTime must also be a
                     // 14-digit number or Insert throws when an index passes the string length.
-                    PrintText(((String.Format("{0}:{1}\n", "结束时间", item.EndTime.ToString().Insert(4, "-").Insert(7, "-").Insert(10, " ").Insert(SecondaryFontSize, ":").Insert(BigFontSize, ":"))).SubStringByByte(pageWidth, "...")), ref stream);
+                    PrintText(((String.Format("{0}:{1}\n", "结束时间", item.EndTime.ToString().Insert(4, "-").Insert(7, "-").Insert(10, " ").Insert(13, ":").Insert(16, ":"))).SubStringByByte(pageWidth, "...")), ref stream);
 
                     if (!string.IsNullOrEmpty(item.OutTimeLength))
                     {
