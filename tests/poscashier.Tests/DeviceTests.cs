@@ -35,7 +35,7 @@ namespace poscashier.Tests
             for (int i = 0; i < 100; i++, Thread.Sleep(100))
             {
                 string file = Directory.GetFiles(Devices, "label-" + vid + "-" + pid + "-*.prn").FirstOrDefault();
-                string text = file == null ? "" : File.ReadAllText(file).Replace("\n", "\n");
+                string text = file == null ? "" : File.ReadAllText(file);
                 if (text.Contains(last))
                     return text;
             }
