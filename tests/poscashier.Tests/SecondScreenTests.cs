@@ -12,13 +12,13 @@ namespace poscashier.Tests
     /// </summary>
     public class SecondScreenTests
     {
-        private const string Setting = "{\"IsEnableViceScreen\":1,\"IsEnableShoppingCart\":1,\"IsFixedShoppingCart\":1,\"IsEnableAudio\":0,\"PictureSwitchTime\":3,\"ImageDomain\":\"http://127.0.0.1:9\",\"CashierAdverts\":[]}";
+        private const string SecondScreenSetting = "{\"IsEnableViceScreen\":1,\"IsEnableShoppingCart\":1,\"IsFixedShoppingCart\":1,\"IsEnableAudio\":0,\"PictureSwitchTime\":3,\"ImageDomain\":\"http://127.0.0.1:9\",\"CashierAdverts\":[]}";
 
         /// <summary>The main window with its second-screen window opened by SetCashierSetting (two screens).</summary>
         private static Frmposcashier FormWithSecondScreen()
         {
             var form = new Frmposcashier("https://cashier.example");
-            form.SetCashierSetting(Setting);
+            form.SetCashierSetting(SecondScreenSetting);
             return form;
         }
 
@@ -87,7 +87,7 @@ namespace poscashier.Tests
                     using (var picture = new Bitmap(64, 48))
                         picture.Save(Path.Combine(server.Root, "ad" + i + ".png"), ImageFormat.Png);
                 var form = new Frmposcashier("https://cashier.example");
-                form.SetCashierSetting(Setting.Replace("http://127.0.0.1:9", server.Url).Replace("[]", "[" + string.Join(",",
+                form.SetCashierSetting(SecondScreenSetting.Replace("http://127.0.0.1:9", server.Url).Replace("[]", "[" + string.Join(",",
                     Enumerable.Range(1, 4).Select(i => "{\"AdvertType\":1,\"FileUrl\":\"/ad" + i + ".png\"}")) + "]"));
 
                 Assert.Equal(4, ((DSkin.Controls.DSkinPictureBox)form.SecondaryScreenPointListFrm.Controls.Find("picImg", true).Single()).Images.Length);
@@ -100,7 +100,7 @@ namespace poscashier.Tests
         {
             Assert.Equal(2, Screen.AllScreens.Length);
             var off = new Frmposcashier("https://cashier.example");
-            off.SetCashierSetting(Setting.Replace("\"IsEnableViceScreen\":1", "\"IsEnableViceScreen\":0"));
+            off.SetCashierSetting(SecondScreenSetting.Replace("\"IsEnableViceScreen\":1", "\"IsEnableViceScreen\":0"));
             Assert.Null(off.SecondaryScreenPointListFrm);
 
             var form = FormWithSecondScreen();
