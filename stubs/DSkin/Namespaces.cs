@@ -9,8 +9,3 @@ namespace DSkin.Win32
 {
     internal static class Namespace { }
 }
-
-namespace DSkin.Native
-{
-    internal static class Namespace { }
-}
