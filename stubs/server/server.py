@@ -13,7 +13,7 @@
 # the orders NewPrintTicket prints (an order file that is not JSON gets a plain-text error 500).
 # RECORD (default ROOT/record): cloudprint/job-N.json, one per cloud print job; printer/job-N.bin,
 # the bytes of each printer connection, and job-N.txt, its text.
-import json, os, re, socket, sys, threading, unicodedata
+import json, os, socket, sys, threading, unicodedata
 from http.server import ThreadingHTTPServer, BaseHTTPRequestHandler
 from urllib.parse import urlparse, unquote
 
@@ -39,7 +39,7 @@ def width(s):
 
 
 def money(v):
-    return ("%.2f" % float(v or 0))
+    return "%.2f" % float(v or 0)
 
 
 def ticket_lines(order, cols, line_num, cut):
