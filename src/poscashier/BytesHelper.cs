@@ -22,7 +22,6 @@ namespace poscashier
         public static byte[] GetBytesFromBitMap(Bitmap bitmap, int mode)
         {
             int width = bitmap.Width; int height = bitmap.Height;
-            int[] data = new int[width * height];
             // 图片宽度数据
             byte[] widthBytes = new byte[] { 0x1B, 0x2A, (byte)mode, (byte)(width % 256), (byte)(width / 256) };   //高密度打印只有这一个地方不一样
             // 取颜色灰度值
@@ -92,7 +91,7 @@ namespace poscashier
                 return bytes;
             }
             // Any other mode yields only a line feed (10) and no image.
-            return new byte[] { (byte)10 };
+            return new byte[] { 10 };
         }
 
         /// <summary>
@@ -153,11 +152,11 @@ namespace poscashier
                             bytesList.Add(v);
                         }
                     }
-                    bytesList.Add((byte)10);
+                    bytesList.Add(10);
                 }
                 return bytesList.ToArray();
             }
-            return new byte[] { (byte)10 };
+            return new byte[] { 10 };
         }
 
         /// <summary>
@@ -166,7 +165,7 @@ namespace poscashier
         /// </summary>
         static byte RGB2Gray(int r, int g, int b)
         {
-            return (int)((0.299 * r + 0.587 * g + 0.114 * b)) < 200 ? (byte)1 : (byte)0;
+            return 0.299 * r + 0.587 * g + 0.114 * b < 200 ? (byte)1 : (byte)0;
         }
 
         /// <summary>

@@ -122,7 +122,6 @@ namespace poscashier
                     //  Using a regular expression, we'll search for a four
                     // digit hex number after the 'VID_', and the other four 
                     // digit hex number after 'PID_' in a format of HHHH.
-                    ushort vID, pID;
                     // Only upper-case hex after VID_ and PID_ matches. Without a match, VendorID
                     // and ProductID stay 0.
                     Match matchVPid = Regex.Match(info.PNPDeviceID, @"VID_[0-9|A-F]{4}&PID_[0-9|A-F]{4}");
@@ -131,12 +130,8 @@ namespace poscashier
                         // Offsets follow the fixed shape of the match: vendor hex starts after
                         // "VID_" (index 4) and product hex after "VID_hhhh&PID_" (index 13). The
                         // sample ID gives 0x03F0 = 1008 and 0x0324 = 804.
-                        vID = Convert.ToUInt16(matchVPid.Value.Substring(4, 4), 16);
-                        pID = Convert.ToUInt16(matchVPid.Value.Substring(13, 4), 16);
-
-                        // assign the VendorID and the ProductID
-                        info.VendorID = vID;
-                        info.ProductID = pID;
+                        info.VendorID = Convert.ToUInt16(matchVPid.Value.Substring(4, 4), 16);
+                        info.ProductID = Convert.ToUInt16(matchVPid.Value.Substring(13, 4), 16);
                     }
                     infos.Add(info);
                 }

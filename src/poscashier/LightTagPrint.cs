@@ -215,7 +215,7 @@ namespace poscashier
                         }
                         sb.AppendLine("PRINT 1,1");
                         byte[] buffer = Encoding.Default.GetBytes(sb.ToString());
-                        int j = DllClass.uniWrite(iHandle, buffer, buffer.Length);
+                        DllClass.uniWrite(iHandle, buffer, buffer.Length);
                     }
                     DllClass.uniClose(iHandle);
                 }
@@ -413,7 +413,7 @@ namespace poscashier
 
                         sb.AppendLine("PRINT 1," + Setting.LightTagPrintNum.ToString());
                         byte[] buffer = Encoding.Default.GetBytes(sb.ToString());
-                        int j = DllClass.uniWrite(iHandle, buffer, buffer.Length);
+                        DllClass.uniWrite(iHandle, buffer, buffer.Length);
                     }
                     DllClass.uniClose(iHandle);
                 }

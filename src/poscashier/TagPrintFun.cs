@@ -46,7 +46,7 @@ namespace poscashier
             buffer.AppendLine("TEXT 84,54,\"TSS24.BF2\",0,1,1,\"打印测试页\"");
             buffer.AppendLine("PRINT 1");
             byte[] bufferBytes = Encoding.Default.GetBytes(buffer.ToString());
-            int hr = DllClass.uniWrite(Id, bufferBytes, bufferBytes.Length);
+            DllClass.uniWrite(Id, bufferBytes, bufferBytes.Length);
             DllClass.uniClose(Id);
         }
 
@@ -119,8 +119,7 @@ namespace poscashier
                             // Only the leading digit of size picks the layout: 4030 gives "4" and
                             // takes the wider branch, any size starting with 3 takes the narrow
                             // one.
-                            string str1 = size.ToString().Substring(0, 1);
-                            if ("3".Equals(str1))
+                            if ("3".Equals(size.ToString().Substring(0, 1)))
                             {
                                 if (key.IsBarcode == 1)
                                 {
@@ -226,7 +225,7 @@ namespace poscashier
                         // Prints PrintNum copies of this product's label.
                         buffer.AppendLine("PRINT 1," + item.PrintNum);
                         byte[] bufferBytes = Encoding.Default.GetBytes(buffer.ToString());
-                        int hr = DllClass.uniWrite(printerId, bufferBytes, bufferBytes.Length);
+                        DllClass.uniWrite(printerId, bufferBytes, bufferBytes.Length);
                     }
                     // Skipped when an exception is thrown; the catch then closes the handle.
                     DllClass.uniClose(printerId);

@@ -191,7 +191,7 @@ namespace poscashier
                 // its default size is used.
                 foreach (PaperSize paperSize in _printDocument.PrinterSettings.PaperSizes)
                 {
-                    if (paperSize.Kind.ToString().Equals(PaperKind.A4.ToString()))
+                    if (paperSize.Kind == PaperKind.A4)
                     {
                         _printDocument.DefaultPageSettings.PaperSize = paperSize;
                         break;
@@ -210,10 +210,10 @@ namespace poscashier
                 // one header row and the footer band, divided by the row height. For example, a
                 // height of 1169, margins of 33 each, a row height of 22 and a footer of 50 give
                 // (1169-33-33-22-50)/22 = 46 rows.
-                _printRecordNumber =Convert.ToInt32((_pHeigh - _pTop - _pBottom - _yUnit- TableFootHeight) / _yUnit);
+                _printRecordNumber = (_pHeigh - _pTop - _pBottom - _yUnit- TableFootHeight) / _yUnit;
                 // The first page also loses the title band (HeadHeight) and four more rows for the
                 // top fields, so it always holds at least four rows fewer than a later page.
-                _firstPrintRecordNumber =Convert.ToInt32((_pHeigh - _pTop - _pBottom - HeadHeight - _yUnit- TableFootHeight) / _yUnit)-4;
+                _firstPrintRecordNumber = (_pHeigh - _pTop - _pBottom - HeadHeight - _yUnit- TableFootHeight) / _yUnit - 4;
 
                 foreach (DataRow dr in _dataTable.Rows)
                 {
@@ -238,7 +238,7 @@ namespace poscashier
                     // up, which adds one page for the first page and one for the partly filled page.
                     if ((_dataTable.Rows.Count + twoRowNum + 1 - _firstPrintRecordNumber) % _printRecordNumber == 0)
                     {
-                        _totalPage =Convert.ToInt32((_dataTable.Rows.Count + twoRowNum + 1 - _firstPrintRecordNumber) / _printRecordNumber) + 1;
+                        _totalPage = (_dataTable.Rows.Count + twoRowNum + 1 - _firstPrintRecordNumber) / _printRecordNumber + 1;
                     }
                     else
                     {
@@ -586,9 +586,6 @@ namespace poscashier
                 for (int j = 0; j <= _dataTable.Columns.Count - 1; j++)//打印横向，每个需要打印的尺寸既定
                 {
                     cellText = _dataTable.Columns[j].ColumnName.Trim();
-                    int len =
-                        Convert.ToInt32(
-                            @event.Graphics.MeasureString(cellText, TableFont).Width);
                     @event.Graphics.DrawString(cellText, TableFont, _drawBrush_Black,
                         p + (_xUnit[j] / 2 - Convert.ToInt32(@event.Graphics.MeasureString(cellText, TableFont).Width) / 2),
                         s);
@@ -752,7 +749,7 @@ namespace poscashier
 
                 @event.Graphics.DrawString("合计（大写）：" + ticketMsg.combined.CombinedStr, TableFont, _drawBrush_Black, _pLeft + 10, s);
                 s += _yUnit;
-                r += _yUnit; ;
+                r += _yUnit;
                 @event.Graphics.DrawLine(pen, _pLeft, r, p, r);
                 int widthValue = 0;
                 // widthValue is the combined width of every column except the last two, so the
@@ -777,7 +774,6 @@ namespace poscashier
                 @event.Graphics.DrawLine(pen, p, t, p, r);//右竖线
 
                 r += 20;
-                int robejin = 0;
                 if (ticketMsg.template != null && ticketMsg.template.bottom != null)
                 {
                     if (ticketMsg.template.bottom.Count > 0)
@@ -794,17 +790,14 @@ namespace poscashier
                         }
                         if (lists.Count > 0)
                         {
-                            int _pLeft1 = _pLeft + 10;
                             @event.Graphics.DrawString(lists[0].name + ":" + lists[0].value, TableFont, _drawBrush_Black,
-                          new Point(_pLeft1, r));
+                          new Point(_pLeft + 10, r));
                         }
                         if (lists.Count > 1)
                         {
 
                             int _pMiddleLeft = @event.PageBounds.Width / 2 -Convert.ToInt32(@event.Graphics.MeasureString(lists[1].name + ":" +
                             lists[1].value, TableFont).Width)/2;
-                            robejin += Convert.ToInt32(@event.Graphics.MeasureString(lists[0].name + ":" +
-                             lists[0].value, TableFont).Width) + HeadHeight;
                             @event.Graphics.DrawString(lists[1].name + ":" + lists[1].value, TableFont, _drawBrush_Black,
                           new Point(_pMiddleLeft, r));
                         }
@@ -818,8 +811,6 @@ namespace poscashier
                             {
                                 _pRight -= 80;
                             }
-                            robejin +=Convert.ToInt32(@event.Graphics.MeasureString(lists[1].name + ":" +
-                             lists[1].value, TableFont).Width)+HeadHeight;
                             @event.Graphics.DrawString(lists[2].name + ":" + lists[2].value, TableFont, _drawBrush_Black,
                             new Point(_pRight, r));
                         }
