@@ -18,7 +18,7 @@ namespace poscashier
         public int TotalNum = 0;
         private int WordMaxNum = 35;
         private int twoRowNum = 0;
-        private bool flag = false;
+        private bool wrapMode = false;
         private int TableFootHeight = 50;
         private string _headText = string.Empty;
         private TriplicateMsg ticketMsg;
@@ -27,7 +27,7 @@ namespace poscashier
         private DataTable _dataTable;
         private int _firstPrintRecordNumber;
         private int _pBottom;
-        private int _pHeigh;
+        private int _pHeight;
         private int _pLeft;
         private int _pTop;
         private int _pWidth;
@@ -58,9 +58,9 @@ namespace poscashier
         {
             // Printing runs on a background thread so the caller does not wait, and the thread
             // does not keep the process alive at exit.
-            Thread Ppthread = new Thread(new ThreadStart(PrintOrder));
-            Ppthread.IsBackground = true;
-            Ppthread.Start();
+            Thread thread = new Thread(new ThreadStart(PrintOrder));
+            thread.IsBackground = true;
+            thread.Start();
         }
 
         /// <summary>
@@ -204,16 +204,16 @@ namespace poscashier
                 _pTop = _printDocument.DefaultPageSettings.Margins.Top / 3;
                 _pBottom = _printDocument.DefaultPageSettings.Margins.Bottom / 3;
                 _pWidth = _printDocument.DefaultPageSettings.Bounds.Width;
-                _pHeigh = _printDocument.DefaultPageSettings.Bounds.Height;
+                _pHeight = _printDocument.DefaultPageSettings.Bounds.Height;
                 _xUnit = new int[_dataTable.Columns.Count];
                 // Rows per later page is the page height minus the reduced top and bottom margins,
                 // one header row and the footer band, divided by the row height. For example, a
                 // height of 1169, margins of 33 each, a row height of 22 and a footer of 50 give
                 // (1169-33-33-22-50)/22 = 46 rows.
-                _printRecordNumber = (_pHeigh - _pTop - _pBottom - _yUnit- TableFootHeight) / _yUnit;
+                _printRecordNumber = (_pHeight - _pTop - _pBottom - _yUnit- TableFootHeight) / _yUnit;
                 // The first page also loses the title band (HeadHeight) and four more rows for the
                 // top fields, so it always holds at least four rows fewer than a later page.
-                _firstPrintRecordNumber = (_pHeigh - _pTop - _pBottom - HeadHeight - _yUnit- TableFootHeight) / _yUnit - 4;
+                _firstPrintRecordNumber = (_pHeight - _pTop - _pBottom - HeadHeight - _yUnit- TableFootHeight) / _yUnit - 4;
 
                 foreach (DataRow dr in _dataTable.Rows)
                 {
@@ -242,9 +242,9 @@ namespace poscashier
                     }
                     else
                     {
-                        var pointLength =
+                        var pageCount =
                             Convert.ToDecimal(_dataTable.Rows.Count + twoRowNum + 1 - _firstPrintRecordNumber) / _printRecordNumber + 1;
-                        _totalPage = Convert.ToInt32(Math.Ceiling(pointLength));
+                        _totalPage = Convert.ToInt32(Math.Ceiling(pageCount));
                     }
                 }
                 else
@@ -276,14 +276,14 @@ namespace poscashier
         /// <summary>
         /// 打印页面事件
         /// </summary>
-        /// <param name="sende"></param>
+        /// <param name="sender"></param>
         /// <param name="event"></param>
-        private void PrintDocumentPrintPage(object sende, PrintPageEventArgs @event)
+        private void PrintDocumentPrintPage(object sender, PrintPageEventArgs @event)
         {
             TicketPrint.SetMonoPrintPageUnit(@event.Graphics);
 
-            //用于判断
-            int TotalNumber = 0;
+            // Sum of the column widths, used to centre the table and to place right-hand fields.
+            int tableWidth = 0;
 
             string cellText;
             var sf = new StringFormat { Alignment = StringAlignment.Center };
@@ -318,15 +318,15 @@ namespace poscashier
             }
             //横向总宽是否大于纸张宽度
             int xUnitTotal = 0;
-            flag = false;
+            wrapMode = false;
             foreach (var item in _xUnit)
             {
                 xUnitTotal += item;
-                // Flag turns on wrap mode as soon as the running width reaches the page width less
+                // wrapMode turns on as soon as the running width reaches the page width less
                 // 40 points. It is reset on each page, so every page decides again.
                 if (xUnitTotal >= _pWidth - 40)
                 {
-                    flag = true;
+                    wrapMode = true;
                     break;
                 }
             }
@@ -370,7 +370,7 @@ namespace poscashier
             }
             // In wrap mode the widths are fixed again, with the first two text columns at 400 so
             // that a cut line of WordMaxNum characters fits.
-            if (flag) //换行计算
+            if (wrapMode) //换行计算
             { 
               _xUnit = new int[_dataTable.Columns.Count];
                 var len1 = _dataTable.Columns.Count;
@@ -421,13 +421,13 @@ namespace poscashier
             }
             for (int jj = 0; jj < _xUnit.Length; jj++)
             {
-                TotalNumber += _xUnit[jj];
+                tableWidth += _xUnit[jj];
             }
             #endregion
 
             #region 打印订单及表头
             // The table is centred on the page, so _pLeft depends on the widths settled above.
-            _pLeft = (@event.PageBounds.Width - TotalNumber) / 2;
+            _pLeft = (@event.PageBounds.Width - tableWidth) / 2;
             int p = _pLeft;
             int r = _pTop;
             int s = _pTop + (_yUnit - TableFont.Height) / 2;
@@ -496,7 +496,7 @@ namespace poscashier
                                     ticketMsg.template.top[1].value, TableFont).Width) + 20;
                         @event.Graphics.DrawString(ticketMsg.template.top[2].name + ":" + ticketMsg.template.top[2].value, TableFont,
                             _drawBrush_Black,
-                            new Point(_pLeft + TotalNumber - Convert.ToInt32(@event.Graphics.MeasureString(ticketMsg.template.top[2].name + ":" +
+                            new Point(_pLeft + tableWidth - Convert.ToInt32(@event.Graphics.MeasureString(ticketMsg.template.top[2].name + ":" +
                             ticketMsg.template.top[2].value, TableFont).Width) - 110, _pTop + HeadHeight + il));
                     }
                     else if (topLen > 2)
@@ -507,7 +507,7 @@ namespace poscashier
                                     ticketMsg.template.top[1].value, TableFont).Width) + 20;
                         @event.Graphics.DrawString(ticketMsg.template.top[2].name + ":" + ticketMsg.template.top[2].value, TableFont,
                             _drawBrush_Black,
-                            new Point(_pLeft + TotalNumber - Convert.ToInt32(@event.Graphics.MeasureString(ticketMsg.template.top[2].name + ":" +
+                            new Point(_pLeft + tableWidth - Convert.ToInt32(@event.Graphics.MeasureString(ticketMsg.template.top[2].name + ":" +
                             ticketMsg.template.top[2].value, TableFont).Width) , _pTop + HeadHeight + il));
                     }
 
@@ -538,7 +538,7 @@ namespace poscashier
                                     ticketMsg.template.top[1].value, TableFont).Width) + 20;
                         @event.Graphics.DrawString(ticketMsg.template.top[5].name + ":" + ticketMsg.template.top[5].value, TableFont,
                         _drawBrush_Black,
-                        new Point(_pLeft + TotalNumber - Convert.ToInt32(@event.Graphics.MeasureString(ticketMsg.template.top[2].name + ":" +
+                        new Point(_pLeft + tableWidth - Convert.ToInt32(@event.Graphics.MeasureString(ticketMsg.template.top[2].name + ":" +
                             ticketMsg.template.top[2].value, TableFont).Width) - 110, _pTop + HeadHeight + il));
                     }
 
@@ -562,7 +562,7 @@ namespace poscashier
             {
                 // On later pages in wrap mode, the row limit is changed to 12, and this change
                 // stays in the field for the rest of the job.
-                if (flag) //只打印十二行
+                if (wrapMode) //只打印十二行
                 {
                     _printRecordNumber = 12;
                 }
@@ -616,7 +616,7 @@ namespace poscashier
             int printed = 0;
             // In wrap mode the first page is capped at 9 rows whenever the table has at least as
             // many rows as the current limit.
-            if (_printingPageNumber == 1 && flag)
+            if (_printingPageNumber == 1 && wrapMode)
             {
                 if (_dataTable.Rows.Count >= _pageRecordNumber)
                 {
@@ -625,7 +625,7 @@ namespace poscashier
             }
             // In wrap mode the page total is counted again from the rows left after this page, at
             // 12 rows to each later page.
-            if (flag)
+            if (wrapMode)
             {
                 _totalPage = _printingPageNumber + (_dataTable.Rows.Count - _printRecordComplete - _pageRecordNumber + 11) / 12;
             }
@@ -638,10 +638,10 @@ namespace poscashier
                 }
                 p = _pLeft;
                 _dataRow = _dataTable.Rows[_printRecordComplete];
-                bool IsOneRow = true;
+                bool twoRows = true;
                 for (int j = 0; j <= _dataTable.Columns.Count - 1; j++)
                 {
-                    if (flag) //进入换行模式
+                    if (wrapMode) //进入换行模式
                     {
                         // A cell longer than WordMaxNum is cut into its first WordMaxNum
                         // characters and the rest, and the rest is drawn one row height lower.
@@ -657,11 +657,11 @@ namespace poscashier
                         }
                         else
                         {
-                            // When neither of the first two columns needs wrapping, IsOneRow is
+                            // When neither of the first two columns needs wrapping, twoRows is
                             // cleared, so the row advances by a single row height instead of two.
                             if ((_dataRow[0].ToString().Length < WordMaxNum) && (_dataRow[1].ToString().Length < WordMaxNum))
                             {
-                                IsOneRow = false;
+                                twoRows = false;
                                 if (j != 0 && j != 1)
                                 {
                                     @event.Graphics.DrawString(_dataRow[j].ToString().Trim(), TableFont, _drawBrush_Black,
@@ -700,9 +700,9 @@ namespace poscashier
                     }
                 }
 
-                // IsOneRow stays true only when a wrapped cell exists, and then the row uses two
+                // twoRows stays true only when a wrapped cell exists, and then the row uses two
                 // row heights.
-                if (flag && IsOneRow)
+                if (wrapMode && twoRows)
                 {
                     s += _yUnit * 2;
                     r += _yUnit * 2;
@@ -803,7 +803,7 @@ namespace poscashier
                         }
                         if (lists.Count > 2)
                         {
-                            int _pRight = _pLeft + TotalNumber - Convert.ToInt32(@event.Graphics.MeasureString(lists[2].name + ":" +
+                            int _pRight = _pLeft + tableWidth - Convert.ToInt32(@event.Graphics.MeasureString(lists[2].name + ":" +
                             lists[2].value, TableFont).Width);
                             // A right-hand field with the key GKQM is moved a further 80 points
                             // left.
