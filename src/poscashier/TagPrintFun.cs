@@ -17,10 +17,10 @@ namespace poscashier
         private int vid = 0;
 
         private int pid = 0;
-        public TagPrintFun(int vids, int pids)
+        public TagPrintFun(int vid, int pid)
         {
-            vid = vids;
-            pid = pids;
+            this.vid = vid;
+            this.pid = pid;
         }
 
         /// <summary>
@@ -36,7 +36,7 @@ namespace poscashier
         private void TestPrintTag()
         {
             // Test page uses the vid and pid passed to the constructor.
-            int Id = DllClass.uniOpenUsbByVidPid(vid, pid);
+            int printerId = DllClass.uniOpenUsbByVidPid(vid, pid);
             StringBuilder buffer = new StringBuilder();
             buffer.AppendLine("CLS");
             buffer.AppendLine("DENSITY 5");
@@ -46,16 +46,16 @@ namespace poscashier
             buffer.AppendLine("TEXT 84,54,\"TSS24.BF2\",0,1,1,\"打印测试页\"");
             buffer.AppendLine("PRINT 1");
             byte[] bufferBytes = Encoding.Default.GetBytes(buffer.ToString());
-            DllClass.uniWrite(Id, bufferBytes, bufferBytes.Length);
-            DllClass.uniClose(Id);
+            DllClass.uniWrite(printerId, bufferBytes, bufferBytes.Length);
+            DllClass.uniClose(printerId);
         }
 
         /// <summary>
         /// Size is a label code whose first digit selects the layout in PrintTag.
         /// </summary>
-        public TagPrintFun(int si, string detail)
+        public TagPrintFun(int size, string detail)
         {
-            this.size = si;
+            this.size = size;
             this.TicketJson = detail;
         }
 
@@ -95,33 +95,33 @@ namespace poscashier
                         buffer.AppendLine("DENSITY 5");
                         buffer.AppendLine(string.Format("DIRECTION {0}", Setting.TagLandscape));
                         buffer.AppendLine("REFERENCE 0, 0");
-                        int count = 0,
+                        int pairX = 0,
                             h = 0, i = 0;
-                        foreach (TagPrintDetail key in model.detailsList)
+                        foreach (TagPrintDetail field in model.detailsList)
                         {
                             string VAL = string.Empty;
-                            if (key.IsRepalce == 1)
+                            if (field.IsRepalce == 1)
                             {
                                 // Reads the goods property named by FieldCode; a wrong name or a
                                 // null value gives an empty value.
-                                VAL = Convert.ToString(item.GetType().GetProperty(key.FieldCode)?.GetValue(item, null));
+                                VAL = Convert.ToString(item.GetType().GetProperty(field.FieldCode)?.GetValue(item, null));
                             }
                             else
                             {
-                                VAL = key.FieldValue;
+                                VAL = field.FieldValue;
                             }
-                            if (key.IsShowName == 1)
+                            if (field.IsShowName == 1)
                             {
                                 // A name already ending in its own separator, detected by a dot
                                 // after the first character, is not given the full-width colon.
-                                if (key.FieldName.IndexOf('.') > 0) VAL = key.FieldName + VAL; else VAL = key.FieldName + "：" + VAL;
+                                if (field.FieldName.IndexOf('.') > 0) VAL = field.FieldName + VAL; else VAL = field.FieldName + "：" + VAL;
                             }
                             // Only the leading digit of size picks the layout: 4030 gives "4" and
                             // takes the wider branch, any size starting with 3 takes the narrow
                             // one.
                             if ("3".Equals(size.ToString().Substring(0, 1)))
                             {
-                                if (key.IsBarcode == 1)
+                                if (field.IsBarcode == 1)
                                 {
                                     h += 30;
                                     // Longer codes use narrow bars and the small font so they fit
@@ -133,15 +133,15 @@ namespace poscashier
                                         // Rough centring from character count, e.g. a 12-character
                                         // code gives (24-12)/2*14 = 84; integer division drops odd
                                         // halves, and values longer than the width go negative.
-                                        int spaceCount = (24 - VAL.Length) / 2 * 14;
-                                        buffer.AppendLine("TEXT " + spaceCount + "," + h + ",\"1\",0,1,1,\"" + VAL + "\"");
+                                        int x = (24 - VAL.Length) / 2 * 14;
+                                        buffer.AppendLine("TEXT " + x + "," + h + ",\"1\",0,1,1,\"" + VAL + "\"");
                                     }
                                     else
                                     {
                                         buffer.AppendLine("BARCODE 60," + h + ",\"128\",50,2,0,2,2,\"" + VAL + "\"");
                                         h += 54;
-                                        int spaceCount = (18 - VAL.Length) / 2 * 14;
-                                        buffer.AppendLine("TEXT " + spaceCount + "," + h + ",\"2\",0,1,1,\"" + VAL + "\"");
+                                        int x = (18 - VAL.Length) / 2 * 14;
+                                        buffer.AppendLine("TEXT " + x + "," + h + ",\"2\",0,1,1,\"" + VAL + "\"");
                                     }
                                 }
                                 else
@@ -157,23 +157,23 @@ namespace poscashier
                                         h += 16;
                                     }
                                     i++;
-                                    if (key.AlignType == 0)
+                                    if (field.AlignType == 0)
                                     {
                                         buffer.AppendLine("TEXT 0," + h + ",\"TSS24.BF2\",0,1,1,\"" + VAL + "\"");
                                     }
-                                    else if (key.AlignType == 1)
+                                    else if (field.AlignType == 1)
                                     {
                                         // Centres 24-dot glyphs on a 12-character row, e.g. 4
                                         // characters gives (12-4)/2*24 = 96; a value longer than
                                         // 12 characters gives a negative x.
-                                        int spaceCount = (12 - VAL.Length) / 2 * 24;
-                                        buffer.AppendLine("TEXT " + spaceCount + "," + h + ",\"TSS24.BF2\",0,1,1,\"" + VAL + "\"");
+                                        int x = (12 - VAL.Length) / 2 * 24;
+                                        buffer.AppendLine("TEXT " + x + "," + h + ",\"TSS24.BF2\",0,1,1,\"" + VAL + "\"");
                                     }
                                 }
                             }
                             else
                             {
-                                if (key.IsBarcode == 1)
+                                if (field.IsBarcode == 1)
                                 {
                                     h += 30;
                                     // Beyond 14 characters the barcode starts at x 0 with narrower
@@ -187,23 +187,23 @@ namespace poscashier
                                         buffer.AppendLine("BARCODE 30," + h + ",\"128\",50,2,0,2,2,\"" + VAL + "\"");
                                     }
                                     h += 54;
-                                    int spaceCount = (21 - VAL.Length) / 2 * 14;
-                                    buffer.AppendLine("TEXT " + spaceCount + "," + h + ",\"2\",0,1,1,\"" + VAL + "\"");
+                                    int x = (21 - VAL.Length) / 2 * 14;
+                                    buffer.AppendLine("TEXT " + x + "," + h + ",\"2\",0,1,1,\"" + VAL + "\"");
                                 }
                                 else
                                 {
-                                    if (key.IsRow == 1)
+                                    if (field.IsRow == 1)
                                     {
                                         h += 30;
-                                        count = 0;
-                                        if (key.AlignType == 0)
+                                        pairX = 0;
+                                        if (field.AlignType == 0)
                                         {
                                             buffer.AppendLine("TEXT 0," + h + ",\"TSS24.BF2\",0,1,1,\"" + VAL + "\"");
                                         }
-                                        else if (key.AlignType == 1)
+                                        else if (field.AlignType == 1)
                                         {
-                                            int spaceCount = (12 - VAL.Length) / 2 * 24;
-                                            buffer.AppendLine("TEXT " + spaceCount + "," + h + ",\"TSS24.BF2\",0,1,1,\"" + VAL + "\"");
+                                            int x = (12 - VAL.Length) / 2 * 24;
+                                            buffer.AppendLine("TEXT " + x + "," + h + ",\"TSS24.BF2\",0,1,1,\"" + VAL + "\"");
                                         }
                                     }
                                     else
@@ -211,12 +211,12 @@ namespace poscashier
                                         // Non-row fields pair up on one line: the first of a pair
                                         // starts a new line at x 0, the second prints at x 150 on
                                         // that same line; a row field ends the pair.
-                                        if (count == 0)
+                                        if (pairX == 0)
                                         {
                                             h += 30;
                                         }
-                                        buffer.AppendLine("TEXT " + count + "," + h + ",\"TSS24.BF2\",0,1,1,\"" + VAL + "\"");
-                                        count = count == 0 ? 150 : 0;
+                                        buffer.AppendLine("TEXT " + pairX + "," + h + ",\"TSS24.BF2\",0,1,1,\"" + VAL + "\"");
+                                        pairX = pairX == 0 ? 150 : 0;
                                     }
                                 }
                             }
