@@ -20,16 +20,14 @@ namespace poscashier
         private int vid = 0;
         private int pid = 0;
         private int land = 0;
-        private int sizes = 0;
-        private string detail = string.Empty;
 
-        public LightTagPrint(int vids, int pids, int lands, int sized, string detailStr)
+        public LightTagPrint(int vid, int pid, int land, int size, string detail)
         {
-            this.vid = vids;
-            this.pid = pids;
-            this.land = lands;
-            this.sizes = sized;
-            detail = detailStr;
+            this.vid = vid;
+            this.pid = pid;
+            this.land = land;
+            this.size = size;
+            TicketJson = detail;
         }
 
         public void TestLightPrintTag()
@@ -42,7 +40,7 @@ namespace poscashier
         private void TestLightPrint()
         {
             Thread.Sleep(100);
-            TagPrintModel model = JsonConvert.DeserializeObject<TagPrintModel>(detail);
+            TagPrintModel model = JsonConvert.DeserializeObject<TagPrintModel>(TicketJson);
             if (model != null)
             {
                 int iHandle = -1;
@@ -53,7 +51,7 @@ namespace poscashier
                     foreach (TagGoods goods in model.GoodsList)
                     {
                         StringBuilder sb = new StringBuilder();
-                        sb.AppendLine(string.Format("SIZE {0} mm,{1} mm", this.sizes.ToString().Substring(0, 2), this.sizes.ToString().Substring(2)));
+                        sb.AppendLine(string.Format("SIZE {0} mm,{1} mm", this.size.ToString().Substring(0, 2), this.size.ToString().Substring(2)));
                         sb.AppendLine("CLS");
                         sb.AppendLine("DENSITY 10");
                         sb.AppendLine(string.Format("DIRECTION {0}", this.land));
@@ -93,7 +91,7 @@ namespace poscashier
                                 }
                             }
                             #region 小票打印
-                            if ("3".Equals(this.sizes.ToString().Substring(0, 1)))
+                            if ("3".Equals(this.size.ToString().Substring(0, 1)))
                             {
                                 if (field.IsBarcode == 1)
                                 {
@@ -227,9 +225,9 @@ namespace poscashier
             }
         }
 
-        public LightTagPrint(int sizes, string detail)
+        public LightTagPrint(int size, string detail)
         {
-            this.size = sizes;
+            this.size = size;
             TicketJson = detail;
         }
 
