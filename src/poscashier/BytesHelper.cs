@@ -51,7 +51,7 @@ namespace poscashier
                             color = bitmap.GetPixel(k, j * 8 + n); //位图灰度化处理  
                             // Bit 7 is the top row of the 8, so pixel row n sets bit 7-n. A dark
                             // pixel gives 1.
-                            v = (byte)((RGB2Gray(color.R, color.G, color.B) << (7 - n)) | v);
+                            v = (byte)((DotBit(color.R, color.G, color.B) << (7 - n)) | v);
                         }
                         bytes[5 + k + j * (width + lineByte)] = v;
                     }
@@ -81,7 +81,7 @@ namespace poscashier
                                 // Byte l of a column covers rows l*8 to l*8+7 within the band, top
                                 // to bottom.
                                 color = bitmap.GetPixel(k, j * 24 + n + l * 8); //位图灰度化处理  
-                                v = (byte)((RGB2Gray(color.R, color.G, color.B) << (7 - n)) | v);
+                                v = (byte)((DotBit(color.R, color.G, color.B) << (7 - n)) | v);
                             }
                             bytes[5 + k * 3 + j * (width * 3 + lineByte) + l] = v;
                         }
@@ -117,7 +117,7 @@ namespace poscashier
                         for (int n = 0; n < 8; n++)
                         {
                             color = bitmap.GetPixel(k, j * 8 + n); //位图灰度化处理  
-                            v = (byte)((RGB2Gray(color.R, color.G, color.B) << (7 - n)) | v);
+                            v = (byte)((DotBit(color.R, color.G, color.B) << (7 - n)) | v);
                         }
                         bytesList.Add(v);
                     }
@@ -147,7 +147,7 @@ namespace poscashier
                                     continue;
                                 }
                                 color = bitmap.GetPixel(k, j * 24 + n + l * 8); //位图灰度化处理  
-                                v = (byte)((RGB2Gray(color.R, color.G, color.B) << (7 - n)) | v);
+                                v = (byte)((DotBit(color.R, color.G, color.B) << (7 - n)) | v);
                             }
                             bytesList.Add(v);
                         }
@@ -160,10 +160,10 @@ namespace poscashier
         }
 
         /// <summary>
-        /// Returns a dot bit, not a gray level. Weighted luminance below 200 prints (1) and lighter
-        /// is left blank (0). White (255,255,255) gives 0, and pure red gives 76, so 1.
+        /// Returns the pixel's dot bit: weighted luminance below 200 prints (1) and lighter is
+        /// left blank (0). White (255,255,255) gives 0, and pure red gives 76, so 1.
         /// </summary>
-        static byte RGB2Gray(int r, int g, int b)
+        static byte DotBit(int r, int g, int b)
         {
             return 0.299 * r + 0.587 * g + 0.114 * b < 200 ? (byte)1 : (byte)0;
         }
