@@ -13,7 +13,7 @@ namespace poscashier
         private const int HeadHeight = 14;
         private const string FontName = "黑体";
         private readonly SolidBrush _drawBrush_Black = new SolidBrush(Color.Black);
-        private static readonly Font TableFont = new Font("黑体", 8, FontStyle.Regular);
+        private static readonly Font TableFont = new Font(FontName, 8, FontStyle.Regular);
         private readonly int _yUnit = TableFont.Height * 2;
         public int TotalNum = 0;
         private int WordMaxNum = 35;
