@@ -28,7 +28,7 @@ namespace poscashier
         /// 副屏列表
         /// </summary>
         public SecondaryScreenPointList SecondaryScreenPointListFrm { get; set; }
-        private DllClass.SensorInfo sendorinfo;
+        private DllClass.SensorInfo sensorInfo;
         private DllClass.IS1Info is1Info;
         /// <summary>
         /// 后台窗体
@@ -1090,8 +1090,8 @@ namespace poscashier
         /// </summary>
         private void InitDJOS2()
         {
-            sendorinfo = DisplaySensorInfo;
-            DllClass.__SetCallBackFunc("SENSORINFO", sendorinfo);
+            sensorInfo = DisplaySensorInfo;
+            DllClass.__SetCallBackFunc("SENSORINFO", sensorInfo);
             is1Info = DisplayIS1Info;
             DllClass.__SetCallBackFunc("IS1INFO", is1Info);
 
@@ -1212,9 +1212,9 @@ namespace poscashier
         public void DisplaySensorInfo(double NetWeight, double Tare, double Grossweight, int Mode, int DecimalDigit, int UnitChar, int OldAd, int FilterAd, int ZeroAd, int WeightAd, int flag)
         {
             string DisplayWeightUnit;
-            DisplayWeightUnit = WeithUnit[UnitChar];
+            DisplayWeightUnit = WeightUnitNames[UnitChar];
         }
-        private string[] WeithUnit = new  string[]{
+        private string[] WeightUnitNames = new  string[]{
 		    "公克","公斤","公吨","分(香港)","钱(香港)","两(香港)","斤(香港)","担(香港)",
 		    "分(台湾)","钱(台湾)","两(台湾)","斤(台湾)","担(台湾)","盎司","磅","千磅"};
         public void DisplayIS1Info(string status, string sign, string Weight, string fUnit, int flag)

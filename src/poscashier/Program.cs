@@ -298,13 +298,13 @@ namespace poscashier
 
                     Console.WriteLine(xmlDoc.InnerXml);
                     Console.WriteLine(Setting.IsUpdate);
-                    Version isExe = new Version(exeVersion);
-                    Version isAuto = new Version(autoVersion);
-                    Console.WriteLine(string.Format("exe:{0}", isExe));
-                    Console.WriteLine(string.Format("autoexe:{0}", isAuto));
-                    if (isAuto > isExe && Setting.IsUpdate == 1)
+                    Version exeVer = new Version(exeVersion);
+                    Version autoVer = new Version(autoVersion);
+                    Console.WriteLine(string.Format("exe:{0}", exeVer));
+                    Console.WriteLine(string.Format("autoexe:{0}", autoVer));
+                    if (autoVer > exeVer && Setting.IsUpdate == 1)
                     {
-                        Console.WriteLine(string.Format("autoexe > exe:{0}", isAuto > isExe));
+                        Console.WriteLine(string.Format("autoexe > exe:{0}", autoVer > exeVer));
                         // The flag is cleared before AutoUpdate.exe starts, so a failed update
                         // does not relaunch the updater on every start.
                         Setting.IsUpdate = 0;

@@ -187,39 +187,39 @@ namespace poscashier
         }
         private string GetUrlFileName(string strHtmlPagePath)
         {
-            int intSplashPos1 = 0;     // 从字符串中找到'/'的位置
-            int intSplashPos2 = 0;     // 扫描字符串的位置
-            int intSplashIndex = 0;    // '/'号计数
-            int intLastSplash = 0;     // 最后一个'/'的位置
-            // One slot more than the length, so SplashPos[i + 1] below stays in range and reads 0
+            int intSlashPos1 = 0;     // 从字符串中找到'/'的位置
+            int intSlashPos2 = 0;     // 扫描字符串的位置
+            int intSlashIndex = 0;    // '/'号计数
+            int intLastSlash = 0;     // 最后一个'/'的位置
+            // One slot more than the length, so SlashPos[i + 1] below stays in range and reads 0
             // after the last recorded slash.
-            int[] SplashPos = new int[strHtmlPagePath.Length + 1];  // 用来保存所有'/'的位置
+            int[] SlashPos = new int[strHtmlPagePath.Length + 1];  // 用来保存所有'/'的位置
             string strFileName = "";      // 取出的文件名
 
             // 开始扫描，取出字符串中所有'/'的位置
-            while ((intSplashPos2 < strHtmlPagePath.Length) && (intSplashPos1 > -1))
+            while ((intSlashPos2 < strHtmlPagePath.Length) && (intSlashPos1 > -1))
             {
-                intSplashPos1 = strHtmlPagePath.IndexOf('/', intSplashPos2);
+                intSlashPos1 = strHtmlPagePath.IndexOf('/', intSlashPos2);
 
-                if (intSplashPos1 == -1) break;    // 找不到为止
+                if (intSlashPos1 == -1) break;    // 找不到为止
 
-                SplashPos[intSplashIndex] = intSplashPos1;
-                intSplashPos2 = intSplashPos1 + 1;
-                intSplashIndex++;
+                SlashPos[intSlashIndex] = intSlashPos1;
+                intSlashPos2 = intSlashPos1 + 1;
+                intSlashIndex++;
 
-                intLastSplash = intSplashPos1;     // 记录最后一个'/'的位置
+                intLastSlash = intSlashPos1;     // 记录最后一个'/'的位置
             }
 
             // 判断最后一个'/'是否是字符串的最后一位
-            for (int i = 0; i < intSplashIndex; i++)
+            for (int i = 0; i < intSlashIndex; i++)
             {
                 // A slash at index 0 is stored as 0, which is also the end marker, so it is never
                 // taken as the last slash.
-                if (SplashPos[i] > 0)
+                if (SlashPos[i] > 0)
                 {
-                    if (SplashPos[i + 1] == 0)  // 如果下一个位置是0，就证明当前位置是最后一个'/'的位置
+                    if (SlashPos[i + 1] == 0)  // 如果下一个位置是0，就证明当前位置是最后一个'/'的位置
                     {
-                        strFileName = strHtmlPagePath.Substring(SplashPos[i] + 1, strHtmlPagePath.Length - SplashPos[i] - 1); // 截取文件名
+                        strFileName = strHtmlPagePath.Substring(SlashPos[i] + 1, strHtmlPagePath.Length - SlashPos[i] - 1); // 截取文件名
                         
                     }
                 }

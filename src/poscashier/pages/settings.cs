@@ -375,21 +375,21 @@ namespace poscashier.pages
             {
                 return JsonConvert.SerializeObject(new ToResultJson(0, "009902", "打印机不在线"));
             }
-            MyThread pr = new MyThread(ips[0], Convert.ToInt32(ips[1]));
-            Thread pd = new Thread(new ThreadStart(pr.CheckPrint));
+            PrinterCheck check = new PrinterCheck(ips[0], Convert.ToInt32(ips[1]));
+            Thread pd = new Thread(new ThreadStart(check.CheckPrint));
             pd.IsBackground = true;
             pd.Start();
             pd.Join();
 
-            return pr.msg;
+            return check.msg;
         }
 
-        public class MyThread
+        public class PrinterCheck
         {
             public string ip = "";
             public int port = 0;
             public string msg = "";
-            public MyThread(string ip, int port)
+            public PrinterCheck(string ip, int port)
             {
                 this.ip = ip; this.port = port;
             }
