@@ -46,7 +46,7 @@ namespace poscashier
         /// <returns>解密后的字符串</returns>
         public static string Decrypt(string pToDecrypt, string sKey)
         {
-            byte[] inputByteArray = Convert.FromBase64String(pToDecrypt); ;
+            byte[] inputByteArray = Convert.FromBase64String(pToDecrypt);
             using (DESCryptoServiceProvider des = new DESCryptoServiceProvider())
             {
                 des.Key = System.Text.ASCIIEncoding.ASCII.GetBytes(sKey);

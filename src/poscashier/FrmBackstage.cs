@@ -255,8 +255,7 @@ namespace poscashier
                 case WM_HOTKEY:
                     // WParam carries the ID given at registration, so 9999/9998/9997 map to
                     // F2/F3/F5 as set in SetFormHotKey.
-                    string aid = m.WParam.ToString();
-                    ProcessHotkey(aid);
+                    ProcessHotkey(m.WParam.ToString());
                     break;
             }
             try

@@ -134,13 +134,10 @@ namespace poscashier
         protected override void WndProc(ref Message m)
         {
             const int WM_HOTKEY = 0x0312;
-            int num = m.Msg;
-            switch (num)
+            switch (m.Msg)
             {
                 case WM_HOTKEY:
-                    IntPtr index = m.WParam;
-                    string hotKeyID = index.ToString();
-                    ProcessHotkey(hotKeyID);
+                    ProcessHotkey(m.WParam.ToString());
                     break;
                 default:
                     break;

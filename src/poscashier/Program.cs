@@ -165,8 +165,7 @@ namespace poscashier
                 // end it; one it may not end is left running. This runs before
                 // elevation, so the elevated relaunch also kills the non-elevated copy that
                 // started it, if that copy is still alive.
-                Process[] ps = Process.GetProcesses();
-                foreach (var p in ps)
+                foreach (var p in Process.GetProcesses())
                 {
                     try
                     {
@@ -333,13 +332,11 @@ namespace poscashier
             string host = "https://cashier.example";
             if (!string.IsNullOrEmpty(newappid))
             {
-                Frmposcashier frmpc = new Frmposcashier(host + "?ac=" + newappid + "&skin=" + skin);
-                Application.Run(frmpc);
+                Application.Run(new Frmposcashier(host + "?ac=" + newappid + "&skin=" + skin));
             }
             else
             {
-                Frmposcashier frmpc = new Frmposcashier(host + "?skin=" + skin);
-                Application.Run(frmpc);
+                Application.Run(new Frmposcashier(host + "?skin=" + skin));
             }
 
             // Any forms left open after the main form's loop ends are closed one by one. Each
@@ -348,8 +345,7 @@ namespace poscashier
             {
                 while (Application.OpenForms.Count > 0)
                 {
-                    Form f = Application.OpenForms[0];
-                    f.Close();
+                    Application.OpenForms[0].Close();
                 }
             }
             // This releases the unhandled-exception handler's wait loop, which is waiting for a

@@ -159,7 +159,7 @@ namespace poscashier
         public static string DecryptConnectionString(string Text, string sKey)
         {
             DESCryptoServiceProvider des = new DESCryptoServiceProvider();
-            int len = (int)(Text.Length / 2);
+            int len = Text.Length / 2;
             byte[] inputByteArray = new byte[len];
             int x, i;
             for (x = 0; x < len; x++)
@@ -238,8 +238,7 @@ namespace poscashier
             StringBuilder sb = new StringBuilder();
             foreach (byte data in o)
                 sb.Append(data.ToString("x2"));
-            string RV = sb.ToString();
-            return RV;
+            return sb.ToString();
         }
 
         static Regex _base64regex = new Regex(@"^[A-Za-z0-9\=\/\+]+$");

@@ -37,7 +37,6 @@ namespace poscashier.pages
             {
                 PrintDocument printDoc = new PrintDocument();
                 Prints.Add(printDoc.PrinterSettings.PrinterName);
-                var lpsz = printDoc.PrinterSettings.PrinterName;
                 foreach (string strPrint in PrinterSettings.InstalledPrinters)
                 {
                     if (!prints.Contains(strPrint))
@@ -405,7 +404,6 @@ namespace poscashier.pages
                 System.Net.Sockets.Socket s = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Stream, System.Net.Sockets.ProtocolType.Tcp);
                 try
                 {
-                    IPEndPoint poin = new IPEndPoint(IPAddress.Parse(ip), port);
                     //设置连接超时时间（毫秒）
                     IAsyncResult result = s.BeginConnect(IPAddress.Parse(ip), port, null, null);
                     //等待0.5秒
