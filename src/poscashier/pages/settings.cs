@@ -239,15 +239,15 @@ namespace poscashier.pages
                 {
                     switch (data.OneType)
                     {
-                        case 0:
+                        case (int)PrinterOneAndTwoType.DrivePrint:
                             if (string.IsNullOrEmpty(data.OnePrintName))
                                 return JsonConvert.SerializeObject(new ToResultJson(0, "009902", "请选择驱动打印机"));
                             break;
-                        case 1:
+                        case (int)PrinterOneAndTwoType.CloudPrint:
                             if (string.IsNullOrEmpty(data.OnePrintCode))
                                 return JsonConvert.SerializeObject(new ToResultJson(0, "009902", "请输入云打印编码"));
                             break;
-                        case 2:
+                        case (int)PrinterOneAndTwoType.NetWorkPrint:
                             if (string.IsNullOrEmpty(data.OnePrintIp))
                                 return JsonConvert.SerializeObject(new ToResultJson(0, "009902", "请输入网络打印机IP"));
                             break;
@@ -257,15 +257,15 @@ namespace poscashier.pages
                 {
                     switch (data.TwoType)
                     {
-                        case 0:
+                        case (int)PrinterOneAndTwoType.DrivePrint:
                             if (string.IsNullOrEmpty(data.TwoPrintName))
                                 return JsonConvert.SerializeObject(new ToResultJson(0, "009902", "请选择驱动打印机"));
                             break;
-                        case 1:
+                        case (int)PrinterOneAndTwoType.CloudPrint:
                             if (string.IsNullOrEmpty(data.TwoPrintCode))
                                 return JsonConvert.SerializeObject(new ToResultJson(0, "009902", "请输入云打印编码"));
                             break;
-                        case 2:
+                        case (int)PrinterOneAndTwoType.NetWorkPrint:
                             if (string.IsNullOrEmpty(data.TwoPrintIp))
                                 return JsonConvert.SerializeObject(new ToResultJson(0, "009902", "请输入网络打印机IP"));
                             break;
@@ -297,7 +297,7 @@ namespace poscashier.pages
                 Setting.TwoFunc = data.TwoFunc;
 
                 //标签 不启用
-                Setting.IsPrint = 0;
+                Setting.IsPrint = (byte)IsAutoPrintType.IsNotAutoPrint;
                 Setting.PrintName = "";
 
                 result.status = 1;
