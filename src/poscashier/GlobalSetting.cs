@@ -9,7 +9,7 @@ namespace poscashier
   {
     private static SysInfo _User;//用户信息
     /// <summary>
-    /// Per the original note: set after login and attached to later requests.
+    /// Set after login and attached to later requests.
     /// </summary>
     private static string _AccessToken;//登录后获取的accesstoken值，其后使用需要加上此token
     private static string _poscashierUpdateUrl;

@@ -1,7 +1,7 @@
 namespace poscashier
 {
     /// <summary>
-    /// One cart line as shown on the customer display.
+    /// One cart line as shown on the second screen.
     /// </summary>
     public class ShowGoods
     {
