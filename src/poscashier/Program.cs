@@ -165,8 +165,7 @@ namespace poscashier
                 // end it; one it may not end is left running. This runs before
                 // elevation, so the elevated relaunch also kills the non-elevated copy that
                 // started it, if that copy is still alive.
-                Process[] ps = Process.GetProcesses();
-                foreach (var p in ps)
+                foreach (var p in Process.GetProcesses())
                 {
                     try
                     {
@@ -298,13 +297,13 @@ namespace poscashier
 
                     Console.WriteLine(xmlDoc.InnerXml);
                     Console.WriteLine(Setting.IsUpdate);
-                    Version isExe = new Version(exeVersion);
-                    Version isAuto = new Version(autoVersion);
-                    Console.WriteLine(string.Format("exe:{0}", isExe));
-                    Console.WriteLine(string.Format("autoexe:{0}", isAuto));
-                    if (isAuto > isExe && Setting.IsUpdate == 1)
+                    Version exeVer = new Version(exeVersion);
+                    Version autoVer = new Version(autoVersion);
+                    Console.WriteLine(string.Format("exe:{0}", exeVer));
+                    Console.WriteLine(string.Format("autoexe:{0}", autoVer));
+                    if (autoVer > exeVer && Setting.IsUpdate == 1)
                     {
-                        Console.WriteLine(string.Format("autoexe > exe:{0}", isAuto > isExe));
+                        Console.WriteLine(string.Format("autoexe > exe:{0}", autoVer > exeVer));
                         // The flag is cleared before AutoUpdate.exe starts, so a failed update
                         // does not relaunch the updater on every start.
                         Setting.IsUpdate = 0;
@@ -333,13 +332,11 @@ namespace poscashier
             string host = "https://cashier.example";
             if (!string.IsNullOrEmpty(newappid))
             {
-                Frmposcashier frmpc = new Frmposcashier(host + "?ac=" + newappid + "&skin=" + skin);
-                Application.Run(frmpc);
+                Application.Run(new Frmposcashier(host + "?ac=" + newappid + "&skin=" + skin));
             }
             else
             {
-                Frmposcashier frmpc = new Frmposcashier(host + "?skin=" + skin);
-                Application.Run(frmpc);
+                Application.Run(new Frmposcashier(host + "?skin=" + skin));
             }
 
             // Any forms left open after the main form's loop ends are closed one by one. Each
@@ -348,8 +345,7 @@ namespace poscashier
             {
                 while (Application.OpenForms.Count > 0)
                 {
-                    Form f = Application.OpenForms[0];
-                    f.Close();
+                    Application.OpenForms[0].Close();
                 }
             }
             // This releases the unhandled-exception handler's wait loop, which is waiting for a

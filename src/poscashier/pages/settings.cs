@@ -37,7 +37,6 @@ namespace poscashier.pages
             {
                 PrintDocument printDoc = new PrintDocument();
                 Prints.Add(printDoc.PrinterSettings.PrinterName);
-                var lpsz = printDoc.PrinterSettings.PrinterName;
                 foreach (string strPrint in PrinterSettings.InstalledPrinters)
                 {
                     if (!prints.Contains(strPrint))
@@ -240,15 +239,15 @@ namespace poscashier.pages
                 {
                     switch (data.OneType)
                     {
-                        case 0:
+                        case (int)PrinterOneAndTwoType.DrivePrint:
                             if (string.IsNullOrEmpty(data.OnePrintName))
                                 return JsonConvert.SerializeObject(new ToResultJson(0, "009902", "请选择驱动打印机"));
                             break;
-                        case 1:
+                        case (int)PrinterOneAndTwoType.CloudPrint:
                             if (string.IsNullOrEmpty(data.OnePrintCode))
                                 return JsonConvert.SerializeObject(new ToResultJson(0, "009902", "请输入云打印编码"));
                             break;
-                        case 2:
+                        case (int)PrinterOneAndTwoType.NetWorkPrint:
                             if (string.IsNullOrEmpty(data.OnePrintIp))
                                 return JsonConvert.SerializeObject(new ToResultJson(0, "009902", "请输入网络打印机IP"));
                             break;
@@ -258,15 +257,15 @@ namespace poscashier.pages
                 {
                     switch (data.TwoType)
                     {
-                        case 0:
+                        case (int)PrinterOneAndTwoType.DrivePrint:
                             if (string.IsNullOrEmpty(data.TwoPrintName))
                                 return JsonConvert.SerializeObject(new ToResultJson(0, "009902", "请选择驱动打印机"));
                             break;
-                        case 1:
+                        case (int)PrinterOneAndTwoType.CloudPrint:
                             if (string.IsNullOrEmpty(data.TwoPrintCode))
                                 return JsonConvert.SerializeObject(new ToResultJson(0, "009902", "请输入云打印编码"));
                             break;
-                        case 2:
+                        case (int)PrinterOneAndTwoType.NetWorkPrint:
                             if (string.IsNullOrEmpty(data.TwoPrintIp))
                                 return JsonConvert.SerializeObject(new ToResultJson(0, "009902", "请输入网络打印机IP"));
                             break;
@@ -298,7 +297,7 @@ namespace poscashier.pages
                 Setting.TwoFunc = data.TwoFunc;
 
                 //标签 不启用
-                Setting.IsPrint = 0;
+                Setting.IsPrint = (byte)IsAutoPrintType.IsNotAutoPrint;
                 Setting.PrintName = "";
 
                 result.status = 1;
@@ -375,21 +374,21 @@ namespace poscashier.pages
             {
                 return JsonConvert.SerializeObject(new ToResultJson(0, "009902", "打印机不在线"));
             }
-            MyThread pr = new MyThread(ips[0], Convert.ToInt32(ips[1]));
-            Thread pd = new Thread(new ThreadStart(pr.CheckPrint));
+            PrinterCheck check = new PrinterCheck(ips[0], Convert.ToInt32(ips[1]));
+            Thread pd = new Thread(new ThreadStart(check.CheckPrint));
             pd.IsBackground = true;
             pd.Start();
             pd.Join();
 
-            return pr.msg;
+            return check.msg;
         }
 
-        public class MyThread
+        public class PrinterCheck
         {
             public string ip = "";
             public int port = 0;
             public string msg = "";
-            public MyThread(string ip, int port)
+            public PrinterCheck(string ip, int port)
             {
                 this.ip = ip; this.port = port;
             }
@@ -405,7 +404,6 @@ namespace poscashier.pages
                 System.Net.Sockets.Socket s = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Stream, System.Net.Sockets.ProtocolType.Tcp);
                 try
                 {
-                    IPEndPoint poin = new IPEndPoint(IPAddress.Parse(ip), port);
                     //设置连接超时时间（毫秒）
                     IAsyncResult result = s.BeginConnect(IPAddress.Parse(ip), port, null, null);
                     //等待0.5秒
