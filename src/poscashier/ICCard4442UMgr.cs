@@ -70,7 +70,7 @@ namespace poscashier
             return true;
         }
         //蜂鸣一声
-        public bool IC4442Deep()
+        public bool IC4442Beep()
         {
             st = ICCard4442U.dv_beep(icdev, 10);
             if (st == 0)

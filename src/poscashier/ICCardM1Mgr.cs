@@ -4,7 +4,7 @@ using System.Text;
 namespace poscashier
 {
     /// <summary>
-    /// errMsg is set only on some failures and never cleared. ICM1Connect and ICM1Deep never set
+    /// errMsg is set only on some failures and never cleared. ICM1Connect and ICM1Beep never set
     /// it.
     /// </summary>
     public class ICCardM1Mgr
@@ -50,7 +50,7 @@ namespace poscashier
         /// 读卡器蜂鸣
         /// </summary>
         /// <returns></returns>
-        public bool ICM1Deep()
+        public bool ICM1Beep()
         {
             st = ICCardM1.rf_beep(icdev, 10);
             if (st == 0)

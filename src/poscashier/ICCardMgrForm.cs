@@ -654,23 +654,22 @@ namespace poscashier
         private void ICCardClosed(string cardID)
         {
             // The branches must match the constructor's, because only the device created there is
-            // non-null. The card is released with Deep before the timer stops and the connection
-            // is closed.
+            // non-null. The reader beeps before the timer stops and the connection is closed.
             if (CB_Sys_IcType == ICCardType.ICM1.ToString())
             {
-                icM1.ICM1Deep();
+                icM1.ICM1Beep();
                 timer_M1.Stop();
                 icM1.ICM1DisConnect();
             }
             else if (CB_Sys_IcType == ICCardType.IC4442_U.ToString())
             {
-                ic4442_R310.IC4442Deep();
+                ic4442_R310.IC4442Beep();
                 timer_R310.Stop();
                 ic4442_R310.IC4442DisConnect();
             }
             else
             {
-                ic4442.IC4442Deep();
+                ic4442.IC4442Beep();
                 timer_4442.Stop();
                 ic4442.IC4442DisConnect();
             }
