@@ -218,15 +218,15 @@ namespace poscashier
             return false;
         }
         /// <summary>
-        /// 读取卡片错误次数
+        /// 读取密码剩余可试次数
         /// </summary>
         /// <returns></returns>
-        public int IC4442PwdErrNum()
+        public int IC4442PwdTriesLeft()
         {
-            byte pwderr;
+            byte triesLeft;
             // st is not checked here. The count is the out byte, so it lies in 0 to 255.
-            st = ICCard4442.rsct_4442(icdev, out pwderr);
-            return int.Parse(pwderr.ToString());
+            st = ICCard4442.rsct_4442(icdev, out triesLeft);
+            return int.Parse(triesLeft.ToString());
         }
     }
 }

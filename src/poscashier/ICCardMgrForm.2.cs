@@ -351,7 +351,7 @@ namespace PosCashier
                     ICCardClosed("");
                 else
                 {
-                    int pwdErrNum = ic4442_U.IC4442PwdErrNum();
+                    int pwdErrNum = ic4442_U.IC4442PwdTriesLeft();
                     if (pwdErrNum > 0)
                         label_Result.Text = "数据写入出错，请重试！";
                     else
@@ -442,7 +442,7 @@ namespace PosCashier
                 {
                     // A remaining count above zero means retries are left. Zero is reported to the
                     // cashier as a locked card.
-                    int pwdErrNum = ic4442.IC4442PwdErrNum();
+                    int pwdErrNum = ic4442.IC4442PwdTriesLeft();
                     if (pwdErrNum > 0)
                         label_Result.Text = "数据写入出错，请重试！";
                     else
@@ -530,7 +530,7 @@ namespace PosCashier
                     ICCardClosed("");
                 else
                 {
-                    int pwdErrNum = ic4442_R310.IC4442PwdErrNum();
+                    int pwdErrNum = ic4442_R310.IC4442PwdTriesLeft();
                     if (pwdErrNum > 0)
                         label_Result.Text = "数据写入出错，请重试！";
                     else

@@ -417,8 +417,8 @@ namespace poscashier
                             // The write can fail because the card has locked. A remaining password
                             // retry count of 0 means the card is locked, and any count above 0 is
                             // reported as a plain write error.
-                            int pwdErrNum = ic4442_U.IC4442PwdErrNum();
-                            if (pwdErrNum > 0)
+                            int pwdTriesLeft = ic4442_U.IC4442PwdTriesLeft();
+                            if (pwdTriesLeft > 0)
                                 label_Result.Text = "数据写入出错，请重试！";
                             else
                                 label_Result.Text = "此IC卡已被锁定，请换卡！";
@@ -517,8 +517,8 @@ namespace poscashier
                         {
                             // This is the same lock check as above: 0 remaining retries means the
                             // card is locked.
-                            int pwdErrNum = ic4442.IC4442PwdErrNum();
-                            if (pwdErrNum > 0)
+                            int pwdTriesLeft = ic4442.IC4442PwdTriesLeft();
+                            if (pwdTriesLeft > 0)
                                 label_Result.Text = "数据写入出错，请重试！";
                             else
                                 label_Result.Text = "此IC卡已被锁定，请换卡！";
@@ -615,8 +615,8 @@ namespace poscashier
                         {
                             // A retry count of 0 after a failed write means the card is locked and
                             // must be replaced.
-                            int pwdErrNum = ic4442_R310.IC4442PwdErrNum();
-                            if (pwdErrNum > 0)
+                            int pwdTriesLeft = ic4442_R310.IC4442PwdTriesLeft();
+                            if (pwdTriesLeft > 0)
                                 label_Result.Text = "数据写入出错，请重试！";
                             else
                                 label_Result.Text = "此IC卡已被锁定，请换卡！";
