@@ -226,7 +226,7 @@ namespace poscashier
             byte triesLeft;
             // st is not checked here. The count is the out byte, so it lies in 0 to 255.
             st = ICCard4442.rsct_4442(icdev, out triesLeft);
-            return int.Parse(triesLeft.ToString());
+            return triesLeft;
         }
     }
 }

@@ -24,9 +24,7 @@ namespace poscashier
         public bool ICM1Connect()
         {
             st = 0;
-            Int16 port = 0;
-            int bound = 9600;
-            icdev = ICCardM1.rf_init(port, bound);
+            icdev = ICCardM1.rf_init(0, 9600);
             if (icdev > 0)
             {
                 //访问读卡器是否成功？
