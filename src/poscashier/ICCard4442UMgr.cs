@@ -40,7 +40,7 @@ namespace poscashier
         /// </summary>
         protected bool CheckDevice()
         {
-            byte[] snr = new byte[30];
+            byte[] version = new byte[30];
             byte[] status = new byte[5];
             st = ICCard4442U.get_status(icdev, status);
             if (st != 0)
@@ -49,7 +49,7 @@ namespace poscashier
                 errMsg = "获取设备状态失败！";
                 return false;
             }
-            st = ICCard4442U.srd_ver(icdev, 18, snr);
+            st = ICCard4442U.srd_ver(icdev, 18, version);
             if (st != 0)
             {
                 errMsg = "读取硬件版本号失败！";
