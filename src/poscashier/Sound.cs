@@ -13,7 +13,7 @@ namespace poscashier
         /// <summary>
         /// 语音播报队列
         /// </summary>
-        private static Queue<string> speckList;
+        private static Queue<string> speakList;
         /// <summary>
         /// 队列操作对象
         /// </summary>
@@ -29,12 +29,12 @@ namespace poscashier
                 return;
             lock (obj)
             {
-                if (speckList == null)
+                if (speakList == null)
                 {
-                    speckList = new Queue<string>();
+                    speakList = new Queue<string>();
                     StartProcess();//开启语音播报
                 }
-                speckList.Enqueue(content);//队列添加
+                speakList.Enqueue(content);//队列添加
             }
         }
 
@@ -48,17 +48,17 @@ namespace poscashier
             {
                 while (true)
                 {
-                    if (speckList != null && speckList.Count > 0)
+                    if (speakList != null && speakList.Count > 0)
                     {
                         string sound;
                         lock (obj)
-                            sound = speckList.Dequeue();
+                            sound = speakList.Dequeue();
                         sendSound(sound);
                         lock (obj)
                         {
-                            if (speckList.Count == 0)
+                            if (speakList.Count == 0)
                             {
-                                speckList = null;//注意空指针
+                                speakList = null;//注意空指针
                                 return;
                             }
                         }
