@@ -88,7 +88,7 @@ namespace poscashier
                     CB_Sys_IcType = ICCardType.IC4442.ToString();
                     break;
                 default:
-                    CB_Sys_IcType = "Normal";
+                    CB_Sys_IcType = ICCardType.Normal.ToString();
                     break;
             }
 
