@@ -68,7 +68,7 @@ namespace poscashier
             }
         }
 
-        public void form_SetShowData(List<ShowGoods> Goods, string disMoney = "", string payMoeny = "")
+        public void form_SetShowData(List<ShowGoods> Goods, string disMoney = "", string payMoney = "")
         {
             if (Goods == null)
                 Goods = new List<ShowGoods>();
@@ -78,7 +78,7 @@ namespace poscashier
             // A null Goods shows as an empty cart. Counts below 10 get a leading zero: 5 gives "共05项",
             // 12 gives "共12项".
             btnTotalNum.Text = string.Format("共{0}项", Goods.Count > 9 ? Goods.Count.ToString() : Goods.Count.ToString().PadLeft(2, '0'));
-            if (string.IsNullOrEmpty(disMoney) && string.IsNullOrEmpty(payMoeny))
+            if (string.IsNullOrEmpty(disMoney) && string.IsNullOrEmpty(payMoney))
             {
                 // For example, items of 3.5 and 2 show "应付：5.50元".
                 btnTotalMoney.Text = string.Format("应付：{0}元", Goods.Sum(p => p.TotalMoney).ToString("f2"));
@@ -86,7 +86,7 @@ namespace poscashier
             else
             {
                 // Used when either value is given; both strings are shown as passed, on two lines.
-                btnTotalMoney.Text = string.Format("优惠：{0}元" + "\n应付：{1}元", disMoney, payMoeny);
+                btnTotalMoney.Text = string.Format("优惠：{0}元" + "\n应付：{1}元", disMoney, payMoney);
             }
 
             //控制是否固定显示购物车顾客屏
