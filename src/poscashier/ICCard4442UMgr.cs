@@ -158,18 +158,18 @@ namespace poscashier
             hdata = Encoding.ASCII.GetBytes(writeData);
 
             ICCard4442U.asc_hex(hdata, wdata, 32);
-            short stAaddress = 128;
+            short startAddress = 128;
             // writeType 1 uses address 64, 2 uses 96, and any other value keeps 128.
             switch (writeType)
             {
                 case 1:
-                    stAaddress = 64;
+                    startAddress = 64;
                     break;
                 case 2:
-                    stAaddress = 96;
+                    startAddress = 96;
                     break;
             }
-            st = ICCard4442.swr_4442(icdev, stAaddress, 16, wdata);
+            st = ICCard4442.swr_4442(icdev, startAddress, 16, wdata);
             if (st == 0)
             {
                 return true;
@@ -195,18 +195,18 @@ namespace poscashier
                 hdata[i] = 0;
             // Same mapping as IC4442WriteMsg; keep both switches in step so a type reads the block
             // it wrote.
-            short stAaddress = 128;
+            short startAddress = 128;
             switch (readType)
             {
                 case 1:
-                    stAaddress = 64;
+                    startAddress = 64;
                     break;
                 case 2:
-                    stAaddress = 96;
+                    startAddress = 96;
                     break;
             }
 
-            st = ICCard4442.srd_4442(icdev, stAaddress, 16, wdata);
+            st = ICCard4442.srd_4442(icdev, startAddress, 16, wdata);
             if (st == 0)
             {
                 st = ICCard4442U.hex_asc(wdata, hdata, 16);
