@@ -40,7 +40,7 @@ namespace poscashier
         /// </summary>
         protected bool CheckDevice()
         {
-            byte[] snr = new byte[30];
+            byte[] version = new byte[30];
             byte[] status = new byte[5];
             st = ICCard4442U.get_status(icdev, status);
             if (st != 0)
@@ -49,7 +49,7 @@ namespace poscashier
                 errMsg = "获取设备状态失败！";
                 return false;
             }
-            st = ICCard4442U.srd_ver(icdev, 18, snr);
+            st = ICCard4442U.srd_ver(icdev, 18, version);
             if (st != 0)
             {
                 errMsg = "读取硬件版本号失败！";
@@ -70,7 +70,7 @@ namespace poscashier
             return true;
         }
         //蜂鸣一声
-        public bool IC4442Deep()
+        public bool IC4442Beep()
         {
             st = ICCard4442U.dv_beep(icdev, 10);
             if (st == 0)
@@ -158,18 +158,18 @@ namespace poscashier
             hdata = Encoding.ASCII.GetBytes(writeData);
 
             ICCard4442U.asc_hex(hdata, wdata, 32);
-            short stAaddress = 128;
+            short startAddress = 128;
             // writeType 1 uses address 64, 2 uses 96, and any other value keeps 128.
             switch (writeType)
             {
                 case 1:
-                    stAaddress = 64;
+                    startAddress = 64;
                     break;
                 case 2:
-                    stAaddress = 96;
+                    startAddress = 96;
                     break;
             }
-            st = ICCard4442.swr_4442(icdev, stAaddress, 16, wdata);
+            st = ICCard4442.swr_4442(icdev, startAddress, 16, wdata);
             if (st == 0)
             {
                 return true;
@@ -195,18 +195,18 @@ namespace poscashier
                 hdata[i] = 0;
             // Same mapping as IC4442WriteMsg; keep both switches in step so a type reads the block
             // it wrote.
-            short stAaddress = 128;
+            short startAddress = 128;
             switch (readType)
             {
                 case 1:
-                    stAaddress = 64;
+                    startAddress = 64;
                     break;
                 case 2:
-                    stAaddress = 96;
+                    startAddress = 96;
                     break;
             }
 
-            st = ICCard4442.srd_4442(icdev, stAaddress, 16, wdata);
+            st = ICCard4442.srd_4442(icdev, startAddress, 16, wdata);
             if (st == 0)
             {
                 st = ICCard4442U.hex_asc(wdata, hdata, 16);
@@ -218,15 +218,15 @@ namespace poscashier
             return false;
         }
         /// <summary>
-        /// 读取卡片错误次数
+        /// 读取密码剩余可试次数
         /// </summary>
         /// <returns></returns>
-        public int IC4442PwdErrNum()
+        public int IC4442PwdTriesLeft()
         {
-            byte pwderr;
+            byte triesLeft;
             // st is not checked here. The count is the out byte, so it lies in 0 to 255.
-            st = ICCard4442.rsct_4442(icdev, out pwderr);
-            return int.Parse(pwderr.ToString());
+            st = ICCard4442.rsct_4442(icdev, out triesLeft);
+            return triesLeft;
         }
     }
 }

@@ -4,7 +4,7 @@ using System.Text;
 namespace poscashier
 {
     /// <summary>
-    /// errMsg is set only on some failures and never cleared. ICM1Connect and ICM1Deep never set
+    /// errMsg is set only on some failures and never cleared. ICM1Connect and ICM1Beep never set
     /// it.
     /// </summary>
     public class ICCardM1Mgr
@@ -24,9 +24,7 @@ namespace poscashier
         public bool ICM1Connect()
         {
             st = 0;
-            Int16 port = 0;
-            int bound = 9600;
-            icdev = ICCardM1.rf_init(port, bound);
+            icdev = ICCardM1.rf_init(0, 9600);
             if (icdev > 0)
             {
                 //访问读卡器是否成功？
@@ -50,7 +48,7 @@ namespace poscashier
         /// 读卡器蜂鸣
         /// </summary>
         /// <returns></returns>
-        public bool ICM1Deep()
+        public bool ICM1Beep()
         {
             st = ICCardM1.rf_beep(icdev, 10);
             if (st == 0)

@@ -351,7 +351,7 @@ namespace PosCashier
                     ICCardClosed("");
                 else
                 {
-                    int pwdErrNum = ic4442_U.IC4442PwdErrNum();
+                    int pwdErrNum = ic4442_U.IC4442PwdTriesLeft();
                     if (pwdErrNum > 0)
                         label_Result.Text = "数据写入出错，请重试！";
                     else
@@ -442,7 +442,7 @@ namespace PosCashier
                 {
                     // A remaining count above zero means retries are left. Zero is reported to the
                     // cashier as a locked card.
-                    int pwdErrNum = ic4442.IC4442PwdErrNum();
+                    int pwdErrNum = ic4442.IC4442PwdTriesLeft();
                     if (pwdErrNum > 0)
                         label_Result.Text = "数据写入出错，请重试！";
                     else
@@ -530,7 +530,7 @@ namespace PosCashier
                     ICCardClosed("");
                 else
                 {
-                    int pwdErrNum = ic4442_R310.IC4442PwdErrNum();
+                    int pwdErrNum = ic4442_R310.IC4442PwdTriesLeft();
                     if (pwdErrNum > 0)
                         label_Result.Text = "数据写入出错，请重试！";
                     else
@@ -564,19 +564,19 @@ namespace PosCashier
             // after that is ICCardReaded raised.
             if (CB_Sys_IcType == ICCardType.ICM1.ToString())
             {
-                icM1.ICM1Deep();
+                icM1.ICM1Beep();
                 timer_M1.Stop();
                 icM1.ICM1DisConnect();
             }
             else if (CB_Sys_IcType == ICCardType.IC4442_U.ToString())
             {
-                ic4442_R310.IC4442Deep();
+                ic4442_R310.IC4442Beep();
                 timer_R310.Stop();
                 ic4442_R310.IC4442DisConnect();
             }
             else
             {
-                ic4442.IC4442Deep();
+                ic4442.IC4442Beep();
                 timer_4442.Stop();
                 ic4442.IC4442DisConnect();
             }

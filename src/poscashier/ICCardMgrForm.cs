@@ -88,7 +88,7 @@ namespace poscashier
                     CB_Sys_IcType = ICCardType.IC4442.ToString();
                     break;
                 default:
-                    CB_Sys_IcType = "Normal";
+                    CB_Sys_IcType = ICCardType.Normal.ToString();
                     break;
             }
 
@@ -417,8 +417,8 @@ namespace poscashier
                             // The write can fail because the card has locked. A remaining password
                             // retry count of 0 means the card is locked, and any count above 0 is
                             // reported as a plain write error.
-                            int pwdErrNum = ic4442_U.IC4442PwdErrNum();
-                            if (pwdErrNum > 0)
+                            int pwdTriesLeft = ic4442_U.IC4442PwdTriesLeft();
+                            if (pwdTriesLeft > 0)
                                 label_Result.Text = "数据写入出错，请重试！";
                             else
                                 label_Result.Text = "此IC卡已被锁定，请换卡！";
@@ -517,8 +517,8 @@ namespace poscashier
                         {
                             // This is the same lock check as above: 0 remaining retries means the
                             // card is locked.
-                            int pwdErrNum = ic4442.IC4442PwdErrNum();
-                            if (pwdErrNum > 0)
+                            int pwdTriesLeft = ic4442.IC4442PwdTriesLeft();
+                            if (pwdTriesLeft > 0)
                                 label_Result.Text = "数据写入出错，请重试！";
                             else
                                 label_Result.Text = "此IC卡已被锁定，请换卡！";
@@ -615,8 +615,8 @@ namespace poscashier
                         {
                             // A retry count of 0 after a failed write means the card is locked and
                             // must be replaced.
-                            int pwdErrNum = ic4442_R310.IC4442PwdErrNum();
-                            if (pwdErrNum > 0)
+                            int pwdTriesLeft = ic4442_R310.IC4442PwdTriesLeft();
+                            if (pwdTriesLeft > 0)
                                 label_Result.Text = "数据写入出错，请重试！";
                             else
                                 label_Result.Text = "此IC卡已被锁定，请换卡！";
@@ -654,23 +654,22 @@ namespace poscashier
         private void ICCardClosed(string cardID)
         {
             // The branches must match the constructor's, because only the device created there is
-            // non-null. The card is released with Deep before the timer stops and the connection
-            // is closed.
+            // non-null. The reader beeps before the timer stops and the connection is closed.
             if (CB_Sys_IcType == ICCardType.ICM1.ToString())
             {
-                icM1.ICM1Deep();
+                icM1.ICM1Beep();
                 timer_M1.Stop();
                 icM1.ICM1DisConnect();
             }
             else if (CB_Sys_IcType == ICCardType.IC4442_U.ToString())
             {
-                ic4442_R310.IC4442Deep();
+                ic4442_R310.IC4442Beep();
                 timer_R310.Stop();
                 ic4442_R310.IC4442DisConnect();
             }
             else
             {
-                ic4442.IC4442Deep();
+                ic4442.IC4442Beep();
                 timer_4442.Stop();
                 ic4442.IC4442DisConnect();
             }
