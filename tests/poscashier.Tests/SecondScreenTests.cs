@@ -32,7 +32,7 @@ namespace poscashier.Tests
         {
             Control list = form.SecondaryScreenPointListFrm.Controls.Find("lbxShoppingCart_ShowGoodsList", true).Single();
             return list.Controls.Cast<Control>()
-                .Select(row => Text(row, "dlblGoodsName") + "|" + Text(row, "dlblNum") + "|" + Text(row, "dlblStock"))
+                .Select(row => Text(row, "dlblGoodsName") + "|" + Text(row, "dlblNum") + "|" + Text(row, "dlblTotalMoney"))
                 .ToArray();
         }
 
@@ -47,7 +47,7 @@ namespace poscashier.Tests
             Control list = form.SecondaryScreenPointListFrm.Controls.Find("lbxShoppingCart_ShowGoodsList", true).Single();
             foreach (Control row in list.Controls)
             {
-                Control amount = row.Controls.Find("dlblStock", true).Single();
+                Control amount = row.Controls.Find("dlblTotalMoney", true).Single();
                 Assert.True(list.RectangleToScreen(list.ClientRectangle).Contains(amount.RectangleToScreen(amount.ClientRectangle)));
             }
             Assert.Equal("共02项", Text(form.SecondaryScreenPointListFrm, "btnTotalNum"));

@@ -17,7 +17,7 @@ namespace PosCashier.Templates
         //数量(倍率)
         DuiLabel dlblNum;
         //价格
-        DuiLabel dlblStock;
+        DuiLabel dlblTotalMoney;
         
         private System.ComponentModel.IContainer components = null;
         /// <summary>
@@ -49,7 +49,7 @@ namespace PosCashier.Templates
 
             if (Eval("TotalMoney") != null)
             {
-                this.dlblStock.Text = string.Format("￥{0}", Eval("TotalMoney"));
+                this.dlblTotalMoney.Text = string.Format("￥{0}", Eval("TotalMoney"));
             }
         }
 
@@ -75,7 +75,7 @@ namespace PosCashier.Templates
 		{
             this.dlblGoodsName = new DuiLabel();
             this.dlblNum = new DuiLabel();
-            this.dlblStock = new DuiLabel();
+            this.dlblTotalMoney = new DuiLabel();
             this.SuspendLayout();
             // 
             // dlblGoodsName
@@ -101,25 +101,25 @@ namespace PosCashier.Templates
             this.dlblNum.Text = "x1";
             this.dlblNum.TextAlign = ContentAlignment.MiddleLeft;
             // 
-            // dlblStock
+            // dlblTotalMoney
             // 
-            this.dlblStock.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            this.dlblTotalMoney.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.dlblStock.AutoSize = true;
-            this.dlblStock.DesignModeCanResize = false;
-            this.dlblStock.Font = new System.Drawing.Font("微软雅黑", 18F, ((System.Drawing.FontStyle)(System.Drawing.FontStyle.Regular | System.Drawing.FontStyle.Bold)), System.Drawing.GraphicsUnit.Pixel);
-            this.dlblStock.Location = new System.Drawing.Point(270, 15);
-            this.dlblStock.Name = "dlblStock";
-            this.dlblStock.Size = new System.Drawing.Size(65, 27);
-            this.dlblStock.Text = "￥0.00";
-            this.dlblStock.TextAlign = ContentAlignment.MiddleLeft;
+            this.dlblTotalMoney.AutoSize = true;
+            this.dlblTotalMoney.DesignModeCanResize = false;
+            this.dlblTotalMoney.Font = new System.Drawing.Font("微软雅黑", 18F, ((System.Drawing.FontStyle)(System.Drawing.FontStyle.Regular | System.Drawing.FontStyle.Bold)), System.Drawing.GraphicsUnit.Pixel);
+            this.dlblTotalMoney.Location = new System.Drawing.Point(270, 15);
+            this.dlblTotalMoney.Name = "dlblTotalMoney";
+            this.dlblTotalMoney.Size = new System.Drawing.Size(65, 27);
+            this.dlblTotalMoney.Text = "￥0.00";
+            this.dlblTotalMoney.TextAlign = ContentAlignment.MiddleLeft;
             // 
             // ShowGoodsListItemTemplate
             // 
             this.Borders.BottomColor = Color.Silver;
             this.Controls.Add(this.dlblGoodsName);
             this.Controls.Add(this.dlblNum);
-            this.Controls.Add(this.dlblStock);
+            this.Controls.Add(this.dlblTotalMoney);
             this.Font = new System.Drawing.Font("微软雅黑", 25F, ((System.Drawing.FontStyle)(System.Drawing.FontStyle.Regular)), System.Drawing.GraphicsUnit.Pixel);
             this.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(68)))), ((int)(((byte)(68)))), ((int)(((byte)(68)))));
             this.Size = new System.Drawing.Size(360, 50);

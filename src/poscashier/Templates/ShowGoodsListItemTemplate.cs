@@ -12,7 +12,7 @@ namespace poscashier.Templates
     {
         private DSkin.DirectUI.DuiLabel dlblGoodsName;
         private DSkin.DirectUI.DuiLabel dlblNum;
-        private DSkin.DirectUI.DuiLabel dlblStock;
+        private DSkin.DirectUI.DuiLabel dlblTotalMoney;
         private System.ComponentModel.IContainer components = null;
 
         public ShowGoodsListItemTemplate()
@@ -29,7 +29,7 @@ namespace poscashier.Templates
             // Qty 3 shows as "x3". The value is printed as stored, with no rounding or padding.
             if (Eval("Qty") != null) { dlblNum.Text = string.Format("x{0}", Eval("Qty")); }
             // TotalMoney 12.5 shows as "￥12.5". No fixed two-decimal format is applied here.
-            if (Eval("TotalMoney") != null) { dlblStock.Text = string.Format("￥{0}", Eval("TotalMoney")); }
+            if (Eval("TotalMoney") != null) { dlblTotalMoney.Text = string.Format("￥{0}", Eval("TotalMoney")); }
            
         }
 
@@ -46,7 +46,7 @@ namespace poscashier.Templates
         {
             this.dlblGoodsName = new DSkin.DirectUI.DuiLabel();
             this.dlblNum = new DSkin.DirectUI.DuiLabel();
-            this.dlblStock = new DSkin.DirectUI.DuiLabel();
+            this.dlblTotalMoney = new DSkin.DirectUI.DuiLabel();
             this.SuspendLayout();
             // 
             // dlblGoodsName
@@ -71,24 +71,24 @@ namespace poscashier.Templates
             this.dlblNum.Text = "x1";
             this.dlblNum.TextAlign = ContentAlignment.MiddleLeft;
             // 
-            // dlblStock
+            // dlblTotalMoney
             // 
-            this.dlblStock.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-            this.dlblStock.AutoSize = true;
-            this.dlblStock.DesignModeCanResize = false;
-            this.dlblStock.Font = new Font("微软雅黑", 18F, FontStyle.Bold, GraphicsUnit.Pixel);
-            this.dlblStock.Location = new Point(270, 15);
-            this.dlblStock.Name = "dlblStock";
-            this.dlblStock.Size = new Size(65, 27);
-            this.dlblStock.Text = "￥0.00";
-            this.dlblStock.TextAlign = ContentAlignment.MiddleLeft;
+            this.dlblTotalMoney.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            this.dlblTotalMoney.AutoSize = true;
+            this.dlblTotalMoney.DesignModeCanResize = false;
+            this.dlblTotalMoney.Font = new Font("微软雅黑", 18F, FontStyle.Bold, GraphicsUnit.Pixel);
+            this.dlblTotalMoney.Location = new Point(270, 15);
+            this.dlblTotalMoney.Name = "dlblTotalMoney";
+            this.dlblTotalMoney.Size = new Size(65, 27);
+            this.dlblTotalMoney.Text = "￥0.00";
+            this.dlblTotalMoney.TextAlign = ContentAlignment.MiddleLeft;
             // 
             // ShowGoodsListItemTemplate
             // 
             this.Borders.BottomColor = Color.Silver;
             this.Controls.Add(this.dlblGoodsName);
             this.Controls.Add(this.dlblNum);
-            this.Controls.Add(this.dlblStock);
+            this.Controls.Add(this.dlblTotalMoney);
             this.Font = new Font("微软雅黑", 25F, FontStyle.Regular, GraphicsUnit.Pixel);
             this.ForeColor = Color.FromArgb(68, 68, 68);
             this.Size = new Size(360, 50);
