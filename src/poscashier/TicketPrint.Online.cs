@@ -48,15 +48,15 @@ namespace poscashier
 				{
 					switch (Setting.OneType)
 					{
-					case 0:
+					case (int)PrinterOneAndTwoType.DrivePrint:
 						// The page handler reads the field line as the number of blank feed rows
 						// and counts it down to zero. It must be set before printing starts.
 						line = Setting.OneFeed;
 						// Type 2 selects the first online printer's name, width and copy count in
 						// OnlineDrivePrint.
-						OnlineDrivePrint(2);
+						OnlineDrivePrint((int)PrinterOneAndTwoType.OnePrint);
 						break;
-					case 1:
+					case (int)PrinterOneAndTwoType.CloudPrint:
 					{
 						Dictionary<string, string> dictionary = new Dictionary<string, string>();
 						dictionary.Add("brand", Setting.OneBrandModel);
@@ -64,7 +64,7 @@ namespace poscashier
 						dictionary.Add("num", Setting.OnePrintNum.ToString());
 						dictionary.Add("linenum", Setting.OneFeed.ToString());
 						dictionary.Add("cut", Setting.OneCut.ToString());
-						dictionary.Add("type", 90.ToString() ?? "");
+						dictionary.Add("type", ((int)TicketTypeEnum.OnlineOrder).ToString());
 						dictionary.Add("ticketMsg", TicketJson);
 						dictionary.Add("size", Setting.OneSize.ToString());
 						// The timeout is 600000 ms, which is ten minutes. A slow cloud service
@@ -85,7 +85,7 @@ namespace poscashier
 						}
 						break;
 					}
-					case 2:
+					case (int)PrinterOneAndTwoType.NetWorkPrint:
 					{
 						TicketMsg ticketMsg = JsonConvert.DeserializeObject<TicketMsg>(TicketJson);
 						int oneInterval = Setting.OnePrintNum;
@@ -121,13 +121,13 @@ namespace poscashier
 				{
 					switch (Setting.TwoType)
 					{
-					case 0:
+					case (int)PrinterOneAndTwoType.DrivePrint:
 						// This overwrites whatever feed count the first printer's pass left in
 						// line.
 						line = Setting.TwoFeed;
-						OnlineDrivePrint(3);
+						OnlineDrivePrint((int)PrinterOneAndTwoType.TwoPrint);
 						break;
-					case 1:
+					case (int)PrinterOneAndTwoType.CloudPrint:
 					{
 						Dictionary<string, string> dictionary2 = new Dictionary<string, string>();
 						dictionary2.Add("brand", Setting.TwoBrandModel);
@@ -135,7 +135,7 @@ namespace poscashier
 						dictionary2.Add("num", Setting.TwoPrintNum.ToString());
 						dictionary2.Add("linenum", Setting.TwoFeed.ToString());
 						dictionary2.Add("cut", Setting.TwoCut.ToString());
-						dictionary2.Add("type", 90.ToString() ?? "");
+						dictionary2.Add("type", ((int)TicketTypeEnum.OnlineOrder).ToString());
 						dictionary2.Add("ticketMsg", TicketJson);
 						dictionary2.Add("size", Setting.TwoSize.ToString());
 						// A service that can't be reached or fails is logged.
@@ -153,7 +153,7 @@ namespace poscashier
 						}
 						break;
 					}
-					case 2:
+					case (int)PrinterOneAndTwoType.NetWorkPrint:
 					{
 						TicketMsg ticketMsg2 = JsonConvert.DeserializeObject<TicketMsg>(TicketJson);
 						int twoInterval = Setting.TwoPrintNum;
@@ -184,7 +184,7 @@ namespace poscashier
 				LoggerHelper.Info("请先设置默认打印机！");
 				return;
 			}
-			if (Setting.IsPrint == 0)
+			if (Setting.IsPrint == (int)IsAutoPrintType.IsNotAutoPrint)
 			{
 				LoggerHelper.Info("未开启自动打印！");
 				return;
@@ -196,10 +196,10 @@ namespace poscashier
 			}
 			// The default printer always prints first, and the optional second local printer
 			// prints after it.
-			OnlineDrivePrint(0);
+			OnlineDrivePrint((int)PrinterOneAndTwoType.DrivePrint);
 			if (!string.IsNullOrEmpty(Setting.OtherPrintName))
 			{
-				OnlineDrivePrint(1);
+				OnlineDrivePrint((int)PrinterOneAndTwoType.OtherPrint);
 			}
 		}
 
@@ -215,7 +215,7 @@ namespace poscashier
 			printDocument.PrintPage += PrintDocument_PrintOnlinePage;
 			switch (type)
 			{
-			case 0:
+			case (int)PrinterOneAndTwoType.DrivePrint:
 			{
 				printDocument.PrinterSettings.PrinterName = Setting.PrintName;
 				// The local printers share the configured paper width. The online printers derive
@@ -238,7 +238,7 @@ namespace poscashier
 				}
 				break;
 			}
-			case 1:
+			case (int)PrinterOneAndTwoType.OtherPrint:
 			{
 				printDocument.PrinterSettings.PrinterName = Setting.OtherPrintName;
 				width = Setting.PrintSize;
@@ -257,7 +257,7 @@ namespace poscashier
 				}
 				break;
 			}
-			case 2:
+			case (int)PrinterOneAndTwoType.OnePrint:
 			{
 				printDocument.PrinterSettings.PrinterName = Setting.OnePrintName;
 				width = 58.0;
@@ -278,7 +278,7 @@ namespace poscashier
 				}
 				break;
 			}
-			case 3:
+			case (int)PrinterOneAndTwoType.TwoPrint:
 			{
 				printDocument.PrinterSettings.PrinterName = Setting.TwoPrintName;
 				width = 58.0;
