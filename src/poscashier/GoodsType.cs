@@ -1,7 +1,7 @@
 namespace poscashier
 {
     /// <summary>
-    /// 商品类型（本地驱动打印的小票用）
+    /// 商品类型（本地驱动打印的小票和网口打印的兑换小票用）
     /// </summary>
     public enum GoodsType
     {

@@ -1,7 +1,7 @@
 namespace poscashier
 {
     /// <summary>
-    /// 商品类型（网口打印的小票用）
+    /// 商品类型（网口打印的小票和线上订单的小票用）
     /// </summary>
     public enum GoodsTypeEnum
     {

@@ -35,17 +35,17 @@ namespace poscashier
             {
                 // Only goods types 1, 2 and 7 get the header and lines; other details never print
                 // here.
-                if (details.Any(p => p.GoodsType == 1 || p.GoodsType == 2 || p.GoodsType == 7) == true)
+                if (details.Any(p => p.GoodsType == (int)GoodsType.XiaoFeiShangPin || p.GoodsType == (int)GoodsType.JiFenDuiHuanShangPin || p.GoodsType == (int)GoodsType.QuanBao))
                 {
                     SetLeftAlignText(ref stream);
                     PrintText(string.Format("{0}{1}{2}\n", "兑换名称(数量)".PadRightChar(firstWidth), " ".PadCenterChar(firstWidth), "小计".PadLeftChar(firstWidth)), ref stream);
 
-                    redeemGiftDetailList = details.Where(p => p.GoodsType == 1 || p.GoodsType == 2 || p.GoodsType == 7).ToList();
+                    redeemGiftDetailList = details.Where(p => p.GoodsType == (int)GoodsType.XiaoFeiShangPin || p.GoodsType == (int)GoodsType.JiFenDuiHuanShangPin || p.GoodsType == (int)GoodsType.QuanBao).ToList();
                     foreach (var item in redeemGiftDetailList)
                     {
                         SetLeftAlignText(ref stream);
                         string goodsNameStr = CommonHelper.GetGoodsName(item) + "（×" + item.Number.RemoveZero() + "）";
-                        if (item.GoodsType == 7 && item.ConponDetail != null)
+                        if (item.GoodsType == (int)GoodsType.QuanBao && item.ConponDetail != null)
                         {
                             // Type 7 with coupon details is a coupon bundle, so the plain goods
                             // name is used with a "券包" tag in place of the helper's name.
@@ -53,7 +53,7 @@ namespace poscashier
                         }
                         PrintText(goodsNameStr + "\n", ref stream);
                         SetLeftAlignText(ref stream);
-                        if (item.GoodsType == 7 && item.ConponDetail != null)
+                        if (item.GoodsType == (int)GoodsType.QuanBao && item.ConponDetail != null)
                         {
                             PrintText("券包明细：\n", ref stream);
                             int buyNum = 1;
@@ -180,7 +180,7 @@ namespace poscashier
 
                     if (item.Details != null && item.Details.Count > 0)
                     {
-                        var venueDetails = item.Details.Where(p => p.GoodsType == 1 || p.GoodsType == 2 || p.GoodsType == 5).ToList();
+                        var venueDetails = item.Details.Where(p => p.GoodsType == (int)GoodsTypeEnum.Goods || p.GoodsType == (int)GoodsTypeEnum.MarketDiscount || p.GoodsType == (int)GoodsTypeEnum.QuickGoods).ToList();
 
                         foreach (var de in venueDetails)
                         {

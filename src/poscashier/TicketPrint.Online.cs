@@ -384,7 +384,7 @@ namespace poscashier
 						stringFormat2.Alignment = StringAlignment.Near;
 						// The price, quantity and amount header appears only when goods of type 1,
 						// 2 or 5 exist. Its columns start at 0, 30% and 60% of the page width.
-						if (cloudCashierOrderPrint.details.Any((OrderDetailPrintOutputDto p) => p.GoodsType == 1 || p.GoodsType == 2 || p.GoodsType == 5))
+						if (cloudCashierOrderPrint.details.Any((OrderDetailPrintOutputDto p) => p.GoodsType == (int)GoodsTypeEnum.Goods || p.GoodsType == (int)GoodsTypeEnum.MarketDiscount || p.GoodsType == (int)GoodsTypeEnum.QuickGoods))
 						{
 							e.Graphics.DrawString("单价", font, Brushes.Black, num4, num2);
 							num4 += pageWidth * 0.3f;
@@ -394,7 +394,7 @@ namespace poscashier
 							num2 += (int)e.Graphics.MeasureString("商品名称", font).Height + 1;
 						}
 						List<OrderDetailPrintOutputDto> list = (from p in cloudCashierOrderPrint.details
-							where p.GoodsType == 1 || p.GoodsType == 2 || p.GoodsType == 5
+							where p.GoodsType == (int)GoodsTypeEnum.Goods || p.GoodsType == (int)GoodsTypeEnum.MarketDiscount || p.GoodsType == (int)GoodsTypeEnum.QuickGoods
 							select p).ToList();
 						if (list != null && list.Count > 0)
 						{
@@ -425,14 +425,14 @@ namespace poscashier
 						}
 						// The separator is drawn only after a normal goods block that was actually
 						// printed.
-						if (cloudCashierOrderPrint.details.Any((OrderDetailPrintOutputDto p) => p.GoodsType == 1 || p.GoodsType == 2 || p.GoodsType == 5))
+						if (cloudCashierOrderPrint.details.Any((OrderDetailPrintOutputDto p) => p.GoodsType == (int)GoodsTypeEnum.Goods || p.GoodsType == (int)GoodsTypeEnum.MarketDiscount || p.GoodsType == (int)GoodsTypeEnum.QuickGoods))
 						{
 							num2 = DrawSplitLine(e, num, num2, pageWidth, pen);
 						}
 						// Type 4 counted items use their own columns: the name, the count at 45%
 						// and the remainder at 75%.
 						list = (from p in cloudCashierOrderPrint.details
-							where p.GoodsType == 4
+							where p.GoodsType == (int)GoodsTypeEnum.SuitGoods
 							select p).ToList();
 						if (list != null && list.Count > 0)
 						{
