@@ -220,7 +220,7 @@ namespace poscashier
                     ToResultJson toResultJson = new ToResultJson();
                     switch (Setting.OneType)
                     {
-                        case 0://本地打印                            
+                        case (int)PrinterOneAndTwoType.DrivePrint://本地打印                            
                             toResultJson = GetPrintTicketMsg(dto);
                             if (toResultJson.status == 1)
                             {
@@ -262,7 +262,7 @@ namespace poscashier
                             }
 
                             break;
-                        case 2://网口打印
+                        case (int)PrinterOneAndTwoType.NetWorkPrint://网口打印
                         case 3://USB口打印
                             // The ticket content is fetched once and the same lines are resent for
                             // every copy.
@@ -273,7 +273,7 @@ namespace poscashier
                                 int printNum = Setting.OnePrintNum;
                                 while (printNum > 0)
                                 {
-                                    if (Setting.OneType == 2)
+                                    if (Setting.OneType == (int)PrinterOneAndTwoType.NetWorkPrint)
                                     {
                                         NetworkPrint_Tag(Setting.OnePrintIp, printTicketMsg, Setting.OneSize);
                                     }
@@ -291,7 +291,7 @@ namespace poscashier
 
                             }
                             break;
-                        case 1://云打印
+                        case (int)PrinterOneAndTwoType.CloudPrint://云打印
                             // For cloud printing the device fields are filled in and the service
                             // itself sends the ticket; the local side only logs the response and
                             // never checks status.
@@ -382,7 +382,7 @@ namespace poscashier
                     ToResultJson toResultJson = new ToResultJson();
                     switch (Setting.TwoType)
                     {
-                        case 0://本地打印                            
+                        case (int)PrinterOneAndTwoType.DrivePrint://本地打印                            
                             toResultJson = GetPrintTicketMsg(dto);
                             if (toResultJson.status == 1)
                             {
@@ -415,7 +415,7 @@ namespace poscashier
                             }
 
                             break;
-                        case 2://网口打印
+                        case (int)PrinterOneAndTwoType.NetWorkPrint://网口打印
                         case 3://USB口打印
                             toResultJson = GetPrintTicketMsg(dto);
                             if (toResultJson.status == 1)
@@ -424,7 +424,7 @@ namespace poscashier
                                 int printNum = Setting.TwoPrintNum;
                                 while (printNum > 0)
                                 {
-                                    if (Setting.TwoType == 2)
+                                    if (Setting.TwoType == (int)PrinterOneAndTwoType.NetWorkPrint)
                                     {
                                         NetworkPrint_Tag(Setting.TwoPrintIp, printTicketMsg, Setting.TwoSize);
                                     }
@@ -442,7 +442,7 @@ namespace poscashier
 
                             }
                             break;
-                        case 1://云打印
+                        case (int)PrinterOneAndTwoType.CloudPrint://云打印
                             dto.IsCloudPrint = "1";
                             dto.EquipmentID = Setting.TwoEquipmentID;
                             dto.EquipmentBrand = Setting.TwoBrandModel;
