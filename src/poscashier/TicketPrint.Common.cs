@@ -145,10 +145,10 @@ namespace poscashier
         {
             Thread.Sleep(100);
             // 小票机1、2都没开启时才用收银机的打印机
-            bool flag = true;
+            bool noPrinterOpen = true;
             if (Setting.IsOpenOnePrint == 1)
             {
-                flag = false;
+                noPrinterOpen = false;
                 bool flag2 = true;
                 string[] array = Setting.OneFunc.Split(',');
                 // 重打的小票只有功能里有"6"的小票机才打
@@ -182,7 +182,7 @@ namespace poscashier
             }
             if (Setting.IsOpenTwoPrint == 1)
             {
-                flag = false;
+                noPrinterOpen = false;
                 bool flag3 = true;
                 string[] array2 = Setting.TwoFunc.Split(',');
                 if (TicketJson.Contains("（重打）") && !array2.Any((string x) => x == "6"))
@@ -213,7 +213,7 @@ namespace poscashier
                     }
                 }
             }
-            if (!flag)
+            if (!noPrinterOpen)
             {
                 return;
             }

@@ -31,10 +31,10 @@ namespace poscashier
 			Thread.Sleep(100);
 			// This stays true only when neither the first nor the second online printer is
 			// enabled. Only in that case does the default-printer path at the end run.
-			bool flag = true;
+			bool noPrinterOpen = true;
 			if (Setting.IsOpenOnePrint == 1)
 			{
-				flag = false;
+				noPrinterOpen = false;
 				bool flag2 = true;
 				string[] array = Setting.OneFunc.Split(',');
 				// A ticket whose JSON contains the reprint marker is skipped unless "6" is one of
@@ -88,14 +88,14 @@ namespace poscashier
 					case (int)PrinterOneAndTwoType.NetWorkPrint:
 					{
 						TicketMsg ticketMsg = JsonConvert.DeserializeObject<TicketMsg>(TicketJson);
-						int oneInterval = Setting.OnePrintNum;
+						int copiesLeft = Setting.OnePrintNum;
 						// Each pass prints one ticket, so OnePrintNum is the copy count. The pause
 						// also follows the last copy. For example, 2 copies with a 3-second
 						// interval add 6 seconds before this method moves on.
-						while (oneInterval > 0)
+						while (copiesLeft > 0)
 						{
 							NetworkOnlinePrint(Setting.OnePrintIp, Setting.OneSize, Setting.OneCut, Setting.OneFeed);
-							oneInterval--;
+							copiesLeft--;
 							if (Setting.OneInterval > 0)
 							{
 								Thread.Sleep(Setting.OneInterval * 1000);
@@ -110,7 +110,7 @@ namespace poscashier
 			// the same ticket.
 			if (Setting.IsOpenTwoPrint == 1)
 			{
-				flag = false;
+				noPrinterOpen = false;
 				bool flag3 = true;
 				string[] array2 = Setting.TwoFunc.Split(',');
 				if (TicketJson.Contains("（重打）") && !array2.Any((string x) => x == "6"))
@@ -156,13 +156,13 @@ namespace poscashier
 					case (int)PrinterOneAndTwoType.NetWorkPrint:
 					{
 						TicketMsg ticketMsg2 = JsonConvert.DeserializeObject<TicketMsg>(TicketJson);
-						int twoInterval = Setting.TwoPrintNum;
-						while (twoInterval > 0)
+						int copiesLeft = Setting.TwoPrintNum;
+						while (copiesLeft > 0)
 						{
 							// Each network copy is sent with this printer's own IP, size, cut and
 							// feed settings.
 							NetworkOnlinePrint(Setting.TwoPrintIp, Setting.TwoSize, Setting.TwoCut, Setting.TwoFeed);
-							twoInterval--;
+							copiesLeft--;
 							if (Setting.TwoInterval > 0)
 							{
 								Thread.Sleep(Setting.TwoInterval * 1000);
@@ -175,7 +175,7 @@ namespace poscashier
 			}
 			// Once either online printer is enabled, the default and other printers are never
 			// used, even if the online printer skipped a reprint.
-			if (!flag)
+			if (!noPrinterOpen)
 			{
 				return;
 			}
@@ -376,8 +376,8 @@ namespace poscashier
 					Pen pen = new Pen(Brushes.Black);
 					num2 = DrawSplitLine(e, num, num2, pageWidth, pen);
 					float num4 = num;
-					decimal d = default(decimal);
-					decimal d2 = default(decimal);
+					decimal discount = default(decimal);
+					decimal payable = default(decimal);
 					if (cloudCashierOrderPrint.details != null && cloudCashierOrderPrint.details.Any())
 					{
 						StringFormat stringFormat2 = new StringFormat();
@@ -473,21 +473,21 @@ namespace poscashier
 					// The discount is the sum of the activity, coupon, zero and single amounts.
 					// For example, a consumption of 100 with discounts of 10, 5, 0.5 and 0 shows a
 					// discount of 15.5.
-					d = cloudCashierOrderPrint.order.ActivityAmount + cloudCashierOrderPrint.order.CouponAmount + cloudCashierOrderPrint.order.ZeroAmount + cloudCashierOrderPrint.order.SingleAmount;
+					discount = cloudCashierOrderPrint.order.ActivityAmount + cloudCashierOrderPrint.order.CouponAmount + cloudCashierOrderPrint.order.ZeroAmount + cloudCashierOrderPrint.order.SingleAmount;
 					// The discount row is printed only when the sum is positive, but the payable
 					// row always prints.
-					if (d > 0m)
+					if (discount > 0m)
 					{
-						RectangleF layoutRectangle6 = new RectangleF(num, num2, pageWidth - 10, (int)e.Graphics.MeasureString($"{"优惠金额"}:{d.ToString("f2")}", font).Height + 1);
-						e.Graphics.DrawString($"{"优惠金额"}:{d.RemoveZero()}", font, Brushes.Black, layoutRectangle6, stringFormat);
-						num2 += (int)e.Graphics.MeasureString($"{"优惠金额"}:{d}", font).Height + 1;
+						RectangleF layoutRectangle6 = new RectangleF(num, num2, pageWidth - 10, (int)e.Graphics.MeasureString($"{"优惠金额"}:{discount.ToString("f2")}", font).Height + 1);
+						e.Graphics.DrawString($"{"优惠金额"}:{discount.RemoveZero()}", font, Brushes.Black, layoutRectangle6, stringFormat);
+						num2 += (int)e.Graphics.MeasureString($"{"优惠金额"}:{discount}", font).Height + 1;
 					}
 					// The payable amount is the consumption minus the discount, so 100 − 15.5 =
 					// 84.5.
-					d2 = cloudCashierOrderPrint.order.DiscountMoney - d;
-					RectangleF layoutRectangle7 = new RectangleF(num, num2, pageWidth - 10, (int)e.Graphics.MeasureString($"{"应付金额"}:{d2.ToString("f2")}", font).Height + 1);
-					e.Graphics.DrawString($"{"应付金额"}:{d2.RemoveZero()}", font, Brushes.Black, layoutRectangle7, stringFormat);
-					num2 += (int)e.Graphics.MeasureString($"{"应付金额"}:{d2.ToString("f2")}", font).Height + 1;
+					payable = cloudCashierOrderPrint.order.DiscountMoney - discount;
+					RectangleF layoutRectangle7 = new RectangleF(num, num2, pageWidth - 10, (int)e.Graphics.MeasureString($"{"应付金额"}:{payable.ToString("f2")}", font).Height + 1);
+					e.Graphics.DrawString($"{"应付金额"}:{payable.RemoveZero()}", font, Brushes.Black, layoutRectangle7, stringFormat);
+					num2 += (int)e.Graphics.MeasureString($"{"应付金额"}:{payable.ToString("f2")}", font).Height + 1;
 					if (cloudCashierOrderPrint.order.Payments != null)
 					{
 						foreach (OrderPaymentPrintOutputDto payment in cloudCashierOrderPrint.order.Payments)
