@@ -59,12 +59,12 @@ namespace poscashier
         /// <summary>
         /// 门店交班单分页：下一页从第几行开始
         /// </summary>
-        private int createindex = 0;
+        private int pageStartRow = 0;
 
         /// <summary>
         /// 门店交班单分页：正在打印的页
         /// </summary>
-        private int currentPrntNum = 1;
+        private int currentPrintNum = 1;
 
         /// <summary>
         /// 门店交班单分页：总页数
@@ -591,7 +591,7 @@ namespace poscashier
         /// 位图转为 ESC/POS 的 24 点双密度位图指令（ESC * 33）：
         /// 行距设为 24 点使各图带相接，打完恢复默认行距
         /// </summary>
-        private byte[] draw2PxPoint(Bitmap bitmap)
+        private byte[] ToEscPosBitImage(Bitmap bitmap)
         {
             List<byte> data = new List<byte>();
             data.AddRange(new byte[] { 0x1B, 0x33, 24 });

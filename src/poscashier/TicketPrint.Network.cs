@@ -43,13 +43,13 @@ namespace poscashier
                 {
                     SetCenterAlignText(ref stream);
                     // The logo is a Base64 image. It is sent without greyscale or threshold
-                    // conversion, unlike in NetworkPrint, so draw2PxPoint gets the bitmap as
+                    // conversion, unlike in NetworkPrint, so ToEscPosBitImage gets the bitmap as
                     // decoded.
                     bytes = Convert.FromBase64String(data.template.logo.value);
                     MemoryStream ms = new MemoryStream(bytes);
                     Bitmap bitmap = new Bitmap(ms);
                     //转换为2点法的点控制数据
-                    bytes = draw2PxPoint(bitmap);
+                    bytes = ToEscPosBitImage(bitmap);
                     ms.Close();
                     stream.Write(bytes, 0, bytes.Length);
                     NextLine(ref stream);
@@ -168,7 +168,7 @@ namespace poscashier
                     MemoryStream ms = new MemoryStream(bytes);
                     Bitmap bitmap = new Bitmap(ms);
                     //转换为2点法的点控制数据
-                    bytes = draw2PxPoint(bitmap);
+                    bytes = ToEscPosBitImage(bitmap);
                     ms.Close();
                     stream.Write(bytes, 0, bytes.Length);
                 }
@@ -249,7 +249,7 @@ namespace poscashier
                     //将灰度图位图转为二值图位图
                     bitmap = Thresholding(bitmap);
                     //转换为2点法的点控制数据
-                    bytes = draw2PxPoint(bitmap);
+                    bytes = ToEscPosBitImage(bitmap);
                     stream.Write(bytes, 0, bytes.Length);
                     NextLine(ref stream);
                 }
@@ -383,7 +383,7 @@ namespace poscashier
                     //将灰度图位图转为二值图位图
                     bitmap = Thresholding(bitmap);
                     //转换为2点法的点控制数据
-                    bytes = draw2PxPoint(bitmap);
+                    bytes = ToEscPosBitImage(bitmap);
                     stream.Write(bytes, 0, bytes.Length);
                 }
                 //打印support

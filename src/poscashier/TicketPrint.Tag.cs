@@ -25,7 +25,7 @@ namespace poscashier
         {
             SetMonoPrintPageUnit(e.Graphics);
             // The sorted list is recomputed on every PrintPage call; the loop resumes from
-            // createindex, so rowindex values must run 0..Count-1 without gaps or FirstOrDefault
+            // pageStartRow, so rowindex values must run 0..Count-1 without gaps or FirstOrDefault
             // below returns null.
             List<NewPrintGMShiftTurnOverPageDto> model = PrintDocument_IntPrintGMShiftTurnOverPage(e).OrderBy(s => s.rowindex).ToList();
             //重绘
@@ -51,19 +51,19 @@ namespace poscashier
                 float yPos = top;
 
                 Pen splitPen = new Pen(Brushes.Black);
-                for (int i = createindex; i < model.Count; i++)
+                for (int i = pageStartRow; i < model.Count; i++)
                 {
                     // Rows are looked up by rowindex rather than by position i.
                     var obj = model.FirstOrDefault(s => s.rowindex == i);
-                    // A row belonging to a different copy ends the current page: createindex and
-                    // currentPrntNum are saved and HasMorePages asks for another page, so each
-                    // copy starts on its own page. Once currentPrntNum reaches totalPrintNum, no
-                    // further page breaks occur and remaining rows print on the last page.
-                    if (obj.printNum != this.currentPrntNum && this.currentPrntNum < this.totalPrintNum)
+                    // A row laid out on another page ends the current page: pageStartRow and
+                    // currentPrintNum are saved and HasMorePages asks for another page. Once
+                    // currentPrintNum reaches totalPrintNum, no further page breaks occur and
+                    // remaining rows print on the last page.
+                    if (obj.printNum != this.currentPrintNum && this.currentPrintNum < this.totalPrintNum)
                     {
-                        createindex = i;
+                        pageStartRow = i;
                         e.HasMorePages = true;
-                        currentPrntNum = obj.printNum;
+                        currentPrintNum = obj.printNum;
                         return;
                     }
 
@@ -101,13 +101,13 @@ namespace poscashier
                         }
                     }
 
-                    // After the last row the paging state is reset to row 0 and copy 1, so the
+                    // After the last row the paging state is reset to row 0 and page 1, so the
                     // next print job starts from the top; if rendering stops early, that state
                     // carries over to the next job.
                     if (i >= model.Count - 1)//如果是最后一行
                     {
-                        createindex = 0;
-                        currentPrntNum = 1;
+                        pageStartRow = 0;
+                        currentPrintNum = 1;
                         e.HasMorePages = false;//不显示更多页
                     }
                 }

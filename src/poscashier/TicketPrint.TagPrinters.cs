@@ -493,8 +493,8 @@ namespace poscashier
                     break;
                 case TicketFormatEnum.img:
                     // The image path decodes the Base64 content, converts it to grey, applies a
-                    // threshold, and hands the result to draw2PxPoint. The bytes written are
-                    // whatever draw2PxPoint returns, not the original image data.
+                    // threshold, and hands the result to ToEscPosBitImage. The bytes written are
+                    // whatever ToEscPosBitImage returns, not the original image data.
                     bytes = Convert.FromBase64String(content);
                     MemoryStream ms = new MemoryStream(bytes);
                     Bitmap image = new Bitmap(ms);
@@ -502,7 +502,7 @@ namespace poscashier
                     // The stream stays open while the Bitmap read from it is converted.
                     ms.Close();
                     image = new TicketPrint().Thresholding(image);
-                    bytes = new TicketPrint().draw2PxPoint(image);
+                    bytes = new TicketPrint().ToEscPosBitImage(image);
                     break;
             }
             return bytes;
