@@ -25,8 +25,6 @@ namespace poscashier
         private static void PrintRedeemGiftDetailContent(List<OrderDetailPrintOutputDto> details, int pageWidth, ref NetworkStream stream)
         {
           
-            StringBuilder contentParam = new StringBuilder();
-
             //兑换／充次／充值列表  
             int firstWidth = pageWidth / 3;
 
@@ -77,21 +75,17 @@ namespace poscashier
                             }
                         }
                         string priceAndPoint = "0";
-                        string discountPriceAndPoint = "0";
                         //根据兑换类型获取不同的内容
                         switch ((int)item.ExchangeType)
                         {
                             case 0: //积分兑换
                                 priceAndPoint = item.TotalPoint.RemoveZero() + "积分";
-                                discountPriceAndPoint = item.DiscountPoint.RemoveZero() + "积分";
                                 break;
                             case 1: //金钱兑换
                                 priceAndPoint = item.TotalMoney.RemoveZero() + "元";
-                                discountPriceAndPoint = item.DiscountPrice.RemoveZero() + "元";
                                 break;
                             case 2://积分加金钱
                                 priceAndPoint = item.TotalPoint.RemoveZero() + "积分+" + item.TotalMoney.RemoveZero() + "元";
-                                discountPriceAndPoint = item.DiscountPoint.RemoveZero() + "积分+" + item.DiscountPrice.RemoveZero() + "元";
                                 break;
                             default:
                                 break;
@@ -382,11 +376,6 @@ namespace poscashier
         /// <param name="stream">打印机网络流</param>
         private static void PrintOilsDetailContent(OilPrintData oilPrintData, List<OrderDetailPrintOutputDto> details, int pageWidth, ref NetworkStream stream)
         {
-            StringBuilder contentParam = new StringBuilder();
-
-            int colWidth = pageWidth / 3;
-            List<OrderDetailPrintOutputDto> oilsDetails = new List<OrderDetailPrintOutputDto>();
-
             if (details != null && details.Count > 0)
             {
                 foreach (var item in details)
@@ -502,8 +491,6 @@ namespace poscashier
         /// <param name="stream">打印机网络流</param>
         private static void PrintOilsContent(PrintOrderDto order, TicketTypeEnum ticketType, int pageWidth, ref NetworkStream stream)
         {
-            StringBuilder contentParam = new StringBuilder();
-
             //消费信息
             GetConsumeDrawInfo(order, pageWidth, ref stream);
 
@@ -650,12 +637,9 @@ namespace poscashier
         private static void PrintRechargeCountDetailContent(List<OrderDetailPrintOutputDto> details, int pageWidth, ref NetworkStream stream)
         {
 
-            StringBuilder contentParam = new StringBuilder();
-
             //兑换／充次／充值列表  
             int firstWidth = pageWidth / 3;
 
-            List<OrderDetailPrintOutputDto> rebuyCountAndBuyTimesList = new List<OrderDetailPrintOutputDto>();
             if (details != null && details.Count > 0)
             {
                 PrintText(string.Format("{0}{1}{2}\n", "折后价".PadRightChar(firstWidth), "数量".PadRightChar(firstWidth), "金额"), ref stream);
@@ -679,8 +663,6 @@ namespace poscashier
         /// <param name="stream">打印机网络流</param>
         private static void PrintRechargeCountContent(PrintOrderDto order, TicketTypeEnum ticketType, int pageWidth, ref NetworkStream stream)
         {
-            StringBuilder contentParam = new StringBuilder();
-
             //充次数量
             if (order.TotalNum > 0)
             {

@@ -229,8 +229,7 @@ namespace poscashier
 					while (i < Setting.TicketCount)
 					{
 						printDocument.Print();
-						int num = i + 1;
-						i = num;
+						i++;
 					}
 				}
 				catch
@@ -248,8 +247,7 @@ namespace poscashier
 					while (j < Setting.TicketCount)
 					{
 						printDocument.Print();
-						int num2 = j + 1;
-						j = num2;
+						j++;
 					}
 				}
 				catch
@@ -312,7 +310,6 @@ namespace poscashier
 			try
 			{
 				TicketCloudTemplateConfigDto cloudCashierOrderPrint = JsonConvert.DeserializeObject<TicketCloudTemplateConfigDto>(TicketJson);
-				DateTime now = DateTime.Now;
 				if (cloudCashierOrderPrint == null)
 				{
 					return;
@@ -372,7 +369,6 @@ namespace poscashier
 							num2 += (int)e.Graphics.MeasureString($"{item2.name}:{item2.value}", font).Height + 1;
 						}
 					}
-					RectangleF layoutRectangle3 = new RectangleF(num, num2, pageWidth - 10, (int)e.Graphics.MeasureString($"{"手牌号"}:{cloudCashierOrderPrint.order.HandCode}", font).Height + 1);
 					Pen pen = new Pen(Brushes.Black);
 					num2 = DrawSplitLine(e, num, num2, pageWidth, pen);
 					float num4 = num;

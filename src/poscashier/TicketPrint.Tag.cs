@@ -31,26 +31,6 @@ namespace poscashier
             //重绘
             if (!IsShfitInit)
             {
-                GMUserShiftTurnoverStatisticsDto dto = JsonConvert.DeserializeObject<GMUserShiftTurnoverStatisticsDto>(TicketJson);
-                float top = 5;
-                float left = 10;
-
-                int width = GetPageWidth();
-                StringFormat format = new StringFormat();
-                format.Alignment = StringAlignment.Center;//坐标设定  
-                StringFormat leftFormat = new StringFormat();
-                leftFormat.Alignment = StringAlignment.Near;
-                StringFormat rightFormat = new StringFormat();
-                rightFormat.Alignment = StringAlignment.Far;
-
-                StringFormat rightFormat1 = new StringFormat();
-                rightFormat1.Alignment = StringAlignment.Far;
-                System.Drawing.Font printFont = new Font(FontName, 11);
-
-                Font boldFont = new Font(FontName, 11);
-                float yPos = top;
-
-                Pen splitPen = new Pen(Brushes.Black);
                 for (int i = pageStartRow; i < model.Count; i++)
                 {
                     // Rows are looked up by rowindex rather than by position i.

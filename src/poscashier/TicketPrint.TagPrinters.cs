@@ -196,10 +196,8 @@ namespace poscashier
                         sf.Alignment = StringAlignment.Near;
                         myFont = new Font(FontName, 8);
                         Pen pen = new Pen(System.Drawing.Brushes.Black);
-                        int num = DrawSplitLine(e, x, y, pageWidth, pen);
-                        // This leaves y equal to the value DrawSplitLine returns, the position
-                        // after the separator.
-                        y += num - y;
+                        // y moves to the position after the separator.
+                        y = DrawSplitLine(e, x, y, pageWidth, pen);
                     }
 
                     //打印二维码
