@@ -95,7 +95,7 @@ namespace poscashier
                             //商品
                             PrintText(CommonHelper.GetGoodsName(product) + "\n", ref stream);
                             string muStr = string.IsNullOrEmpty(product.MeasureUnit) ? "" : product.MeasureUnit;
-                            PrintText(string.Format("{0}{1}{2}\n", product.DiscountPrice.RemoveZero().ToString().PadRightChar(tipWidth), (product.Number.RemoveZero() + muStr).PadRightChar(tipWidth), product.TotalMoney.RemoveZero()), ref stream);
+                            PrintText(string.Format("{0}{1}{2}\n", product.DiscountPrice.RemoveZero().PadRightChar(tipWidth), (product.Number.RemoveZero() + muStr).PadRightChar(tipWidth), product.TotalMoney.RemoveZero()), ref stream);
                         }
                         PrintSplitLine(pageWidth, ref stream);
                     }
@@ -468,7 +468,7 @@ namespace poscashier
                             // Face items show their charging duration instead of number and unit.
                             times = product.ChargingDuration;
                         }
-                        PrintText(string.Format("{0}{1}{2}\n", product.DiscountPrice.RemoveZero().ToString().PadRightChar(tipWidth), times.PadRightChar(tipWidth), product.TotalMoney.RemoveZero()), ref stream);
+                        PrintText(string.Format("{0}{1}{2}\n", product.DiscountPrice.RemoveZero().PadRightChar(tipWidth), times.PadRightChar(tipWidth), product.TotalMoney.RemoveZero()), ref stream);
                     }
                 }
 
@@ -582,7 +582,7 @@ namespace poscashier
                         {
                             times = product.ChargingDuration;
                         }
-                        PrintText(string.Format("{0}{1}{2}\n", product.DiscountPrice.RemoveZero().ToString().PadRightChar(tipWidth), times.PadRightChar(tipWidth), product.TotalMoney.RemoveZero()), ref stream);
+                        PrintText(string.Format("{0}{1}{2}\n", product.DiscountPrice.RemoveZero().PadRightChar(tipWidth), times.PadRightChar(tipWidth), product.TotalMoney.RemoveZero()), ref stream);
                     }
                 }
 

@@ -76,7 +76,7 @@ namespace poscashier
                         }
                         string priceAndPoint = "0";
                         //根据兑换类型获取不同的内容
-                        switch ((int)item.ExchangeType)
+                        switch (item.ExchangeType)
                         {
                             case 0: //积分兑换
                                 priceAndPoint = item.TotalPoint.RemoveZero() + "积分";
@@ -182,7 +182,7 @@ namespace poscashier
                              PrintText(CommonHelper.GetGoodsName(de) + "\n", ref stream);
                              string measureUnit = string.IsNullOrEmpty(de.MeasureUnit) ? "" : de.MeasureUnit;
 
-                             PrintText(string.Format("{0}{1}{2}\n", de.DiscountPrice.RemoveZero().ToString().PadRightChar(colWidth), de.Number.RemoveZero() + measureUnit.PadRightChar(colWidth), de.TotalMoney.RemoveZero()), ref stream);
+                             PrintText(string.Format("{0}{1}{2}\n", de.DiscountPrice.RemoveZero().PadRightChar(colWidth), de.Number.RemoveZero() + measureUnit.PadRightChar(colWidth), de.TotalMoney.RemoveZero()), ref stream);
 
                              // SumTotalMoney is changed on the detail object itself, so each
                              // listed item adds its TotalMoney on top of the subtotal already
@@ -649,7 +649,7 @@ namespace poscashier
                     PrintText(string.Format("{0}\n", item.GoodsName), ref stream);
                     string measureUnit = string.IsNullOrEmpty(item.MeasureUnit) ? "" : item.MeasureUnit;
                     // When IsLimit is not 1 the count column shows "不限次" in place of the quantity.
-                    PrintText(string.Format("{0}{1}{2}\n", item.DiscountPrice.RemoveZero().ToString().PadRightChar(firstWidth), item.IsLimit == 1 ? (item.Number.RemoveZero() + measureUnit).PadRightChar(firstWidth) : "不限次".PadRightChar(firstWidth), item.TotalMoney.RemoveZero()), ref stream);
+                    PrintText(string.Format("{0}{1}{2}\n", item.DiscountPrice.RemoveZero().PadRightChar(firstWidth), item.IsLimit == 1 ? (item.Number.RemoveZero() + measureUnit).PadRightChar(firstWidth) : "不限次".PadRightChar(firstWidth), item.TotalMoney.RemoveZero()), ref stream);
 
                 }
             }

@@ -332,7 +332,7 @@ namespace poscashier
 						Image image = Image.FromStream(new System.IO.MemoryStream(buffer));
 						// The logo is scaled to page width while keeping its aspect ratio. For
 						// example, a page width of 200 and a 400×100 image give a height of 50.
-						int num3 = (int)((float)pageWidth / (float)image.Width * (float)image.Height);
+						int num3 = (int)((float)pageWidth / image.Width * image.Height);
 						e.Graphics.DrawImage(image, new Rectangle(-1, num2, pageWidth, num3 + 1));
 						num2 += num3 + 1;
 					}
@@ -411,7 +411,7 @@ namespace poscashier
 								string text = item3.Number.RemoveZero();
 								if (item3.MeasureUnit != null)
 								{
-									text += item3.MeasureUnit.ToString();
+									text += item3.MeasureUnit;
 								}
 								e.Graphics.DrawString(text, font, Brushes.Black, num4, num2);
 								num4 += pageWidth * 0.3f;
@@ -537,7 +537,7 @@ namespace poscashier
 						// The QR code is drawn square, at half the page width scaled by the
 						// image's aspect ratio. For example, a page width of 200 and a square
 						// image give a side of 100.
-						int num5 = (int)((float)pageWidth / (float)image2.Width * (float)image2.Height * 0.5);
+						int num5 = (int)((float)pageWidth / image2.Width * image2.Height * 0.5);
 						e.Graphics.DrawImage(image2, new Rectangle((num + num5) / 2, num2, num5 + 1, num5 + 1));
 						num2 += num5 + 1;
 					}

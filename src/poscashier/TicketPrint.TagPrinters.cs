@@ -39,7 +39,7 @@ namespace poscashier
                 Font myFont = new Font(FontName, 8);
                 foreach (string arrc in driveTicketMsg)
                 {
-                    string s = arrc.ToString();
+                    string s = arrc;
                     // A <BR> after a tag ends that row, which the row advance below already does, so
                     // only a line that is just <BR> adds a blank row; otherwise it would print as text.
                     if (s != "<BR>")
@@ -311,10 +311,10 @@ namespace poscashier
                 // Splitting on "><" strips the brackets at each cut. For example "<T>a</T><BR>"
                 // becomes "<T>a</T" and "BR>". The two checks below put the missing "<" and ">"
                 // back, so each part can be matched by its own tag.
-                string[] st = s1.ToString().Split(new string[] { "><" }, StringSplitOptions.None);
+                string[] st = s1.Split(new string[] { "><" }, StringSplitOptions.None);
                 foreach (string s0 in st)
                 {
-                    string s = s0.ToString();
+                    string s = s0;
                     // Each split part must be non-empty. An empty ticket line makes Substring
                     // throw here, and nothing in this method catches it, so the caller's handler
                     // stops the whole ticket.
