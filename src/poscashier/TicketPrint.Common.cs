@@ -884,23 +884,23 @@ namespace poscashier
                     foreach (ShiftClassExchangDto item in model.ShiftClassExchangList)
                     {
                         Wrapped(item.GoodsName == "合计" ? item.GoodsName + " : " + item.TotalNum : item.GoodsName + "  ×  " + item.TotalNum);
-                        string moneyanddPoint = "0积分";
+                        string moneyAndPoint = "0积分";
                         if (item.TotalMoney > 0 && item.TotalPoint > 0)
                         {
-                            moneyanddPoint = "￥" + item.TotalMoney + "+" + item.TotalPoint + "积分";
+                            moneyAndPoint = "￥" + item.TotalMoney + "+" + item.TotalPoint + "积分";
                         }
                         else
                         {
                             if (item.TotalMoney > 0)
                             {
-                                moneyanddPoint = "￥" + item.TotalMoney;
+                                moneyAndPoint = "￥" + item.TotalMoney;
                             }
                             if (item.TotalPoint > 0)
                             {
-                                moneyanddPoint = item.TotalPoint + "积分";
+                                moneyAndPoint = item.TotalPoint + "积分";
                             }
                         }
-                        Columns(null, " ", moneyanddPoint, "实付");
+                        Columns(null, " ", moneyAndPoint, "实付");
                     }
                 }
                 else

@@ -123,16 +123,16 @@ namespace poscashier
                 // The discount shown is the sum of the activity, coupon, rounding and single-item
                 // discounts. For example, 100 spent with 5 + 10 + 0.5 + 2 gives a discount of 17.5
                 // and 82.5 payable.
-                decimal dalAmount = data.order.ActivityAmount + data.order.CouponAmount + data.order.ZeroAmount + data.order.SingleAmount;
+                decimal discountAmount = data.order.ActivityAmount + data.order.CouponAmount + data.order.ZeroAmount + data.order.SingleAmount;
                 // The discount line is printed only when the sum is positive, but the payable line
                 // below is always printed, even when it equals the spend.
-                if (dalAmount > 0)
+                if (discountAmount > 0)
                 {
-                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "优惠金额", dalAmount.RemoveZero()), pageWidth, "..."), ref stream);
+                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "优惠金额", discountAmount.RemoveZero()), pageWidth, "..."), ref stream);
                 }
                 // Payable is computed here rather than read from the order, so it always matches
                 // the discount printed above.
-                decimal payReceivable = data.order.DiscountMoney - dalAmount;
+                decimal payReceivable = data.order.DiscountMoney - discountAmount;
                 PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "应付金额", payReceivable.RemoveZero()), pageWidth, "..."), ref stream);
 
                 if (data.order.Payments != null && data.order.Payments.Count > 0)
@@ -308,7 +308,7 @@ namespace poscashier
                     case TicketTypeEnum.OilsConsume:
                         // The oil display flags and sizes are copied from the message so the body
                         // printer receives only its own settings.
-                        OilPrintData settion = new OilPrintData()
+                        OilPrintData oilPrintData = new OilPrintData()
                         {
                             IsShowPrice = ticketMsg.IsShowPrice,
                             IsShowNum = ticketMsg.IsShowNum,
@@ -319,7 +319,7 @@ namespace poscashier
                             OilGunSize = ticketMsg.OilGunSize,
                             OilsSize = ticketMsg.OilsSize
                         };
-                        PrintOilsTicketContent(settion, ticketMsg.order, ticketMsg.details, ticketMsg.giveaway, TicketType, pageWidth, ref stream);
+                        PrintOilsTicketContent(oilPrintData, ticketMsg.order, ticketMsg.details, ticketMsg.giveaway, TicketType, pageWidth, ref stream);
                         break;
                     //充值小票
                     case TicketTypeEnum.TopUp:

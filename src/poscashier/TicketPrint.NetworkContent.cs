@@ -276,11 +276,11 @@ namespace poscashier
 
                 // For Type -1 the amount per venue already paid is also deducted; a zero or
                 // negative result prints nothing.
-                decimal surplusPraymount = order.DiscountMoney - totalPayAmount - venuePayAmount;
+                decimal surplusPayamount = order.DiscountMoney - totalPayAmount - venuePayAmount;
                 //剩余应付
-                if (surplusPraymount > 0)
+                if (surplusPayamount > 0)
                 {
-                    PrintText((String.Format("{0}:{1}\n", "剩余应付", surplusPraymount.RemoveZero())).SubStringByByte(pageWidth, "..."), ref stream);
+                    PrintText((String.Format("{0}:{1}\n", "剩余应付", surplusPayamount.RemoveZero())).SubStringByByte(pageWidth, "..."), ref stream);
                 }
             }
 

@@ -70,17 +70,17 @@ namespace poscashier
                         // 12 for subtitles.
                         myFont = new Font(FontName, 8);
                         String str1 = s.Replace("<T>", "").Replace("</T>", "");
-                        int drivercut = pageWidth - 10;
+                        int wrapWidth = pageWidth - 10;
                         // An 80 mm print width wraps 10 more pixels short of the edge. For
                         // example, a pageWidth of 390 gives a wrap width of 380, or 370 at width
                         // 80.
                         if (drivePrintWidth == 80)
                         {
-                            drivercut = drivercut - 10;
+                            wrapWidth = wrapWidth - 10;
                         }
                         // Long text is split into rows that fit the wrap width. Each row is drawn
                         // and then moves y down by its measured height plus 1.
-                        List<string> lstRow = GetStringRows(e.Graphics, myFont, str1, drivercut);
+                        List<string> lstRow = GetStringRows(e.Graphics, myFont, str1, wrapWidth);
                         foreach (string str2 in lstRow)
                         {
                             e.Graphics.DrawString(str2, myFont, System.Drawing.Brushes.Black, MsgCenter(e, x, y, pageWidth, myFont, str2), sf);
@@ -93,12 +93,12 @@ namespace poscashier
                         sf.Alignment = StringAlignment.Near;
                         myFont = new Font(FontName, 16);
                         String str1 = s.Replace("<B>", "").Replace("</B>", "");
-                        int drivercut = pageWidth - 10;
+                        int wrapWidth = pageWidth - 10;
                         if (drivePrintWidth == 80)
                         {
-                            drivercut = drivercut - 10;
+                            wrapWidth = wrapWidth - 10;
                         }
-                        List<string> lstRow = GetStringRows(e.Graphics, myFont, str1, drivercut);
+                        List<string> lstRow = GetStringRows(e.Graphics, myFont, str1, wrapWidth);
                         foreach (string str2 in lstRow)
                         {
                             e.Graphics.DrawString(str2, myFont, System.Drawing.Brushes.Black, MsgCenter(e, x, y, pageWidth, myFont, str2), sf);
@@ -111,12 +111,12 @@ namespace poscashier
                         sf.Alignment = StringAlignment.Near;
                         myFont = new Font(FontName, 12);
                         String str1 = s.Replace("<HB>", "").Replace("</HB>", "");
-                        int drivercut = pageWidth - 10;
+                        int wrapWidth = pageWidth - 10;
                         if (drivePrintWidth == 80)
                         {
-                            drivercut = drivercut - 10;
+                            wrapWidth = wrapWidth - 10;
                         }
-                        List<string> lstRow = GetStringRows(e.Graphics, myFont, str1, drivercut);
+                        List<string> lstRow = GetStringRows(e.Graphics, myFont, str1, wrapWidth);
                         foreach (string str2 in lstRow)
                         {
                             e.Graphics.DrawString(str2, myFont, System.Drawing.Brushes.Black, MsgCenter(e, x, y, pageWidth, myFont, str2), sf);
@@ -130,12 +130,12 @@ namespace poscashier
                         sf.Alignment = StringAlignment.Center;
                         myFont = new Font(FontName, 8);
                         String str1 = s.Replace("<C>", "").Replace("</C>", "");
-                        int drivercut = pageWidth - 10;
+                        int wrapWidth = pageWidth - 10;
                         if (drivePrintWidth == 80)
                         {
-                            drivercut = drivercut - 10;
+                            wrapWidth = wrapWidth - 10;
                         }
-                        List<string> lstRow = GetStringRows(e.Graphics, myFont, str1, drivercut);
+                        List<string> lstRow = GetStringRows(e.Graphics, myFont, str1, wrapWidth);
                         foreach (string str2 in lstRow)
                         {
                             e.Graphics.DrawString(str2, myFont, System.Drawing.Brushes.Black, MsgCenter(e, x, y, pageWidth, myFont, str2), sf);
@@ -148,12 +148,12 @@ namespace poscashier
                         sf.Alignment = StringAlignment.Center;
                         myFont = new Font(FontName, 16);
                         String str1 = s.Replace("<BC>", "").Replace("</BC>", "");
-                        int drivercut = pageWidth - 10;
+                        int wrapWidth = pageWidth - 10;
                         if (drivePrintWidth == 80)
                         {
-                            drivercut = drivercut - 10;
+                            wrapWidth = wrapWidth - 10;
                         }
-                        List<string> lstRow = GetStringRows(e.Graphics, myFont, str1, drivercut);
+                        List<string> lstRow = GetStringRows(e.Graphics, myFont, str1, wrapWidth);
                         foreach (string str2 in lstRow)
                         {
                             e.Graphics.DrawString(str2, myFont, System.Drawing.Brushes.Black, MsgCenter(e, x, y, pageWidth, myFont, str2), sf);
@@ -166,12 +166,12 @@ namespace poscashier
                         sf.Alignment = StringAlignment.Center;
                         myFont = new Font(FontName, 12);
                         String str1 = s.Replace("<HC>", "").Replace("</HC>", "");
-                        int drivercut = pageWidth - 10;
+                        int wrapWidth = pageWidth - 10;
                         if (drivePrintWidth == 80)
                         {
-                            drivercut = drivercut - 10;
+                            wrapWidth = wrapWidth - 10;
                         }
-                        List<string> lstRow = GetStringRows(e.Graphics, myFont, str1, drivercut);
+                        List<string> lstRow = GetStringRows(e.Graphics, myFont, str1, wrapWidth);
                         foreach (string str2 in lstRow)
                         {
                             e.Graphics.DrawString(str2, myFont, System.Drawing.Brushes.Black, MsgCenter(e, x, y, pageWidth, myFont, str2), sf);
