@@ -325,7 +325,7 @@ namespace poscashier
 					int pageWidth = GetPageWidth();
 					StringFormat stringFormat = new StringFormat();
 					stringFormat.Alignment = StringAlignment.Center;
-					Font font = new Font("黑体", 11f);
+					Font font = new Font(FontName, 11f);
 					if (cloudCashierOrderPrint.template.logo != null && !string.IsNullOrEmpty(cloudCashierOrderPrint.template.logo.value))
 					{
 						byte[] buffer = Convert.FromBase64String(cloudCashierOrderPrint.template.logo.value);
@@ -344,7 +344,7 @@ namespace poscashier
 							{
 								continue;
 							}
-							font = ((item.key == "ShopName") ? new Font("黑体", 11f) : new Font("黑体", 9f));
+							font = ((item.key == "ShopName") ? new Font(FontName, 11f) : new Font(FontName, 9f));
 							// Every row advances by its measured height plus 1 as a gap. Skipping
 							// the same advance after a draw would overlap the next row.
 							RectangleF layoutRectangle = new RectangleF(num, num2, pageWidth - 10, (int)e.Graphics.MeasureString($"{item.value}", font).Height + 1);
@@ -360,7 +360,7 @@ namespace poscashier
 							{
 								continue;
 							}
-							font = new Font("黑体", 9f);
+							font = new Font(FontName, 9f);
 							// stringFormat is shared across sections, so each section sets its
 							// alignment again before drawing.
 							stringFormat.Alignment = StringAlignment.Near;
@@ -458,7 +458,7 @@ namespace poscashier
 							num2 = DrawSplitLine(e, num, num2, pageWidth, pen);
 						}
 					}
-					font = new Font("黑体", 9f);
+					font = new Font(FontName, 9f);
 					stringFormat.Alignment = StringAlignment.Near;
 					RectangleF layoutRectangle4 = new RectangleF(num, num2, pageWidth - 10, (int)e.Graphics.MeasureString($"{"商品总数"}:{cloudCashierOrderPrint.order.TotalNum}", font).Height + 1);
 					e.Graphics.DrawString($"{"商品总数"}:{cloudCashierOrderPrint.order.TotalNum.RemoveZero()}", font, Brushes.Black, layoutRectangle4, stringFormat);
@@ -509,7 +509,7 @@ namespace poscashier
 							{
 								continue;
 							}
-							font = new Font("黑体", 9f);
+							font = new Font(FontName, 9f);
 							stringFormat.Alignment = StringAlignment.Near;
 							List<string> stringRows3 = GetStringRows(e.Graphics, font, $"{item7.name}:{item7.value}", pageWidth - 10);
 							foreach (string item8 in stringRows3)
@@ -546,7 +546,7 @@ namespace poscashier
 						// A blank gap one line high separates the support text from what precedes
 						// it.
 						num2 += (int)e.Graphics.MeasureString("示例提供技术支持", font).Height + 1;
-						Font font2 = new Font("黑体", 9f);
+						Font font2 = new Font(FontName, 9f);
 						TicketField support = cloudCashierOrderPrint.template.support;
 						stringFormat.Alignment = StringAlignment.Center;
 						List<string> stringRows5 = GetStringRows(e.Graphics, font2, support.value, pageWidth - 10);
@@ -562,7 +562,7 @@ namespace poscashier
 					{
 						while (line > 0)
 						{
-							font = new Font("黑体", 9f);
+							font = new Font(FontName, 9f);
 							stringFormat.Alignment = StringAlignment.Near;
 							RectangleF layoutRectangle10 = new RectangleF(num, num2, pageWidth - 10, (int)e.Graphics.MeasureString("   ", font).Height + 1);
 							e.Graphics.DrawString("   ", font, Brushes.Black, layoutRectangle10, stringFormat);
