@@ -123,7 +123,7 @@ namespace poscashier
                 int count = details.Count;
                 foreach (var item in details)
                 {
-                    decimal sumTotalMoney = 0;//每个场地的已支付金额
+                    decimal thisVenuePaid = 0;//每个场地的已支付金额
                     PrintText(((String.Format("{0}:{1}\n", "场地", item.VenueName)).SubStringByByte(pageWidth, "...")), ref stream);
                     // StartTime is assumed to print as a 14-digit yyyyMMddHHmmss number; each
                     // Insert shifts later positions by one, so 4, 7 and 10 place the date
@@ -159,7 +159,7 @@ namespace poscashier
                             // paid venue with overtime adds nothing here, so the closing "已付金额"
                             // line for order Type -1 excludes it.
                             venuePayAmount += item.TotalMoney;
-                            sumTotalMoney += item.TotalMoney;
+                            thisVenuePaid += item.TotalMoney;
                         }
                     }
 
@@ -211,9 +211,9 @@ namespace poscashier
 
                         // Uses the SumTotalMoney already raised by the item loop above, minus only
                         // what this venue paid without overtime. Example: total 65 with 50 paid
-                        // prints a remaining 15; with overtime sumTotalMoney stays 0, so the whole
+                        // prints a remaining 15; with overtime thisVenuePaid stays 0, so the whole
                         // 65 shows as remaining.
-                        surplusPayamount = item.SumTotalMoney - sumTotalMoney;//金额小计-场地已支付金额
+                        surplusPayamount = item.SumTotalMoney - thisVenuePaid;//金额小计-场地已支付金额
                         PrintText((String.Format("剩余应付:{0}\n", surplusPayamount.RemoveZero()).SubStringByByte(pageWidth, "...")), ref stream);
                     }
                     // The countdown stops the separator after the last venue, because an
@@ -295,33 +295,33 @@ namespace poscashier
             //付款方式
             if (order.Payments != null && order.Payments.Count > 0)
             {
-                foreach (var payments in order.Payments)
+                foreach (var payment in order.Payments)
                 {
-                    if (payments.PayAmount > 0)
+                    if (payment.PayAmount > 0)
                     {
-                        if (payments.PaymentName == "现金")
+                        if (payment.PaymentName == "现金")
                         {
                             decimal changeAmount = 0;
-                            if (!string.IsNullOrEmpty(payments.PayContent))
+                            if (!string.IsNullOrEmpty(payment.PayContent))
                             {
                                 // For cash, PayContent holds the change as a decimal string; a
                                 // non-numeric value makes Convert.ToDecimal throw and stops the
                                 // receipt. The paid line shows PayAmount plus change, which is the
                                 // cash tendered.
-                                changeAmount = Convert.ToDecimal(payments.PayContent);
+                                changeAmount = Convert.ToDecimal(payment.PayContent);
                             }
-                            PrintText((String.Format("{0}支付:{1}\n", payments.PaymentName, (payments.PayAmount + changeAmount).RemoveZero())).SubStringByByte(pageWidth, "..."), ref stream);
+                            PrintText((String.Format("{0}支付:{1}\n", payment.PaymentName, (payment.PayAmount + changeAmount).RemoveZero())).SubStringByByte(pageWidth, "..."), ref stream);
 
                             if (changeAmount > 0)
                             {
-                                PrintText((String.Format("{0}找零:{1}\n", payments.PaymentName, changeAmount.RemoveZero())).SubStringByByte(pageWidth, "..."), ref stream);
+                                PrintText((String.Format("{0}找零:{1}\n", payment.PaymentName, changeAmount.RemoveZero())).SubStringByByte(pageWidth, "..."), ref stream);
 
                             }
 
                         }
                         else
                         {
-                            PrintText((String.Format("{0}支付:{1}\n", payments.PaymentName, payments.PayAmount.RemoveZero())).SubStringByByte(pageWidth, "..."), ref stream);
+                            PrintText((String.Format("{0}支付:{1}\n", payment.PaymentName, payment.PayAmount.RemoveZero())).SubStringByByte(pageWidth, "..."), ref stream);
 
                         }
                     }
