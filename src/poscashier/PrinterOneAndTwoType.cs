@@ -2,7 +2,7 @@ namespace poscashier
 {
     /// <summary>
     /// 小票机1、2的打印方式（Setting.OneType/TwoType），
-    /// 以及驱动打印时选哪台打印机（与 OnlineDrivePrint 的 0-3 相同）
+    /// 以及驱动打印时选哪台打印机（OrderDrivePrint、OnlineDrivePrint 的 type）
     /// </summary>
     public enum PrinterOneAndTwoType
     {
