@@ -59,12 +59,12 @@ namespace poscashier
         /// <summary>
         /// 门店交班单分页：下一页从第几行开始
         /// </summary>
-        private int createindex = 0;
+        private int pageStartRow = 0;
 
         /// <summary>
         /// 门店交班单分页：正在打印的页
         /// </summary>
-        private int currentPrntNum = 1;
+        private int currentPrintNum = 1;
 
         /// <summary>
         /// 门店交班单分页：总页数
@@ -145,10 +145,10 @@ namespace poscashier
         {
             Thread.Sleep(100);
             // 小票机1、2都没开启时才用收银机的打印机
-            bool flag = true;
+            bool noPrinterOpen = true;
             if (Setting.IsOpenOnePrint == 1)
             {
-                flag = false;
+                noPrinterOpen = false;
                 bool flag2 = true;
                 string[] array = Setting.OneFunc.Split(',');
                 // 重打的小票只有功能里有"6"的小票机才打
@@ -182,7 +182,7 @@ namespace poscashier
             }
             if (Setting.IsOpenTwoPrint == 1)
             {
-                flag = false;
+                noPrinterOpen = false;
                 bool flag3 = true;
                 string[] array2 = Setting.TwoFunc.Split(',');
                 if (TicketJson.Contains("（重打）") && !array2.Any((string x) => x == "6"))
@@ -213,7 +213,7 @@ namespace poscashier
                     }
                 }
             }
-            if (!flag)
+            if (!noPrinterOpen)
             {
                 return;
             }
@@ -591,7 +591,7 @@ namespace poscashier
         /// 位图转为 ESC/POS 的 24 点双密度位图指令（ESC * 33）：
         /// 行距设为 24 点使各图带相接，打完恢复默认行距
         /// </summary>
-        private byte[] draw2PxPoint(Bitmap bitmap)
+        private byte[] ToEscPosBitImage(Bitmap bitmap)
         {
             List<byte> data = new List<byte>();
             data.AddRange(new byte[] { 0x1B, 0x33, 24 });
@@ -884,23 +884,23 @@ namespace poscashier
                     foreach (ShiftClassExchangDto item in model.ShiftClassExchangList)
                     {
                         Wrapped(item.GoodsName == "合计" ? item.GoodsName + " : " + item.TotalNum : item.GoodsName + "  ×  " + item.TotalNum);
-                        string moneyanddPoint = "0积分";
+                        string moneyAndPoint = "0积分";
                         if (item.TotalMoney > 0 && item.TotalPoint > 0)
                         {
-                            moneyanddPoint = "￥" + item.TotalMoney + "+" + item.TotalPoint + "积分";
+                            moneyAndPoint = "￥" + item.TotalMoney + "+" + item.TotalPoint + "积分";
                         }
                         else
                         {
                             if (item.TotalMoney > 0)
                             {
-                                moneyanddPoint = "￥" + item.TotalMoney;
+                                moneyAndPoint = "￥" + item.TotalMoney;
                             }
                             if (item.TotalPoint > 0)
                             {
-                                moneyanddPoint = item.TotalPoint + "积分";
+                                moneyAndPoint = item.TotalPoint + "积分";
                             }
                         }
-                        Columns(null, " ", moneyanddPoint, "实付");
+                        Columns(null, " ", moneyAndPoint, "实付");
                     }
                 }
                 else

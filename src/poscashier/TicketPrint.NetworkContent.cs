@@ -25,8 +25,6 @@ namespace poscashier
         private static void PrintRedeemGiftDetailContent(List<OrderDetailPrintOutputDto> details, int pageWidth, ref NetworkStream stream)
         {
           
-            StringBuilder contentParam = new StringBuilder();
-
             //兑换／充次／充值列表  
             int firstWidth = pageWidth / 3;
 
@@ -35,17 +33,17 @@ namespace poscashier
             {
                 // Only goods types 1, 2 and 7 get the header and lines; other details never print
                 // here.
-                if (details.Any(p => p.GoodsType == 1 || p.GoodsType == 2 || p.GoodsType == 7) == true)
+                if (details.Any(p => p.GoodsType == (int)GoodsType.XiaoFeiShangPin || p.GoodsType == (int)GoodsType.JiFenDuiHuanShangPin || p.GoodsType == (int)GoodsType.QuanBao))
                 {
                     SetLeftAlignText(ref stream);
                     PrintText(string.Format("{0}{1}{2}\n", "兑换名称(数量)".PadRightChar(firstWidth), " ".PadCenterChar(firstWidth), "小计".PadLeftChar(firstWidth)), ref stream);
 
-                    redeemGiftDetailList = details.Where(p => p.GoodsType == 1 || p.GoodsType == 2 || p.GoodsType == 7).ToList();
+                    redeemGiftDetailList = details.Where(p => p.GoodsType == (int)GoodsType.XiaoFeiShangPin || p.GoodsType == (int)GoodsType.JiFenDuiHuanShangPin || p.GoodsType == (int)GoodsType.QuanBao).ToList();
                     foreach (var item in redeemGiftDetailList)
                     {
                         SetLeftAlignText(ref stream);
                         string goodsNameStr = CommonHelper.GetGoodsName(item) + "（×" + item.Number.RemoveZero() + "）";
-                        if (item.GoodsType == 7 && item.ConponDetail != null)
+                        if (item.GoodsType == (int)GoodsType.QuanBao && item.ConponDetail != null)
                         {
                             // Type 7 with coupon details is a coupon bundle, so the plain goods
                             // name is used with a "券包" tag in place of the helper's name.
@@ -53,7 +51,7 @@ namespace poscashier
                         }
                         PrintText(goodsNameStr + "\n", ref stream);
                         SetLeftAlignText(ref stream);
-                        if (item.GoodsType == 7 && item.ConponDetail != null)
+                        if (item.GoodsType == (int)GoodsType.QuanBao && item.ConponDetail != null)
                         {
                             PrintText("券包明细：\n", ref stream);
                             int buyNum = 1;
@@ -77,21 +75,17 @@ namespace poscashier
                             }
                         }
                         string priceAndPoint = "0";
-                        string discountPriceAndPoint = "0";
                         //根据兑换类型获取不同的内容
-                        switch ((int)item.ExchangeType)
+                        switch (item.ExchangeType)
                         {
                             case 0: //积分兑换
                                 priceAndPoint = item.TotalPoint.RemoveZero() + "积分";
-                                discountPriceAndPoint = item.DiscountPoint.RemoveZero() + "积分";
                                 break;
                             case 1: //金钱兑换
                                 priceAndPoint = item.TotalMoney.RemoveZero() + "元";
-                                discountPriceAndPoint = item.DiscountPrice.RemoveZero() + "元";
                                 break;
                             case 2://积分加金钱
                                 priceAndPoint = item.TotalPoint.RemoveZero() + "积分+" + item.TotalMoney.RemoveZero() + "元";
-                                discountPriceAndPoint = item.DiscountPoint.RemoveZero() + "积分+" + item.DiscountPrice.RemoveZero() + "元";
                                 break;
                             default:
                                 break;
@@ -129,7 +123,7 @@ namespace poscashier
                 int count = details.Count;
                 foreach (var item in details)
                 {
-                    decimal sumTotalMoney = 0;//每个场地的已支付金额
+                    decimal thisVenuePaid = 0;//每个场地的已支付金额
                     PrintText(((String.Format("{0}:{1}\n", "场地", item.VenueName)).SubStringByByte(pageWidth, "...")), ref stream);
                     // StartTime is assumed to print as a 14-digit yyyyMMddHHmmss number; each
                     // Insert shifts later positions by one, so 4, 7 and 10 place the date
@@ -165,7 +159,7 @@ namespace poscashier
                             // paid venue with overtime adds nothing here, so the closing "已付金额"
                             // line for order Type -1 excludes it.
                             venuePayAmount += item.TotalMoney;
-                            sumTotalMoney += item.TotalMoney;
+                            thisVenuePaid += item.TotalMoney;
                         }
                     }
 
@@ -180,7 +174,7 @@ namespace poscashier
 
                     if (item.Details != null && item.Details.Count > 0)
                     {
-                        var venueDetails = item.Details.Where(p => p.GoodsType == 1 || p.GoodsType == 2 || p.GoodsType == 5).ToList();
+                        var venueDetails = item.Details.Where(p => p.GoodsType == (int)GoodsTypeEnum.Goods || p.GoodsType == (int)GoodsTypeEnum.MarketDiscount || p.GoodsType == (int)GoodsTypeEnum.QuickGoods).ToList();
 
                         foreach (var de in venueDetails)
                         {
@@ -188,7 +182,7 @@ namespace poscashier
                              PrintText(CommonHelper.GetGoodsName(de) + "\n", ref stream);
                              string measureUnit = string.IsNullOrEmpty(de.MeasureUnit) ? "" : de.MeasureUnit;
 
-                             PrintText(string.Format("{0}{1}{2}\n", de.DiscountPrice.RemoveZero().ToString().PadRightChar(colWidth), de.Number.RemoveZero() + measureUnit.PadRightChar(colWidth), de.TotalMoney.RemoveZero()), ref stream);
+                             PrintText(string.Format("{0}{1}{2}\n", de.DiscountPrice.RemoveZero().PadRightChar(colWidth), de.Number.RemoveZero() + measureUnit.PadRightChar(colWidth), de.TotalMoney.RemoveZero()), ref stream);
 
                              // SumTotalMoney is changed on the detail object itself, so each
                              // listed item adds its TotalMoney on top of the subtotal already
@@ -217,9 +211,9 @@ namespace poscashier
 
                         // Uses the SumTotalMoney already raised by the item loop above, minus only
                         // what this venue paid without overtime. Example: total 65 with 50 paid
-                        // prints a remaining 15; with overtime sumTotalMoney stays 0, so the whole
+                        // prints a remaining 15; with overtime thisVenuePaid stays 0, so the whole
                         // 65 shows as remaining.
-                        surplusPayamount = item.SumTotalMoney - sumTotalMoney;//金额小计-场地已支付金额
+                        surplusPayamount = item.SumTotalMoney - thisVenuePaid;//金额小计-场地已支付金额
                         PrintText((String.Format("剩余应付:{0}\n", surplusPayamount.RemoveZero()).SubStringByByte(pageWidth, "...")), ref stream);
                     }
                     // The countdown stops the separator after the last venue, because an
@@ -282,11 +276,11 @@ namespace poscashier
 
                 // For Type -1 the amount per venue already paid is also deducted; a zero or
                 // negative result prints nothing.
-                decimal surplusPraymount = order.DiscountMoney - totalPayAmount - venuePayAmount;
+                decimal surplusPayamount = order.DiscountMoney - totalPayAmount - venuePayAmount;
                 //剩余应付
-                if (surplusPraymount > 0)
+                if (surplusPayamount > 0)
                 {
-                    PrintText((String.Format("{0}:{1}\n", "剩余应付", surplusPraymount.RemoveZero())).SubStringByByte(pageWidth, "..."), ref stream);
+                    PrintText((String.Format("{0}:{1}\n", "剩余应付", surplusPayamount.RemoveZero())).SubStringByByte(pageWidth, "..."), ref stream);
                 }
             }
 
@@ -301,33 +295,33 @@ namespace poscashier
             //付款方式
             if (order.Payments != null && order.Payments.Count > 0)
             {
-                foreach (var payments in order.Payments)
+                foreach (var payment in order.Payments)
                 {
-                    if (payments.PayAmount > 0)
+                    if (payment.PayAmount > 0)
                     {
-                        if (payments.PaymentName == "现金")
+                        if (payment.PaymentName == "现金")
                         {
                             decimal changeAmount = 0;
-                            if (!string.IsNullOrEmpty(payments.PayContent))
+                            if (!string.IsNullOrEmpty(payment.PayContent))
                             {
                                 // For cash, PayContent holds the change as a decimal string; a
                                 // non-numeric value makes Convert.ToDecimal throw and stops the
                                 // receipt. The paid line shows PayAmount plus change, which is the
                                 // cash tendered.
-                                changeAmount = Convert.ToDecimal(payments.PayContent);
+                                changeAmount = Convert.ToDecimal(payment.PayContent);
                             }
-                            PrintText((String.Format("{0}支付:{1}\n", payments.PaymentName, (payments.PayAmount + changeAmount).RemoveZero())).SubStringByByte(pageWidth, "..."), ref stream);
+                            PrintText((String.Format("{0}支付:{1}\n", payment.PaymentName, (payment.PayAmount + changeAmount).RemoveZero())).SubStringByByte(pageWidth, "..."), ref stream);
 
                             if (changeAmount > 0)
                             {
-                                PrintText((String.Format("{0}找零:{1}\n", payments.PaymentName, changeAmount.RemoveZero())).SubStringByByte(pageWidth, "..."), ref stream);
+                                PrintText((String.Format("{0}找零:{1}\n", payment.PaymentName, changeAmount.RemoveZero())).SubStringByByte(pageWidth, "..."), ref stream);
 
                             }
 
                         }
                         else
                         {
-                            PrintText((String.Format("{0}支付:{1}\n", payments.PaymentName, payments.PayAmount.RemoveZero())).SubStringByByte(pageWidth, "..."), ref stream);
+                            PrintText((String.Format("{0}支付:{1}\n", payment.PaymentName, payment.PayAmount.RemoveZero())).SubStringByByte(pageWidth, "..."), ref stream);
 
                         }
                     }
@@ -382,11 +376,6 @@ namespace poscashier
         /// <param name="stream">打印机网络流</param>
         private static void PrintOilsDetailContent(OilPrintData oilPrintData, List<OrderDetailPrintOutputDto> details, int pageWidth, ref NetworkStream stream)
         {
-            StringBuilder contentParam = new StringBuilder();
-
-            int colWidth = pageWidth / 3;
-            List<OrderDetailPrintOutputDto> oilsDetails = new List<OrderDetailPrintOutputDto>();
-
             if (details != null && details.Count > 0)
             {
                 foreach (var item in details)
@@ -502,8 +491,6 @@ namespace poscashier
         /// <param name="stream">打印机网络流</param>
         private static void PrintOilsContent(PrintOrderDto order, TicketTypeEnum ticketType, int pageWidth, ref NetworkStream stream)
         {
-            StringBuilder contentParam = new StringBuilder();
-
             //消费信息
             GetConsumeDrawInfo(order, pageWidth, ref stream);
 
@@ -650,12 +637,9 @@ namespace poscashier
         private static void PrintRechargeCountDetailContent(List<OrderDetailPrintOutputDto> details, int pageWidth, ref NetworkStream stream)
         {
 
-            StringBuilder contentParam = new StringBuilder();
-
             //兑换／充次／充值列表  
             int firstWidth = pageWidth / 3;
 
-            List<OrderDetailPrintOutputDto> rebuyCountAndBuyTimesList = new List<OrderDetailPrintOutputDto>();
             if (details != null && details.Count > 0)
             {
                 PrintText(string.Format("{0}{1}{2}\n", "折后价".PadRightChar(firstWidth), "数量".PadRightChar(firstWidth), "金额"), ref stream);
@@ -665,7 +649,7 @@ namespace poscashier
                     PrintText(string.Format("{0}\n", item.GoodsName), ref stream);
                     string measureUnit = string.IsNullOrEmpty(item.MeasureUnit) ? "" : item.MeasureUnit;
                     // When IsLimit is not 1 the count column shows "不限次" in place of the quantity.
-                    PrintText(string.Format("{0}{1}{2}\n", item.DiscountPrice.RemoveZero().ToString().PadRightChar(firstWidth), item.IsLimit == 1 ? (item.Number.RemoveZero() + measureUnit).PadRightChar(firstWidth) : "不限次".PadRightChar(firstWidth), item.TotalMoney.RemoveZero()), ref stream);
+                    PrintText(string.Format("{0}{1}{2}\n", item.DiscountPrice.RemoveZero().PadRightChar(firstWidth), item.IsLimit == 1 ? (item.Number.RemoveZero() + measureUnit).PadRightChar(firstWidth) : "不限次".PadRightChar(firstWidth), item.TotalMoney.RemoveZero()), ref stream);
 
                 }
             }
@@ -679,8 +663,6 @@ namespace poscashier
         /// <param name="stream">打印机网络流</param>
         private static void PrintRechargeCountContent(PrintOrderDto order, TicketTypeEnum ticketType, int pageWidth, ref NetworkStream stream)
         {
-            StringBuilder contentParam = new StringBuilder();
-
             //充次数量
             if (order.TotalNum > 0)
             {

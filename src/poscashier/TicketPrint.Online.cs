@@ -31,10 +31,10 @@ namespace poscashier
 			Thread.Sleep(100);
 			// This stays true only when neither the first nor the second online printer is
 			// enabled. Only in that case does the default-printer path at the end run.
-			bool flag = true;
+			bool noPrinterOpen = true;
 			if (Setting.IsOpenOnePrint == 1)
 			{
-				flag = false;
+				noPrinterOpen = false;
 				bool flag2 = true;
 				string[] array = Setting.OneFunc.Split(',');
 				// A ticket whose JSON contains the reprint marker is skipped unless "6" is one of
@@ -48,15 +48,15 @@ namespace poscashier
 				{
 					switch (Setting.OneType)
 					{
-					case 0:
+					case (int)PrinterOneAndTwoType.DrivePrint:
 						// The page handler reads the field line as the number of blank feed rows
 						// and counts it down to zero. It must be set before printing starts.
 						line = Setting.OneFeed;
 						// Type 2 selects the first online printer's name, width and copy count in
 						// OnlineDrivePrint.
-						OnlineDrivePrint(2);
+						OnlineDrivePrint((int)PrinterOneAndTwoType.OnePrint);
 						break;
-					case 1:
+					case (int)PrinterOneAndTwoType.CloudPrint:
 					{
 						Dictionary<string, string> dictionary = new Dictionary<string, string>();
 						dictionary.Add("brand", Setting.OneBrandModel);
@@ -64,7 +64,7 @@ namespace poscashier
 						dictionary.Add("num", Setting.OnePrintNum.ToString());
 						dictionary.Add("linenum", Setting.OneFeed.ToString());
 						dictionary.Add("cut", Setting.OneCut.ToString());
-						dictionary.Add("type", 90.ToString() ?? "");
+						dictionary.Add("type", ((int)TicketTypeEnum.OnlineOrder).ToString());
 						dictionary.Add("ticketMsg", TicketJson);
 						dictionary.Add("size", Setting.OneSize.ToString());
 						// The timeout is 600000 ms, which is ten minutes. A slow cloud service
@@ -85,17 +85,17 @@ namespace poscashier
 						}
 						break;
 					}
-					case 2:
+					case (int)PrinterOneAndTwoType.NetWorkPrint:
 					{
 						TicketMsg ticketMsg = JsonConvert.DeserializeObject<TicketMsg>(TicketJson);
-						int oneInterval = Setting.OnePrintNum;
+						int copiesLeft = Setting.OnePrintNum;
 						// Each pass prints one ticket, so OnePrintNum is the copy count. The pause
 						// also follows the last copy. For example, 2 copies with a 3-second
 						// interval add 6 seconds before this method moves on.
-						while (oneInterval > 0)
+						while (copiesLeft > 0)
 						{
 							NetworkOnlinePrint(Setting.OnePrintIp, Setting.OneSize, Setting.OneCut, Setting.OneFeed);
-							oneInterval--;
+							copiesLeft--;
 							if (Setting.OneInterval > 0)
 							{
 								Thread.Sleep(Setting.OneInterval * 1000);
@@ -110,7 +110,7 @@ namespace poscashier
 			// the same ticket.
 			if (Setting.IsOpenTwoPrint == 1)
 			{
-				flag = false;
+				noPrinterOpen = false;
 				bool flag3 = true;
 				string[] array2 = Setting.TwoFunc.Split(',');
 				if (TicketJson.Contains("（重打）") && !array2.Any((string x) => x == "6"))
@@ -121,13 +121,13 @@ namespace poscashier
 				{
 					switch (Setting.TwoType)
 					{
-					case 0:
+					case (int)PrinterOneAndTwoType.DrivePrint:
 						// This overwrites whatever feed count the first printer's pass left in
 						// line.
 						line = Setting.TwoFeed;
-						OnlineDrivePrint(3);
+						OnlineDrivePrint((int)PrinterOneAndTwoType.TwoPrint);
 						break;
-					case 1:
+					case (int)PrinterOneAndTwoType.CloudPrint:
 					{
 						Dictionary<string, string> dictionary2 = new Dictionary<string, string>();
 						dictionary2.Add("brand", Setting.TwoBrandModel);
@@ -135,7 +135,7 @@ namespace poscashier
 						dictionary2.Add("num", Setting.TwoPrintNum.ToString());
 						dictionary2.Add("linenum", Setting.TwoFeed.ToString());
 						dictionary2.Add("cut", Setting.TwoCut.ToString());
-						dictionary2.Add("type", 90.ToString() ?? "");
+						dictionary2.Add("type", ((int)TicketTypeEnum.OnlineOrder).ToString());
 						dictionary2.Add("ticketMsg", TicketJson);
 						dictionary2.Add("size", Setting.TwoSize.ToString());
 						// A service that can't be reached or fails is logged.
@@ -153,16 +153,16 @@ namespace poscashier
 						}
 						break;
 					}
-					case 2:
+					case (int)PrinterOneAndTwoType.NetWorkPrint:
 					{
 						TicketMsg ticketMsg2 = JsonConvert.DeserializeObject<TicketMsg>(TicketJson);
-						int twoInterval = Setting.TwoPrintNum;
-						while (twoInterval > 0)
+						int copiesLeft = Setting.TwoPrintNum;
+						while (copiesLeft > 0)
 						{
 							// Each network copy is sent with this printer's own IP, size, cut and
 							// feed settings.
 							NetworkOnlinePrint(Setting.TwoPrintIp, Setting.TwoSize, Setting.TwoCut, Setting.TwoFeed);
-							twoInterval--;
+							copiesLeft--;
 							if (Setting.TwoInterval > 0)
 							{
 								Thread.Sleep(Setting.TwoInterval * 1000);
@@ -175,7 +175,7 @@ namespace poscashier
 			}
 			// Once either online printer is enabled, the default and other printers are never
 			// used, even if the online printer skipped a reprint.
-			if (!flag)
+			if (!noPrinterOpen)
 			{
 				return;
 			}
@@ -184,7 +184,7 @@ namespace poscashier
 				LoggerHelper.Info("请先设置默认打印机！");
 				return;
 			}
-			if (Setting.IsPrint == 0)
+			if (Setting.IsPrint == (int)IsAutoPrintType.IsNotAutoPrint)
 			{
 				LoggerHelper.Info("未开启自动打印！");
 				return;
@@ -196,10 +196,10 @@ namespace poscashier
 			}
 			// The default printer always prints first, and the optional second local printer
 			// prints after it.
-			OnlineDrivePrint(0);
+			OnlineDrivePrint((int)PrinterOneAndTwoType.DrivePrint);
 			if (!string.IsNullOrEmpty(Setting.OtherPrintName))
 			{
-				OnlineDrivePrint(1);
+				OnlineDrivePrint((int)PrinterOneAndTwoType.OtherPrint);
 			}
 		}
 
@@ -215,7 +215,7 @@ namespace poscashier
 			printDocument.PrintPage += PrintDocument_PrintOnlinePage;
 			switch (type)
 			{
-			case 0:
+			case (int)PrinterOneAndTwoType.DrivePrint:
 			{
 				printDocument.PrinterSettings.PrinterName = Setting.PrintName;
 				// The local printers share the configured paper width. The online printers derive
@@ -229,8 +229,7 @@ namespace poscashier
 					while (i < Setting.TicketCount)
 					{
 						printDocument.Print();
-						int num = i + 1;
-						i = num;
+						i++;
 					}
 				}
 				catch
@@ -238,7 +237,7 @@ namespace poscashier
 				}
 				break;
 			}
-			case 1:
+			case (int)PrinterOneAndTwoType.OtherPrint:
 			{
 				printDocument.PrinterSettings.PrinterName = Setting.OtherPrintName;
 				width = Setting.PrintSize;
@@ -248,8 +247,7 @@ namespace poscashier
 					while (j < Setting.TicketCount)
 					{
 						printDocument.Print();
-						int num2 = j + 1;
-						j = num2;
+						j++;
 					}
 				}
 				catch
@@ -257,7 +255,7 @@ namespace poscashier
 				}
 				break;
 			}
-			case 2:
+			case (int)PrinterOneAndTwoType.OnePrint:
 			{
 				printDocument.PrinterSettings.PrinterName = Setting.OnePrintName;
 				width = 58.0;
@@ -278,7 +276,7 @@ namespace poscashier
 				}
 				break;
 			}
-			case 3:
+			case (int)PrinterOneAndTwoType.TwoPrint:
 			{
 				printDocument.PrinterSettings.PrinterName = Setting.TwoPrintName;
 				width = 58.0;
@@ -312,7 +310,6 @@ namespace poscashier
 			try
 			{
 				TicketCloudTemplateConfigDto cloudCashierOrderPrint = JsonConvert.DeserializeObject<TicketCloudTemplateConfigDto>(TicketJson);
-				DateTime now = DateTime.Now;
 				if (cloudCashierOrderPrint == null)
 				{
 					return;
@@ -328,14 +325,14 @@ namespace poscashier
 					int pageWidth = GetPageWidth();
 					StringFormat stringFormat = new StringFormat();
 					stringFormat.Alignment = StringAlignment.Center;
-					Font font = new Font("黑体", 11f);
+					Font font = new Font(FontName, 11f);
 					if (cloudCashierOrderPrint.template.logo != null && !string.IsNullOrEmpty(cloudCashierOrderPrint.template.logo.value))
 					{
 						byte[] buffer = Convert.FromBase64String(cloudCashierOrderPrint.template.logo.value);
 						Image image = Image.FromStream(new System.IO.MemoryStream(buffer));
 						// The logo is scaled to page width while keeping its aspect ratio. For
 						// example, a page width of 200 and a 400×100 image give a height of 50.
-						int num3 = (int)((float)pageWidth / (float)image.Width * (float)image.Height);
+						int num3 = (int)((float)pageWidth / image.Width * image.Height);
 						e.Graphics.DrawImage(image, new Rectangle(-1, num2, pageWidth, num3 + 1));
 						num2 += num3 + 1;
 					}
@@ -347,7 +344,7 @@ namespace poscashier
 							{
 								continue;
 							}
-							font = ((item.key == "ShopName") ? new Font("黑体", 11f) : new Font("黑体", 9f));
+							font = ((item.key == "ShopName") ? new Font(FontName, 11f) : new Font(FontName, 9f));
 							// Every row advances by its measured height plus 1 as a gap. Skipping
 							// the same advance after a draw would overlap the next row.
 							RectangleF layoutRectangle = new RectangleF(num, num2, pageWidth - 10, (int)e.Graphics.MeasureString($"{item.value}", font).Height + 1);
@@ -363,7 +360,7 @@ namespace poscashier
 							{
 								continue;
 							}
-							font = new Font("黑体", 9f);
+							font = new Font(FontName, 9f);
 							// stringFormat is shared across sections, so each section sets its
 							// alignment again before drawing.
 							stringFormat.Alignment = StringAlignment.Near;
@@ -372,19 +369,18 @@ namespace poscashier
 							num2 += (int)e.Graphics.MeasureString($"{item2.name}:{item2.value}", font).Height + 1;
 						}
 					}
-					RectangleF layoutRectangle3 = new RectangleF(num, num2, pageWidth - 10, (int)e.Graphics.MeasureString($"{"手牌号"}:{cloudCashierOrderPrint.order.HandCode}", font).Height + 1);
 					Pen pen = new Pen(Brushes.Black);
 					num2 = DrawSplitLine(e, num, num2, pageWidth, pen);
 					float num4 = num;
-					decimal d = default(decimal);
-					decimal d2 = default(decimal);
+					decimal discount = default(decimal);
+					decimal payable = default(decimal);
 					if (cloudCashierOrderPrint.details != null && cloudCashierOrderPrint.details.Any())
 					{
 						StringFormat stringFormat2 = new StringFormat();
 						stringFormat2.Alignment = StringAlignment.Near;
 						// The price, quantity and amount header appears only when goods of type 1,
 						// 2 or 5 exist. Its columns start at 0, 30% and 60% of the page width.
-						if (cloudCashierOrderPrint.details.Any((OrderDetailPrintOutputDto p) => p.GoodsType == 1 || p.GoodsType == 2 || p.GoodsType == 5))
+						if (cloudCashierOrderPrint.details.Any((OrderDetailPrintOutputDto p) => p.GoodsType == (int)GoodsTypeEnum.Goods || p.GoodsType == (int)GoodsTypeEnum.MarketDiscount || p.GoodsType == (int)GoodsTypeEnum.QuickGoods))
 						{
 							e.Graphics.DrawString("单价", font, Brushes.Black, num4, num2);
 							num4 += pageWidth * 0.3f;
@@ -394,7 +390,7 @@ namespace poscashier
 							num2 += (int)e.Graphics.MeasureString("商品名称", font).Height + 1;
 						}
 						List<OrderDetailPrintOutputDto> list = (from p in cloudCashierOrderPrint.details
-							where p.GoodsType == 1 || p.GoodsType == 2 || p.GoodsType == 5
+							where p.GoodsType == (int)GoodsTypeEnum.Goods || p.GoodsType == (int)GoodsTypeEnum.MarketDiscount || p.GoodsType == (int)GoodsTypeEnum.QuickGoods
 							select p).ToList();
 						if (list != null && list.Count > 0)
 						{
@@ -415,7 +411,7 @@ namespace poscashier
 								string text = item3.Number.RemoveZero();
 								if (item3.MeasureUnit != null)
 								{
-									text += item3.MeasureUnit.ToString();
+									text += item3.MeasureUnit;
 								}
 								e.Graphics.DrawString(text, font, Brushes.Black, num4, num2);
 								num4 += pageWidth * 0.3f;
@@ -425,14 +421,14 @@ namespace poscashier
 						}
 						// The separator is drawn only after a normal goods block that was actually
 						// printed.
-						if (cloudCashierOrderPrint.details.Any((OrderDetailPrintOutputDto p) => p.GoodsType == 1 || p.GoodsType == 2 || p.GoodsType == 5))
+						if (cloudCashierOrderPrint.details.Any((OrderDetailPrintOutputDto p) => p.GoodsType == (int)GoodsTypeEnum.Goods || p.GoodsType == (int)GoodsTypeEnum.MarketDiscount || p.GoodsType == (int)GoodsTypeEnum.QuickGoods))
 						{
 							num2 = DrawSplitLine(e, num, num2, pageWidth, pen);
 						}
 						// Type 4 counted items use their own columns: the name, the count at 45%
 						// and the remainder at 75%.
 						list = (from p in cloudCashierOrderPrint.details
-							where p.GoodsType == 4
+							where p.GoodsType == (int)GoodsTypeEnum.SuitGoods
 							select p).ToList();
 						if (list != null && list.Count > 0)
 						{
@@ -462,7 +458,7 @@ namespace poscashier
 							num2 = DrawSplitLine(e, num, num2, pageWidth, pen);
 						}
 					}
-					font = new Font("黑体", 9f);
+					font = new Font(FontName, 9f);
 					stringFormat.Alignment = StringAlignment.Near;
 					RectangleF layoutRectangle4 = new RectangleF(num, num2, pageWidth - 10, (int)e.Graphics.MeasureString($"{"商品总数"}:{cloudCashierOrderPrint.order.TotalNum}", font).Height + 1);
 					e.Graphics.DrawString($"{"商品总数"}:{cloudCashierOrderPrint.order.TotalNum.RemoveZero()}", font, Brushes.Black, layoutRectangle4, stringFormat);
@@ -473,21 +469,21 @@ namespace poscashier
 					// The discount is the sum of the activity, coupon, zero and single amounts.
 					// For example, a consumption of 100 with discounts of 10, 5, 0.5 and 0 shows a
 					// discount of 15.5.
-					d = cloudCashierOrderPrint.order.ActivityAmount + cloudCashierOrderPrint.order.CouponAmount + cloudCashierOrderPrint.order.ZeroAmount + cloudCashierOrderPrint.order.SingleAmount;
+					discount = cloudCashierOrderPrint.order.ActivityAmount + cloudCashierOrderPrint.order.CouponAmount + cloudCashierOrderPrint.order.ZeroAmount + cloudCashierOrderPrint.order.SingleAmount;
 					// The discount row is printed only when the sum is positive, but the payable
 					// row always prints.
-					if (d > 0m)
+					if (discount > 0m)
 					{
-						RectangleF layoutRectangle6 = new RectangleF(num, num2, pageWidth - 10, (int)e.Graphics.MeasureString($"{"优惠金额"}:{d.ToString("f2")}", font).Height + 1);
-						e.Graphics.DrawString($"{"优惠金额"}:{d.RemoveZero()}", font, Brushes.Black, layoutRectangle6, stringFormat);
-						num2 += (int)e.Graphics.MeasureString($"{"优惠金额"}:{d}", font).Height + 1;
+						RectangleF layoutRectangle6 = new RectangleF(num, num2, pageWidth - 10, (int)e.Graphics.MeasureString($"{"优惠金额"}:{discount.ToString("f2")}", font).Height + 1);
+						e.Graphics.DrawString($"{"优惠金额"}:{discount.RemoveZero()}", font, Brushes.Black, layoutRectangle6, stringFormat);
+						num2 += (int)e.Graphics.MeasureString($"{"优惠金额"}:{discount}", font).Height + 1;
 					}
 					// The payable amount is the consumption minus the discount, so 100 − 15.5 =
 					// 84.5.
-					d2 = cloudCashierOrderPrint.order.DiscountMoney - d;
-					RectangleF layoutRectangle7 = new RectangleF(num, num2, pageWidth - 10, (int)e.Graphics.MeasureString($"{"应付金额"}:{d2.ToString("f2")}", font).Height + 1);
-					e.Graphics.DrawString($"{"应付金额"}:{d2.RemoveZero()}", font, Brushes.Black, layoutRectangle7, stringFormat);
-					num2 += (int)e.Graphics.MeasureString($"{"应付金额"}:{d2.ToString("f2")}", font).Height + 1;
+					payable = cloudCashierOrderPrint.order.DiscountMoney - discount;
+					RectangleF layoutRectangle7 = new RectangleF(num, num2, pageWidth - 10, (int)e.Graphics.MeasureString($"{"应付金额"}:{payable.ToString("f2")}", font).Height + 1);
+					e.Graphics.DrawString($"{"应付金额"}:{payable.RemoveZero()}", font, Brushes.Black, layoutRectangle7, stringFormat);
+					num2 += (int)e.Graphics.MeasureString($"{"应付金额"}:{payable.ToString("f2")}", font).Height + 1;
 					if (cloudCashierOrderPrint.order.Payments != null)
 					{
 						foreach (OrderPaymentPrintOutputDto payment in cloudCashierOrderPrint.order.Payments)
@@ -513,7 +509,7 @@ namespace poscashier
 							{
 								continue;
 							}
-							font = new Font("黑体", 9f);
+							font = new Font(FontName, 9f);
 							stringFormat.Alignment = StringAlignment.Near;
 							List<string> stringRows3 = GetStringRows(e.Graphics, font, $"{item7.name}:{item7.value}", pageWidth - 10);
 							foreach (string item8 in stringRows3)
@@ -541,7 +537,7 @@ namespace poscashier
 						// The QR code is drawn square, at half the page width scaled by the
 						// image's aspect ratio. For example, a page width of 200 and a square
 						// image give a side of 100.
-						int num5 = (int)((float)pageWidth / (float)image2.Width * (float)image2.Height * 0.5);
+						int num5 = (int)((float)pageWidth / image2.Width * image2.Height * 0.5);
 						e.Graphics.DrawImage(image2, new Rectangle((num + num5) / 2, num2, num5 + 1, num5 + 1));
 						num2 += num5 + 1;
 					}
@@ -550,7 +546,7 @@ namespace poscashier
 						// A blank gap one line high separates the support text from what precedes
 						// it.
 						num2 += (int)e.Graphics.MeasureString("示例提供技术支持", font).Height + 1;
-						Font font2 = new Font("黑体", 9f);
+						Font font2 = new Font(FontName, 9f);
 						TicketField support = cloudCashierOrderPrint.template.support;
 						stringFormat.Alignment = StringAlignment.Center;
 						List<string> stringRows5 = GetStringRows(e.Graphics, font2, support.value, pageWidth - 10);
@@ -566,7 +562,7 @@ namespace poscashier
 					{
 						while (line > 0)
 						{
-							font = new Font("黑体", 9f);
+							font = new Font(FontName, 9f);
 							stringFormat.Alignment = StringAlignment.Near;
 							RectangleF layoutRectangle10 = new RectangleF(num, num2, pageWidth - 10, (int)e.Graphics.MeasureString("   ", font).Height + 1);
 							e.Graphics.DrawString("   ", font, Brushes.Black, layoutRectangle10, stringFormat);

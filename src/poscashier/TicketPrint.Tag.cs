@@ -25,45 +25,25 @@ namespace poscashier
         {
             SetMonoPrintPageUnit(e.Graphics);
             // The sorted list is recomputed on every PrintPage call; the loop resumes from
-            // createindex, so rowindex values must run 0..Count-1 without gaps or FirstOrDefault
+            // pageStartRow, so rowindex values must run 0..Count-1 without gaps or FirstOrDefault
             // below returns null.
             List<NewPrintGMShiftTurnOverPageDto> model = PrintDocument_IntPrintGMShiftTurnOverPage(e).OrderBy(s => s.rowindex).ToList();
             //重绘
             if (!IsShfitInit)
             {
-                GMUserShiftTurnoverStatisticsDto dto = JsonConvert.DeserializeObject<GMUserShiftTurnoverStatisticsDto>(TicketJson);
-                float top = 5;
-                float left = 10;
-
-                int width = GetPageWidth();
-                StringFormat format = new StringFormat();
-                format.Alignment = StringAlignment.Center;//坐标设定  
-                StringFormat leftFormat = new StringFormat();
-                leftFormat.Alignment = StringAlignment.Near;
-                StringFormat rightFormat = new StringFormat();
-                rightFormat.Alignment = StringAlignment.Far;
-
-                StringFormat rightFormat1 = new StringFormat();
-                rightFormat1.Alignment = StringAlignment.Far;
-                System.Drawing.Font printFont = new Font(FontName, 11);
-
-                Font boldFont = new Font(FontName, 11);
-                float yPos = top;
-
-                Pen splitPen = new Pen(Brushes.Black);
-                for (int i = createindex; i < model.Count; i++)
+                for (int i = pageStartRow; i < model.Count; i++)
                 {
                     // Rows are looked up by rowindex rather than by position i.
                     var obj = model.FirstOrDefault(s => s.rowindex == i);
-                    // A row belonging to a different copy ends the current page: createindex and
-                    // currentPrntNum are saved and HasMorePages asks for another page, so each
-                    // copy starts on its own page. Once currentPrntNum reaches totalPrintNum, no
-                    // further page breaks occur and remaining rows print on the last page.
-                    if (obj.printNum != this.currentPrntNum && this.currentPrntNum < this.totalPrintNum)
+                    // A row laid out on another page ends the current page: pageStartRow and
+                    // currentPrintNum are saved and HasMorePages asks for another page. Once
+                    // currentPrintNum reaches totalPrintNum, no further page breaks occur and
+                    // remaining rows print on the last page.
+                    if (obj.printNum != this.currentPrintNum && this.currentPrintNum < this.totalPrintNum)
                     {
-                        createindex = i;
+                        pageStartRow = i;
                         e.HasMorePages = true;
-                        currentPrntNum = obj.printNum;
+                        currentPrintNum = obj.printNum;
                         return;
                     }
 
@@ -101,13 +81,13 @@ namespace poscashier
                         }
                     }
 
-                    // After the last row the paging state is reset to row 0 and copy 1, so the
+                    // After the last row the paging state is reset to row 0 and page 1, so the
                     // next print job starts from the top; if rendering stops early, that state
                     // carries over to the next job.
                     if (i >= model.Count - 1)//如果是最后一行
                     {
-                        createindex = 0;
-                        currentPrntNum = 1;
+                        pageStartRow = 0;
+                        currentPrintNum = 1;
                         e.HasMorePages = false;//不显示更多页
                     }
                 }
@@ -220,7 +200,7 @@ namespace poscashier
                     ToResultJson toResultJson = new ToResultJson();
                     switch (Setting.OneType)
                     {
-                        case 0://本地打印                            
+                        case (int)PrinterOneAndTwoType.DrivePrint://本地打印                            
                             toResultJson = GetPrintTicketMsg(dto);
                             if (toResultJson.status == 1)
                             {
@@ -262,7 +242,7 @@ namespace poscashier
                             }
 
                             break;
-                        case 2://网口打印
+                        case (int)PrinterOneAndTwoType.NetWorkPrint://网口打印
                         case 3://USB口打印
                             // The ticket content is fetched once and the same lines are resent for
                             // every copy.
@@ -273,7 +253,7 @@ namespace poscashier
                                 int printNum = Setting.OnePrintNum;
                                 while (printNum > 0)
                                 {
-                                    if (Setting.OneType == 2)
+                                    if (Setting.OneType == (int)PrinterOneAndTwoType.NetWorkPrint)
                                     {
                                         NetworkPrint_Tag(Setting.OnePrintIp, printTicketMsg, Setting.OneSize);
                                     }
@@ -291,7 +271,7 @@ namespace poscashier
 
                             }
                             break;
-                        case 1://云打印
+                        case (int)PrinterOneAndTwoType.CloudPrint://云打印
                             // For cloud printing the device fields are filled in and the service
                             // itself sends the ticket; the local side only logs the response and
                             // never checks status.
@@ -382,7 +362,7 @@ namespace poscashier
                     ToResultJson toResultJson = new ToResultJson();
                     switch (Setting.TwoType)
                     {
-                        case 0://本地打印                            
+                        case (int)PrinterOneAndTwoType.DrivePrint://本地打印                            
                             toResultJson = GetPrintTicketMsg(dto);
                             if (toResultJson.status == 1)
                             {
@@ -415,7 +395,7 @@ namespace poscashier
                             }
 
                             break;
-                        case 2://网口打印
+                        case (int)PrinterOneAndTwoType.NetWorkPrint://网口打印
                         case 3://USB口打印
                             toResultJson = GetPrintTicketMsg(dto);
                             if (toResultJson.status == 1)
@@ -424,7 +404,7 @@ namespace poscashier
                                 int printNum = Setting.TwoPrintNum;
                                 while (printNum > 0)
                                 {
-                                    if (Setting.TwoType == 2)
+                                    if (Setting.TwoType == (int)PrinterOneAndTwoType.NetWorkPrint)
                                     {
                                         NetworkPrint_Tag(Setting.TwoPrintIp, printTicketMsg, Setting.TwoSize);
                                     }
@@ -442,7 +422,7 @@ namespace poscashier
 
                             }
                             break;
-                        case 1://云打印
+                        case (int)PrinterOneAndTwoType.CloudPrint://云打印
                             dto.IsCloudPrint = "1";
                             dto.EquipmentID = Setting.TwoEquipmentID;
                             dto.EquipmentBrand = Setting.TwoBrandModel;

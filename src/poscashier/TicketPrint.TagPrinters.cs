@@ -39,7 +39,7 @@ namespace poscashier
                 Font myFont = new Font(FontName, 8);
                 foreach (string arrc in driveTicketMsg)
                 {
-                    string s = arrc.ToString();
+                    string s = arrc;
                     // A <BR> after a tag ends that row, which the row advance below already does, so
                     // only a line that is just <BR> adds a blank row; otherwise it would print as text.
                     if (s != "<BR>")
@@ -70,17 +70,17 @@ namespace poscashier
                         // 12 for subtitles.
                         myFont = new Font(FontName, 8);
                         String str1 = s.Replace("<T>", "").Replace("</T>", "");
-                        int drivercut = pageWidth - 10;
+                        int wrapWidth = pageWidth - 10;
                         // An 80 mm print width wraps 10 more pixels short of the edge. For
                         // example, a pageWidth of 390 gives a wrap width of 380, or 370 at width
                         // 80.
                         if (drivePrintWidth == 80)
                         {
-                            drivercut = drivercut - 10;
+                            wrapWidth = wrapWidth - 10;
                         }
                         // Long text is split into rows that fit the wrap width. Each row is drawn
                         // and then moves y down by its measured height plus 1.
-                        List<string> lstRow = GetStringRows(e.Graphics, myFont, str1, drivercut);
+                        List<string> lstRow = GetStringRows(e.Graphics, myFont, str1, wrapWidth);
                         foreach (string str2 in lstRow)
                         {
                             e.Graphics.DrawString(str2, myFont, System.Drawing.Brushes.Black, MsgCenter(e, x, y, pageWidth, myFont, str2), sf);
@@ -93,12 +93,12 @@ namespace poscashier
                         sf.Alignment = StringAlignment.Near;
                         myFont = new Font(FontName, 16);
                         String str1 = s.Replace("<B>", "").Replace("</B>", "");
-                        int drivercut = pageWidth - 10;
+                        int wrapWidth = pageWidth - 10;
                         if (drivePrintWidth == 80)
                         {
-                            drivercut = drivercut - 10;
+                            wrapWidth = wrapWidth - 10;
                         }
-                        List<string> lstRow = GetStringRows(e.Graphics, myFont, str1, drivercut);
+                        List<string> lstRow = GetStringRows(e.Graphics, myFont, str1, wrapWidth);
                         foreach (string str2 in lstRow)
                         {
                             e.Graphics.DrawString(str2, myFont, System.Drawing.Brushes.Black, MsgCenter(e, x, y, pageWidth, myFont, str2), sf);
@@ -111,12 +111,12 @@ namespace poscashier
                         sf.Alignment = StringAlignment.Near;
                         myFont = new Font(FontName, 12);
                         String str1 = s.Replace("<HB>", "").Replace("</HB>", "");
-                        int drivercut = pageWidth - 10;
+                        int wrapWidth = pageWidth - 10;
                         if (drivePrintWidth == 80)
                         {
-                            drivercut = drivercut - 10;
+                            wrapWidth = wrapWidth - 10;
                         }
-                        List<string> lstRow = GetStringRows(e.Graphics, myFont, str1, drivercut);
+                        List<string> lstRow = GetStringRows(e.Graphics, myFont, str1, wrapWidth);
                         foreach (string str2 in lstRow)
                         {
                             e.Graphics.DrawString(str2, myFont, System.Drawing.Brushes.Black, MsgCenter(e, x, y, pageWidth, myFont, str2), sf);
@@ -130,12 +130,12 @@ namespace poscashier
                         sf.Alignment = StringAlignment.Center;
                         myFont = new Font(FontName, 8);
                         String str1 = s.Replace("<C>", "").Replace("</C>", "");
-                        int drivercut = pageWidth - 10;
+                        int wrapWidth = pageWidth - 10;
                         if (drivePrintWidth == 80)
                         {
-                            drivercut = drivercut - 10;
+                            wrapWidth = wrapWidth - 10;
                         }
-                        List<string> lstRow = GetStringRows(e.Graphics, myFont, str1, drivercut);
+                        List<string> lstRow = GetStringRows(e.Graphics, myFont, str1, wrapWidth);
                         foreach (string str2 in lstRow)
                         {
                             e.Graphics.DrawString(str2, myFont, System.Drawing.Brushes.Black, MsgCenter(e, x, y, pageWidth, myFont, str2), sf);
@@ -148,12 +148,12 @@ namespace poscashier
                         sf.Alignment = StringAlignment.Center;
                         myFont = new Font(FontName, 16);
                         String str1 = s.Replace("<BC>", "").Replace("</BC>", "");
-                        int drivercut = pageWidth - 10;
+                        int wrapWidth = pageWidth - 10;
                         if (drivePrintWidth == 80)
                         {
-                            drivercut = drivercut - 10;
+                            wrapWidth = wrapWidth - 10;
                         }
-                        List<string> lstRow = GetStringRows(e.Graphics, myFont, str1, drivercut);
+                        List<string> lstRow = GetStringRows(e.Graphics, myFont, str1, wrapWidth);
                         foreach (string str2 in lstRow)
                         {
                             e.Graphics.DrawString(str2, myFont, System.Drawing.Brushes.Black, MsgCenter(e, x, y, pageWidth, myFont, str2), sf);
@@ -166,12 +166,12 @@ namespace poscashier
                         sf.Alignment = StringAlignment.Center;
                         myFont = new Font(FontName, 12);
                         String str1 = s.Replace("<HC>", "").Replace("</HC>", "");
-                        int drivercut = pageWidth - 10;
+                        int wrapWidth = pageWidth - 10;
                         if (drivePrintWidth == 80)
                         {
-                            drivercut = drivercut - 10;
+                            wrapWidth = wrapWidth - 10;
                         }
-                        List<string> lstRow = GetStringRows(e.Graphics, myFont, str1, drivercut);
+                        List<string> lstRow = GetStringRows(e.Graphics, myFont, str1, wrapWidth);
                         foreach (string str2 in lstRow)
                         {
                             e.Graphics.DrawString(str2, myFont, System.Drawing.Brushes.Black, MsgCenter(e, x, y, pageWidth, myFont, str2), sf);
@@ -196,10 +196,8 @@ namespace poscashier
                         sf.Alignment = StringAlignment.Near;
                         myFont = new Font(FontName, 8);
                         Pen pen = new Pen(System.Drawing.Brushes.Black);
-                        int num = DrawSplitLine(e, x, y, pageWidth, pen);
-                        // This leaves y equal to the value DrawSplitLine returns, the position
-                        // after the separator.
-                        y += num - y;
+                        // y moves to the position after the separator.
+                        y = DrawSplitLine(e, x, y, pageWidth, pen);
                     }
 
                     //打印二维码
@@ -313,10 +311,10 @@ namespace poscashier
                 // Splitting on "><" strips the brackets at each cut. For example "<T>a</T><BR>"
                 // becomes "<T>a</T" and "BR>". The two checks below put the missing "<" and ">"
                 // back, so each part can be matched by its own tag.
-                string[] st = s1.ToString().Split(new string[] { "><" }, StringSplitOptions.None);
+                string[] st = s1.Split(new string[] { "><" }, StringSplitOptions.None);
                 foreach (string s0 in st)
                 {
-                    string s = s0.ToString();
+                    string s = s0;
                     // Each split part must be non-empty. An empty ticket line makes Substring
                     // throw here, and nothing in this method catches it, so the caller's handler
                     // stops the whole ticket.
@@ -493,8 +491,8 @@ namespace poscashier
                     break;
                 case TicketFormatEnum.img:
                     // The image path decodes the Base64 content, converts it to grey, applies a
-                    // threshold, and hands the result to draw2PxPoint. The bytes written are
-                    // whatever draw2PxPoint returns, not the original image data.
+                    // threshold, and hands the result to ToEscPosBitImage. The bytes written are
+                    // whatever ToEscPosBitImage returns, not the original image data.
                     bytes = Convert.FromBase64String(content);
                     MemoryStream ms = new MemoryStream(bytes);
                     Bitmap image = new Bitmap(ms);
@@ -502,7 +500,7 @@ namespace poscashier
                     // The stream stays open while the Bitmap read from it is converted.
                     ms.Close();
                     image = new TicketPrint().Thresholding(image);
-                    bytes = new TicketPrint().draw2PxPoint(image);
+                    bytes = new TicketPrint().ToEscPosBitImage(image);
                     break;
             }
             return bytes;
