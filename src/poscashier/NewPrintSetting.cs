@@ -17,7 +17,8 @@ namespace poscashier
         /// <summary>
         /// 一票打印机类型
         /// 0本地打印
-        /// 1网口打印
+        /// 1云打印
+        /// 2网口打印
         /// </summary>
         public int OneType { get; set; }
 
@@ -91,7 +92,8 @@ namespace poscashier
         /// <summary>
         /// 二票打印机类型
         /// 0本地打印
-        /// 1网口打印
+        /// 1云打印
+        /// 2网口打印
         /// </summary>
         public int TwoType
         { get; set; }

@@ -102,7 +102,8 @@ namespace poscashier
         /// <summary>
         /// 一票打印机类型
         /// 0本地打印
-        /// 1网口打印
+        /// 1云打印
+        /// 2网口打印
         /// </summary>
         public static int OneType
         {
@@ -299,7 +300,8 @@ namespace poscashier
         /// <summary>
         /// 二票打印机类型
         /// 0本地打印
-        /// 1网口打印
+        /// 1云打印
+        /// 2网口打印
         /// </summary>
         public static int TwoType
         {
