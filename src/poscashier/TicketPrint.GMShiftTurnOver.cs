@@ -34,13 +34,13 @@ namespace poscashier
                 {
                     switch (Setting.OneType)
                     {
-                        case 0: 
-                            GMShiftTurnOverDrivePrint(2);
+                        case (int)PrinterOneAndTwoType.DrivePrint:
+                            GMShiftTurnOverDrivePrint((int)PrinterOneAndTwoType.OnePrint);
                             break;
 
                         // The cloud service receives the copy count in "num" and makes the copies
                         // itself, so no local loop or interval wait runs here.
-                        case 1: 
+                        case (int)PrinterOneAndTwoType.CloudPrint:
                             {
                                 Dictionary<string, string> dictionary2 = new Dictionary<string, string>();
                                 dictionary2.Add("brand", Setting.OneBrandModel);
@@ -48,7 +48,7 @@ namespace poscashier
                                 dictionary2.Add("num", Setting.OnePrintNum.ToString());
                                 dictionary2.Add("linenum", Setting.OneFeed.ToString());
                                 dictionary2.Add("cut", Setting.OneCut.ToString());
-                                dictionary2.Add("type", 0x5c.ToString());
+                                dictionary2.Add("type", ((int)TicketTypeEnum.GMShiftTurnOver).ToString());
                                 dictionary2.Add("ticketMsg", TicketJson);
                                 dictionary2.Add("size", Setting.OneSize.ToString());
                                 string postDataStr = JsonConvert.SerializeObject(dictionary2);
@@ -70,7 +70,7 @@ namespace poscashier
                                 }
                                 break;
                             }
-                        case 2: 
+                        case (int)PrinterOneAndTwoType.NetWorkPrint:
                             {
                                 int num;
                                 // One call per copy; a copy count of zero or less sends nothing.
@@ -103,11 +103,11 @@ namespace poscashier
                 {
                     switch (Setting.TwoType)
                     {
-                        case 0: 
-                            GMShiftTurnOverDrivePrint(3);
+                        case (int)PrinterOneAndTwoType.DrivePrint:
+                            GMShiftTurnOverDrivePrint((int)PrinterOneAndTwoType.TwoPrint);
                             break;
 
-                        case 1: 
+                        case (int)PrinterOneAndTwoType.CloudPrint:
                             {
                                 Dictionary<string, string> dictionary2 = new Dictionary<string, string>();
                                 dictionary2.Add("brand", Setting.TwoBrandModel);
@@ -115,7 +115,7 @@ namespace poscashier
                                 dictionary2.Add("num", Setting.TwoPrintNum.ToString());
                                 dictionary2.Add("linenum", Setting.TwoFeed.ToString());
                                 dictionary2.Add("cut", Setting.TwoCut.ToString());
-                                dictionary2.Add("type", 0x5c.ToString());
+                                dictionary2.Add("type", ((int)TicketTypeEnum.GMShiftTurnOver).ToString());
                                 dictionary2.Add("ticketMsg", TicketJson);
                                 dictionary2.Add("size", Setting.TwoSize.ToString());
                                 string postDataStr = JsonConvert.SerializeObject(dictionary2);
@@ -135,7 +135,7 @@ namespace poscashier
                                 }
                                 break;
                             }
-                        case 2: 
+                        case (int)PrinterOneAndTwoType.NetWorkPrint:
                             {
                                 int num;
                                 for (num = Setting.TwoPrintNum; num > 0; num--)
@@ -159,7 +159,7 @@ namespace poscashier
                 {
                     LoggerHelper.Info("请先设置默认打印机！");
                 }
-                else if (Setting.IsPrint == 0)
+                else if (Setting.IsPrint == (int)IsAutoPrintType.IsNotAutoPrint)
                 {
                     LoggerHelper.Info("未开启自动打印！");
                 }
@@ -171,18 +171,19 @@ namespace poscashier
                 {
                     // The secondary printer prints after the default one and only when it has a
                     // name; both use the same copy count and paper width.
-                    GMShiftTurnOverDrivePrint(0);
+                    GMShiftTurnOverDrivePrint((int)PrinterOneAndTwoType.DrivePrint);
                     if (!string.IsNullOrEmpty(Setting.OtherPrintName))
                     {
-                        GMShiftTurnOverDrivePrint(1);
+                        GMShiftTurnOverDrivePrint((int)PrinterOneAndTwoType.OtherPrint);
                     }
                 }
             }
         }
 
         /// <summary>
-        /// Prints the shift handover ticket on one printer chosen by type: 0 default, 1 secondary,
-        /// 2 printer one, 3 printer two; any other value prints nothing.
+        /// Prints the shift handover ticket on one printer chosen by type (a PrinterOneAndTwoType
+        /// value): DrivePrint the default, OtherPrint the secondary, OnePrint printer one, TwoPrint
+        /// printer two; any other value prints nothing.
         /// </summary>
         private void GMShiftTurnOverDrivePrint(int type)
         {
@@ -193,7 +194,7 @@ namespace poscashier
             document.PrintPage += new PrintPageEventHandler(PrintDocument_NewPrintGMShiftTurnOverPage);
             switch (type)
             {
-                case 0:
+                case (int)PrinterOneAndTwoType.DrivePrint:
                     document.PrinterSettings.PrinterName = Setting.PrintName;
                     // The shared width field is set before printing, and the page handler is
                     // assumed to read it for layout.
@@ -212,7 +213,7 @@ namespace poscashier
                     {
                         return;
                     }
-                case 1:
+                case (int)PrinterOneAndTwoType.OtherPrint:
                     document.PrinterSettings.PrinterName = Setting.OtherPrintName;
                     width = Setting.PrintSize;
                     try
@@ -227,7 +228,7 @@ namespace poscashier
                     {
                         return;
                     }
-                case 2:
+                case (int)PrinterOneAndTwoType.OnePrint:
                     document.PrinterSettings.PrinterName = Setting.OnePrintName;
                     // Dedicated printers default to 58 mm paper; only a size setting of 0x2e,
                     // which is 46, switches to 80 mm.
@@ -254,7 +255,7 @@ namespace poscashier
                     {
                         return;
                     }
-                case 3:
+                case (int)PrinterOneAndTwoType.TwoPrint:
                     document.PrinterSettings.PrinterName = Setting.TwoPrintName;
                     width = 58;
                     if (Setting.TwoSize == 0x2e)
