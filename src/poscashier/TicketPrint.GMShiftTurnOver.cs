@@ -52,12 +52,12 @@ namespace poscashier
                                 dictionary2.Add("ticketMsg", TicketJson);
                                 dictionary2.Add("size", Setting.OneSize.ToString());
                                 string postDataStr = JsonConvert.SerializeObject(dictionary2);
-                                // The timeout argument is 0x927c0, which is 600000 milliseconds,
+                                // The timeout argument is 600000 milliseconds,
                                 // so a slow service can block this thread for up to ten minutes.
                                 // A failed request is logged, and printer two is still attempted.
                                 try
                                 {
-                                    HttpWebResponse httpWebResponse = HttpWebResponseUtility.CreatePostHttpResponseByJson(Configs.AppSettingsValue("ApiUrl") + "/api/GeneralInterface/CloudPrint", postDataStr, 0x927c0, null, Encoding.UTF8, null);
+                                    HttpWebResponse httpWebResponse = HttpWebResponseUtility.CreatePostHttpResponseByJson(Configs.AppSettingsValue("ApiUrl") + "/api/GeneralInterface/CloudPrint", postDataStr, 600000, null, Encoding.UTF8, null);
                                     Stream stream = httpWebResponse.GetResponseStream();
                                     StreamReader sr = new StreamReader(stream, Encoding.UTF8);
                                     string strResult = sr.ReadToEnd();
@@ -79,10 +79,10 @@ namespace poscashier
                                     NetworkPrintGMShiftTurnOver(Setting.OnePrintIp, Setting.OneSize, Setting.OneCut, Setting.OneFeed);
                                     if (Setting.OneInterval > 0)
                                     {
-                                        // The interval setting is in seconds: 0x3e8 is 1000, so an
+                                        // The interval setting is in seconds, so an
                                         // interval of 3 sleeps 3000 milliseconds after each copy,
                                         // including the last one.
-                                        Thread.Sleep(Setting.OneInterval * 0x3e8);
+                                        Thread.Sleep(Setting.OneInterval * 1000);
                                     }
                                 }
                                 break;
@@ -122,7 +122,7 @@ namespace poscashier
                                 // A failed request is logged.
                                 try
                                 {
-                                    HttpWebResponse httpWebResponse = HttpWebResponseUtility.CreatePostHttpResponseByJson(Configs.AppSettingsValue("ApiUrl") + "/api/GeneralInterface/CloudPrint", postDataStr, 0x927c0, null, Encoding.UTF8, null);
+                                    HttpWebResponse httpWebResponse = HttpWebResponseUtility.CreatePostHttpResponseByJson(Configs.AppSettingsValue("ApiUrl") + "/api/GeneralInterface/CloudPrint", postDataStr, 600000, null, Encoding.UTF8, null);
                                     Stream stream = httpWebResponse.GetResponseStream();
                                     StreamReader sr = new StreamReader(stream, Encoding.UTF8);
                                     string strResult = sr.ReadToEnd();
@@ -143,7 +143,7 @@ namespace poscashier
                                     NetworkPrintGMShiftTurnOver(Setting.TwoPrintIp, Setting.TwoSize, Setting.TwoCut, Setting.TwoFeed);
                                     if (Setting.TwoInterval > 0)
                                     {
-                                        Thread.Sleep(Setting.TwoInterval * 0x3e8);
+                                        Thread.Sleep(Setting.TwoInterval * 1000);
                                     }
                                 }
                                 break;
@@ -230,10 +230,10 @@ namespace poscashier
                     }
                 case (int)PrinterOneAndTwoType.OnePrint:
                     document.PrinterSettings.PrinterName = Setting.OnePrintName;
-                    // Dedicated printers default to 58 mm paper; only a size setting of 0x2e,
-                    // which is 46, switches to 80 mm.
+                    // Dedicated printers default to 58 mm paper; only a size setting of 46
+                    // switches to 80 mm.
                     width = 58;
-                    if (Setting.OneSize == 0x2e)
+                    if (Setting.OneSize == 46)
                     {
                         width = 80;
                     }
@@ -246,7 +246,7 @@ namespace poscashier
                             document.Print();
                             if (Setting.OneInterval > 0)
                             {
-                                Thread.Sleep(Setting.OneInterval * 0x3e8);
+                                Thread.Sleep(Setting.OneInterval * 1000);
                             }
                         }
                         return;
@@ -258,7 +258,7 @@ namespace poscashier
                 case (int)PrinterOneAndTwoType.TwoPrint:
                     document.PrinterSettings.PrinterName = Setting.TwoPrintName;
                     width = 58;
-                    if (Setting.TwoSize == 0x2e)
+                    if (Setting.TwoSize == 46)
                     {
                         width = 80;
                     }
