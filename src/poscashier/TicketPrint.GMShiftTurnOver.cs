@@ -16,17 +16,17 @@ namespace poscashier
         {
             // Pauses 100 ms before choosing printers.
             Thread.Sleep(100);
-            bool isPrint = true;
+            bool useTillPrinters = true;
             // Printer one (and likewise printer two) only prints this ticket when its function
             // list, split on commas, holds the exact entry "6"; " 6" or "06" do not match.
             if (Setting.IsOpenOnePrint == 1)
             {
                 // Enabling a dedicated printer turns off the default-printer fallback even when
                 // its function list excludes this ticket, so then nothing may print.
-                isPrint = false;
+                useTillPrinters = false;
                 bool isPrintSales = true;
-                string[] str3 = Setting.OneFunc.Split(new char[] { ',' });
-                if (!str3.Any<string>(x => (x == "6")))
+                string[] oneFuncList = Setting.OneFunc.Split(new char[] { ',' });
+                if (!oneFuncList.Any<string>(x => (x == "6")))
                 {
                     isPrintSales = false;
                 }
@@ -92,10 +92,10 @@ namespace poscashier
             }
             if (Setting.IsOpenTwoPrint == 1)
             {
-                isPrint = false;
+                useTillPrinters = false;
                 bool isPrintSales = true;
-                string[] str3 = Setting.TwoFunc.Split(new char[] { ',' });
-                if (!str3.Any<string>(x => (x == "6")))
+                string[] twoFuncList = Setting.TwoFunc.Split(new char[] { ',' });
+                if (!twoFuncList.Any<string>(x => (x == "6")))
                 {
                     isPrintSales = false;
                 }
@@ -153,7 +153,7 @@ namespace poscashier
             }
             // Reached only when neither dedicated printer is enabled; the checks run in order and
             // the first failing one is the only thing logged.
-            if (isPrint)
+            if (useTillPrinters)
             {
                 if (string.IsNullOrEmpty(Setting.PrintName))
                 {

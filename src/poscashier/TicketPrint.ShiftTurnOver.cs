@@ -41,13 +41,13 @@ namespace poscashier
             Thread.Sleep(100);
             // The till's own printers are used only when neither ticket printer 1 nor ticket
             // printer 2 is enabled.
-            bool IsDriveOrCloudForPrinter1 = true;
+            bool useTillPrinters = true;
             #region 小票机1
             if (Setting.IsOpenOnePrint == 1)
             {
                 // Enabling ticket printer 1 turns off the till printers, even if "6" is missing
                 // from its function list and it prints nothing here.
-                IsDriveOrCloudForPrinter1 = false;
+                useTillPrinters = false;
                 bool isHaveTransferOrder = true;
                 string[] oneFuncList = Setting.OneFunc.Split(',');
                 // Function code "6" in the comma-separated list must be present for this printer
@@ -119,10 +119,10 @@ namespace poscashier
             {
                 // Enabling ticket printer 2 also turns off the till printers, whether or not it
                 // prints the handover receipt.
-                IsDriveOrCloudForPrinter1 = false;
+                useTillPrinters = false;
                 bool isHaveTransferOrder = true;
-                string[] oneFuncList = Setting.TwoFunc.Split(',');
-                if (!oneFuncList.Any(x => x == "6"))
+                string[] twoFuncList = Setting.TwoFunc.Split(',');
+                if (!twoFuncList.Any(x => x == "6"))
                 {
                     isHaveTransferOrder = false;
                 }
@@ -182,7 +182,7 @@ namespace poscashier
             #region 收银机的打印机
             // Each check below returns from the method, so when any check fails the second till
             // printer is skipped as well.
-            if (IsDriveOrCloudForPrinter1)
+            if (useTillPrinters)
             {  //请先设置默认打印机
                 if (string.IsNullOrEmpty(Setting.PrintName))
                 {
