@@ -1915,7 +1915,7 @@ namespace poscashier
                             totalName = item.GoodsName + " : " + item.TotalNum;
                         }
                         var result = GetStringRows(e.Graphics, drawFont, totalName, (pageWidth - 10));
-                        string moneyanddPoint;
+                        string moneyAndPoint;
                         foreach (var text in result)
                         {
                             e.Graphics.DrawString(text, drawFont, Brushes.Black, MsgCenter(e, marginLeft, topHeight, pageWidth, drawFont, text), NearFormat);
@@ -1945,23 +1945,23 @@ namespace poscashier
                         // prints "￥money". If only points are above 0, it prints "points积分". If
                         // neither is, it prints "0积分". These values are not passed through
                         // RemoveZero, so they print in their type's default number format.
-                        moneyanddPoint ="0积分";
+                        moneyAndPoint ="0积分";
                         if (item.TotalMoney > 0 && item.TotalPoint >0)
                         {
-                            moneyanddPoint = "￥" + item.TotalMoney + "+" + item.TotalPoint + "积分";
+                            moneyAndPoint = "￥" + item.TotalMoney + "+" + item.TotalPoint + "积分";
                         }
                         else
                         {
                             if (item.TotalMoney > 0)
                             {
-                                moneyanddPoint ="￥"+item.TotalMoney;
+                                moneyAndPoint ="￥"+item.TotalMoney;
                             }
                             if (item.TotalPoint > 0)
                             {
-                                moneyanddPoint = item.TotalPoint + "积分";
+                                moneyAndPoint = item.TotalPoint + "积分";
                             }
                         }
-                        result = GetStringRows(e.Graphics, drawFont, moneyanddPoint, (pageWidth - 10));
+                        result = GetStringRows(e.Graphics, drawFont, moneyAndPoint, (pageWidth - 10));
                         foreach (var text in result)
                         {
                             e.Graphics.DrawString(text,

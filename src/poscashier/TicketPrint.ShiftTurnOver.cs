@@ -479,8 +479,8 @@ namespace poscashier
                     // Hours are not capped at 24, so 90000000 ms gives "25:0:0".
                     int hour = (int)(result / 3600000);
                     int minute = (int)((result - hour * 3600000) / 60000);
-                    int sencond = (int)((result - hour * 3600000 - minute * 60000) / 1000);
-                    string time = $"{hour}:{minute}:{sencond}";
+                    int second = (int)((result - hour * 3600000 - minute * 60000) / 1000);
+                    string time = $"{hour}:{minute}:{second}";
                     return time;
                 }
                 else

@@ -637,7 +637,7 @@ namespace poscashier
                                         str1 = string.Format("{0}({1})", item.GoodsName, "券包") + "（×" + item.Number.RemoveZero() + "）";
                                     }
 
-                                    string tatal = "0";
+                                    string total = "0";
                                     string discount = "0";
                                     // ExchangeType chooses the currency of the subtotal: 0 is
                                     // points only, 1 is money only, 2 is points plus money. Any
@@ -646,15 +646,15 @@ namespace poscashier
                                     {
                                         //兑换类型 0-积分，1-金额，2-积分+金额
                                         case 0:
-                                            tatal = item.TotalPoint.RemoveZero() + "积分";
+                                            total = item.TotalPoint.RemoveZero() + "积分";
                                             discount = item.DiscountPoint.RemoveZero() + "积分";
                                             break;
                                         case 1:
-                                            tatal = item.TotalMoney.RemoveZero() + "元";
+                                            total = item.TotalMoney.RemoveZero() + "元";
                                             discount = item.DiscountPrice.RemoveZero() + "元";
                                             break;
                                         case 2:
-                                            tatal = item.TotalPoint.RemoveZero() + "积分+" + item.TotalMoney.RemoveZero() + "元";
+                                            total = item.TotalPoint.RemoveZero() + "积分+" + item.TotalMoney.RemoveZero() + "元";
                                             discount = item.DiscountPoint.RemoveZero() + "积分+" + item.DiscountPrice.RemoveZero() + "元";
                                             break;
                                     }
@@ -706,7 +706,7 @@ namespace poscashier
                                     // The subtotal is wrapped and each row is right-aligned. Each
                                     // row advances by the height of "小计", which is one line at
                                     // this font.
-                                    List<string> liSteps2 = GetStringRows(e.Graphics, font, tatal,int_PageWidth - 10);
+                                    List<string> liSteps2 = GetStringRows(e.Graphics, font, total,int_PageWidth - 10);
                                     foreach (string steptext in liSteps2)
                                     {
                                         e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth - 5, font, steptext), _stringFormat_Point);
