@@ -240,10 +240,10 @@ namespace poscashier
                     SetCenterAlignText(ref networkStream);
                     PrintText($"— 充值统计 —" + "\n".SubStringByByte(pageWidth, "..."), ref networkStream);
 
-                    // total2 counts how many top-up sub-tables were actually printed. The zero
+                    // accountTableCount counts how many top-up sub-tables were actually printed. The zero
                     // placeholder below is printed only when none were, whether the statistics
                     // object was null or every list in it was null or empty.
-                    int total2 = 0;
+                    int accountTableCount = 0;
                     if (ticketDto.MemberTopUpAccountStatistics != null)
                     {
                         var data = ticketDto.MemberTopUpAccountStatistics;
@@ -251,7 +251,7 @@ namespace poscashier
                         //预充值
                         if (data.MoneyStatistics != null && data.MoneyStatistics.Any())
                         {
-                            total2++;
+                            accountTableCount++;
                             // Each account sub-table starts with a blank line and its own header.
                             // Any non-empty subset of the five lists can appear, always in this
                             // fixed order.
@@ -273,7 +273,7 @@ namespace poscashier
                         //预充值
                         if (data.PetrolMoneyStatistics != null && data.PetrolMoneyStatistics.Any())
                         {
-                            total2++;
+                            accountTableCount++;
                             NextLine(ref networkStream);
                             SetLeftAlignText(ref networkStream);
                             PrintText($"{"汽油账户".PadRightChar(pageWidth)}" + $"\n", ref networkStream);
@@ -289,7 +289,7 @@ namespace poscashier
                         //预充值
                         if (data.DieselOilMoneyStatistics != null && data.DieselOilMoneyStatistics.Any())
                         {
-                            total2++;
+                            accountTableCount++;
                             NextLine(ref networkStream);
                             SetLeftAlignText(ref networkStream);
                             PrintText($"{"柴油账户".PadRightChar(pageWidth)}" + $"\n", ref networkStream);
@@ -305,7 +305,7 @@ namespace poscashier
                         //预充值
                         if (data.NaturalGasMoneyStatistics != null && data.NaturalGasMoneyStatistics.Any())
                         {
-                            total2++;
+                            accountTableCount++;
                             NextLine(ref networkStream);
                             SetLeftAlignText(ref networkStream);
                             PrintText($"{"天然气账户".PadRightChar(pageWidth)}" + $"\n", ref networkStream);
@@ -321,7 +321,7 @@ namespace poscashier
                         //预充值
                         if (data.TopUpStatistics != null && data.TopUpStatistics.Any())
                         {
-                            total2++;
+                            accountTableCount++;
                             NextLine(ref networkStream);
                             SetLeftAlignText(ref networkStream);
                             PrintText($"{"汇总数据".PadRightChar(pageWidth)}" + $"\n", ref networkStream);
@@ -337,9 +337,9 @@ namespace poscashier
                     }
 
                     // The null check is needed here as well as the counter. If
-                    // MemberTopUpAccountStatistics is null, total2 stays 0 and the placeholder
+                    // MemberTopUpAccountStatistics is null, accountTableCount stays 0 and the placeholder
                     // prints.
-                    if (ticketDto.MemberTopUpAccountStatistics == null || total2 == 0)
+                    if (ticketDto.MemberTopUpAccountStatistics == null || accountTableCount == 0)
                     {
                         SetLeftAlignText(ref networkStream);
                         PrintText($"{"支付方式".PadRightChar(titleLen)}{"笔数".PadCenterChar(titleLen)}{"金额".PadLeftChar(titleLen)}" +

@@ -119,20 +119,20 @@ namespace poscashier
                 topHeight += (int)e.Graphics.MeasureString("收银员", drawFont).Height + 1;
 
                 // 交班方式
-                var ShiftTurnOverType = "当前账户交班";
+                var shiftTurnOverTypeName = "当前账户交班";
                 // Type 1 is store-wide handover. The same value also decides whether the staff
                 // section is printed further down; any other value prints as current-account
                 // handover.
                 if (model.ShiftTurnOverType == 1)
                 {
-                    ShiftTurnOverType = "当前门店统一交班";
+                    shiftTurnOverTypeName = "当前门店统一交班";
                 }
 
                 e.Graphics.DrawString("交班方式", drawFont, Brushes.Black, marginLeftResult, topHeight);
                 drawRect = new RectangleF(marginLeftResult, topHeight,
                        (pageWidth - 20), (int)e.Graphics.MeasureString("交班方式", drawFont).Height + 1);
 
-                e.Graphics.DrawString(ShiftTurnOverType, drawFont, Brushes.Black, drawRect, FarFormat);
+                e.Graphics.DrawString(shiftTurnOverTypeName, drawFont, Brushes.Black, drawRect, FarFormat);
                 topHeight += (int)e.Graphics.MeasureString("交班方式", drawFont).Height + 1;
 
 
@@ -644,12 +644,12 @@ namespace poscashier
 
                     // This counts the account blocks that had data. If it stays 0, or the whole
                     // object is null, the placeholder table further down is printed instead.
-                    int recordIndex = 0;
+                    int accountTableCount = 0;
                     if (model.MemberTopUpAccountStatistics != null)
                     {
                         if (model.MemberTopUpAccountStatistics.MoneyStatistics != null && model.MemberTopUpAccountStatistics.MoneyStatistics.Any())
                         {
-                            recordIndex++;
+                            accountTableCount++;
                             e.Graphics.DrawString("余额账户", drawFont, Brushes.Black, marginLeftResult, topHeight);
                             topHeight += (int)e.Graphics.MeasureString("余额账户", drawFont).Height + 1;
 
@@ -716,7 +716,7 @@ namespace poscashier
 
                         if (model.MemberTopUpAccountStatistics.PetrolMoneyStatistics != null && model.MemberTopUpAccountStatistics.PetrolMoneyStatistics.Any())
                         {
-                            recordIndex++;
+                            accountTableCount++;
 
                             e.Graphics.DrawString("汽油账户", drawFont, Brushes.Black, marginLeftResult, topHeight);
                             topHeight += (int)e.Graphics.MeasureString("汽油账户", drawFont).Height + 1;
@@ -782,7 +782,7 @@ namespace poscashier
 
                         if (model.MemberTopUpAccountStatistics.DieselOilMoneyStatistics != null && model.MemberTopUpAccountStatistics.DieselOilMoneyStatistics.Any())
                         {
-                            recordIndex++;
+                            accountTableCount++;
                             e.Graphics.DrawString("柴油账户", drawFont, Brushes.Black, marginLeftResult, topHeight);
                             topHeight += (int)e.Graphics.MeasureString("柴油账户", drawFont).Height + 1;
 
@@ -847,7 +847,7 @@ namespace poscashier
 
                         if (model.MemberTopUpAccountStatistics.NaturalGasMoneyStatistics != null && model.MemberTopUpAccountStatistics.NaturalGasMoneyStatistics.Any())
                         {
-                            recordIndex++;
+                            accountTableCount++;
                             e.Graphics.DrawString("天然气账户", drawFont, Brushes.Black, marginLeftResult, topHeight);
                             topHeight += (int)e.Graphics.MeasureString("天然气账户", drawFont).Height + 1;
 
@@ -912,7 +912,7 @@ namespace poscashier
 
                         if (model.MemberTopUpAccountStatistics.TopUpStatistics != null && model.MemberTopUpAccountStatistics.TopUpStatistics.Any())
                         {
-                            recordIndex++;
+                            accountTableCount++;
                             e.Graphics.DrawString("汇总数据", drawFont, Brushes.Black, marginLeftResult, topHeight);
                             topHeight += (int)e.Graphics.MeasureString("汇总数据", drawFont).Height + 1;
 
@@ -978,7 +978,7 @@ namespace poscashier
 
                     // This covers both a null top-up object and one where every list was null or
                     // empty.
-                    if (model.MemberTopUpAccountStatistics == null || recordIndex == 0)
+                    if (model.MemberTopUpAccountStatistics == null || accountTableCount == 0)
                     {
                         e.Graphics.DrawString("支付方式", drawFont, Brushes.Black, marginLeftResult, topHeight);
 

@@ -421,7 +421,7 @@ namespace poscashier
             // including, the character being checked.
             int cut = 0;  //截取的起始位置
             int position = 0;  //截取长度
-            const string STATEMENT = "\r\n";
+            const string LINE_BREAK = "\r\n";
             int length = text.Length;
             List<string> rows = new List<string>();
             for (int i = 0; i < length; i++)
@@ -435,7 +435,7 @@ namespace poscashier
                 }
                 else
                 {
-                    if (position + 1 < text.Length && text.Substring(position, 2) == STATEMENT)  //换行情况
+                    if (position + 1 < text.Length && text.Substring(position, 2) == LINE_BREAK)  //换行情况
                     {
                         rows.Add(text.Substring(cut, position - cut));
                         // Skips past the marker so it is not printed: the loop's own i++ then

@@ -31,8 +31,8 @@ namespace poscashier
             // pushes it down, so the order of the blocks is the printed order.
             int height = 10;
             int pageWidth = GetPageWidth();
-            StringFormat stringCenterFormat = new StringFormat();
-            stringCenterFormat.Alignment = StringAlignment.Center;
+            StringFormat stringFormat = new StringFormat();
+            stringFormat.Alignment = StringAlignment.Center;
 
             Font strFont = new Font(FontName, 11);
             strFont = new Font(FontName, 11);
@@ -42,33 +42,32 @@ namespace poscashier
             RectangleF drawRectF = new RectangleF(left, height, pageWidth - 10, (int)e.Graphics.MeasureString(shiftTurnover.ShopName, strFont).Height + 1);
             // The shop name and operator lines use Center alignment. The format object is reused,
             // and it is switched to Near after these two rows.
-            e.Graphics.DrawString(shiftTurnover.ShopName, strFont, Brushes.Black, drawRectF, stringCenterFormat);
+            e.Graphics.DrawString(shiftTurnover.ShopName, strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(shiftTurnover.ShopName, strFont).Height + 1;
 
             drawRectF = new RectangleF(left, height, pageWidth - 10,
                  (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "操作员", shiftTurnover.MasterName), strFont).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "操作员", shiftTurnover.MasterName),
-                strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "操作员", shiftTurnover.MasterName), strFont).Height + 1;
 
-            // From here on, every row uses the smaller 9-point font, and the rows are left-aligned
-            // despite the variable's name.
+            // From here on, every row uses the smaller 9-point font, and the rows are left-aligned.
             strFont = new Font(FontName, 9);
-            stringCenterFormat.Alignment = StringAlignment.Near;
+            stringFormat.Alignment = StringAlignment.Near;
 
             // StatisticalTime and TurnOverTime are stored as numbers and turned into a date string
             // through their ToString form.
             drawRectF = new RectangleF(left, height, pageWidth - 10,
                 (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "开始时间", StringExtension.NumberToDate(shiftTurnover.StatisticalTime.ToString())), strFont).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "开始时间", StringExtension.NumberToDate(shiftTurnover.StatisticalTime.ToString())),
-                strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "开始时间", StringExtension.NumberToDate(shiftTurnover.StatisticalTime.ToString())), strFont).Height + 1;
 
 
             drawRectF = new RectangleF(left, height, pageWidth - 10,
                 (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "结束时间", StringExtension.NumberToDate(shiftTurnover.TurnOverTime.ToString())), strFont).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "结束时间", StringExtension.NumberToDate(shiftTurnover.TurnOverTime.ToString())),
-                strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "结束时间", StringExtension.NumberToDate(shiftTurnover.TurnOverTime.ToString())), strFont).Height + 1;
 
             Pen p = new Pen(Brushes.Black);
@@ -77,7 +76,7 @@ namespace poscashier
             height = DrawSplitLine(e, left, height, pageWidth, p);
             drawRectF = new RectangleF(left, height, pageWidth - 10, (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "新增会员", shiftTurnover.OpenCardNum), strFont).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "新增会员", shiftTurnover.OpenCardNum),
-                strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "新增会员", shiftTurnover.OpenCardNum), strFont).Height + 1;
 
 
@@ -85,7 +84,7 @@ namespace poscashier
                 (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "售卡工本费",
                 shiftTurnover.SaleCardAmount), strFont).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "售卡工本费", shiftTurnover.SaleCardAmount),
-                strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "售卡工本费", shiftTurnover.SaleCardAmount), strFont).Height + 1;
 
             // Detail lists are optional. A null list draws no rows but keeps the total line that
@@ -97,7 +96,7 @@ namespace poscashier
                     drawRectF = new RectangleF(left, height, pageWidth - 10,
                         (int)e.Graphics.MeasureString(string.Format("{0}:{1}", item.name, item.amount), strFont).Height + 1);
                     e.Graphics.DrawString(string.Format("{0}:{1}", item.name, item.amount),
-                        strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                        strFont, Brushes.Black, drawRectF, stringFormat);
                     height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", item.name, item.amount), strFont).Height + 1;
                 }
             }
@@ -105,7 +104,7 @@ namespace poscashier
             drawRectF = new RectangleF(left, height, pageWidth - 10,
                 (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "延期金额", shiftTurnover.MemberDelayTotalAmount), strFont).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "延期金额", shiftTurnover.MemberDelayTotalAmount),
-                strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "延期金额", shiftTurnover.MemberDelayTotalAmount), strFont).Height + 1;
 
             if (shiftTurnover.MemberDelayDetail != null)
@@ -115,7 +114,7 @@ namespace poscashier
                     drawRectF = new RectangleF(left, height, pageWidth - 10,
                         (int)e.Graphics.MeasureString(string.Format("{0}:{1}", item.name, item.amount), strFont).Height + 1);
                     e.Graphics.DrawString(string.Format("{0}:{1}", item.name, item.amount),
-                        strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                        strFont, Brushes.Black, drawRectF, stringFormat);
                     height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", item.name, item.amount), strFont).Height + 1;
                 }
             }
@@ -126,7 +125,7 @@ namespace poscashier
                 shiftTurnover.TopUpTotalAmount), strFont).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "充值总额",
                 shiftTurnover.TopUpTotalAmount),
-                strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "充值总额",
               shiftTurnover.TopUpTotalAmount), strFont).Height + 1;
 
@@ -135,7 +134,7 @@ namespace poscashier
                 shiftTurnover.TopUpGiveAmount), strFont).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "赠送金额",
                 shiftTurnover.TopUpGiveAmount),
-                strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "赠送金额",
               shiftTurnover.TopUpGiveAmount), strFont).Height + 1;
 
@@ -146,7 +145,7 @@ namespace poscashier
                     drawRectF = new RectangleF(left, height, pageWidth - 10,
                         (int)e.Graphics.MeasureString(string.Format("{0}:{1}", item.name, item.amount), strFont).Height + 1);
                     e.Graphics.DrawString(string.Format("{0}:{1}", item.name, item.amount),
-                        strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                        strFont, Brushes.Black, drawRectF, stringFormat);
                     height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", item.name, item.amount), strFont).Height + 1;
                 }
             }
@@ -155,7 +154,7 @@ namespace poscashier
                 (int)e.Graphics.MeasureString(string.Format("{0}:{1}",
                 "余额提现", shiftTurnover.WithdrawalCashTotalAmount), strFont).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "余额提现", shiftTurnover.WithdrawalCashTotalAmount),
-                strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}",
                 "余额提现", shiftTurnover.WithdrawalCashTotalAmount), strFont).Height + 1;
 
@@ -164,7 +163,7 @@ namespace poscashier
                 (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "充次总额",
                 shiftTurnover.RechargeCountTotalAmount), strFont).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "充次总额", shiftTurnover.RechargeCountTotalAmount),
-                strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "充次总额", shiftTurnover.RechargeCountTotalAmount), strFont).Height + 1;
 
             if (shiftTurnover.RechargeCountDetail != null)
@@ -174,7 +173,7 @@ namespace poscashier
                     drawRectF = new RectangleF(left, height, pageWidth - 10,
                         (int)e.Graphics.MeasureString(string.Format("{0}:{1}", item.name, item.amount), strFont).Height + 1);
                     e.Graphics.DrawString(string.Format("{0}:{1}", item.name, item.amount),
-                        strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                        strFont, Brushes.Black, drawRectF, stringFormat);
                     height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", item.name, item.amount), strFont).Height + 1;
                 }
             }
@@ -186,26 +185,26 @@ namespace poscashier
                 drawRectF = new RectangleF(left, height, pageWidth - 10,
                     (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "折扣优惠", shiftTurnover.RechargeCountPreferentialDetail.DiscountAmount), strFont).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "折扣优惠", shiftTurnover.RechargeCountPreferentialDetail.DiscountAmount),
-                    strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                    strFont, Brushes.Black, drawRectF, stringFormat);
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "折扣优惠", shiftTurnover.RechargeCountPreferentialDetail.DiscountAmount), strFont).Height + 1;
 
 
                 drawRectF = new RectangleF(left, height, pageWidth - 10,
                     (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "整单优惠", shiftTurnover.RechargeCountPreferentialDetail.SingleAmount), strFont).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "整单优惠", shiftTurnover.RechargeCountPreferentialDetail.SingleAmount),
-                    strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                    strFont, Brushes.Black, drawRectF, stringFormat);
 
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "整单优惠", shiftTurnover.RechargeCountPreferentialDetail.SingleAmount), strFont).Height + 1; drawRectF = new RectangleF(left, height, pageWidth - 10,
                      (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "抹零金额", shiftTurnover.RechargeCountPreferentialDetail.ZeroAmount), strFont).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "抹零金额", shiftTurnover.RechargeCountPreferentialDetail.ZeroAmount),
-                    strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                    strFont, Brushes.Black, drawRectF, stringFormat);
 
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "抹零金额", shiftTurnover.RechargeCountPreferentialDetail.ZeroAmount), strFont).Height + 1;
 
                 drawRectF = new RectangleF(left, height, pageWidth - 10,
                     (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "优惠券优惠", shiftTurnover.RechargeCountPreferentialDetail.CouponAmount), strFont).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "优惠券优惠", shiftTurnover.RechargeCountPreferentialDetail.CouponAmount),
-                    strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                    strFont, Brushes.Black, drawRectF, stringFormat);
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "优惠券优惠", shiftTurnover.RechargeCountPreferentialDetail.CouponAmount), strFont).Height + 1;
             }
 
@@ -214,7 +213,7 @@ namespace poscashier
                 (int)e.Graphics.MeasureString(string.Format("{0}:{1}",
                 "消费总额", shiftTurnover.ConsumeTotalAmount), strFont).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "消费总额", shiftTurnover.ConsumeTotalAmount),
-                strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}",
                 "消费总额", shiftTurnover.ConsumeTotalAmount), strFont).Height + 1;
 
@@ -225,7 +224,7 @@ namespace poscashier
                     drawRectF = new RectangleF(left, height, pageWidth - 10,
                         (int)e.Graphics.MeasureString(string.Format("{0}:{1}", item.name, item.amount), strFont).Height + 1);
                     e.Graphics.DrawString(string.Format("{0}:{1}", item.name, item.amount),
-                        strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                        strFont, Brushes.Black, drawRectF, stringFormat);
                     height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", item.name, item.amount), strFont).Height + 1;
                 }
             }
@@ -234,31 +233,31 @@ namespace poscashier
                 drawRectF = new RectangleF(left, height, pageWidth - 10,
                     (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "折扣优惠", shiftTurnover.PreferentialDetail.DiscountAmount), strFont).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "折扣优惠", shiftTurnover.PreferentialDetail.DiscountAmount),
-                    strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                    strFont, Brushes.Black, drawRectF, stringFormat);
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "折扣优惠", shiftTurnover.PreferentialDetail.DiscountAmount), strFont).Height + 1;
 
                 drawRectF = new RectangleF(left, height, pageWidth - 10,
                      (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "整单优惠", shiftTurnover.PreferentialDetail.SingleAmount), strFont).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "整单优惠", shiftTurnover.PreferentialDetail.SingleAmount),
-                    strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                    strFont, Brushes.Black, drawRectF, stringFormat);
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "整单优惠", shiftTurnover.PreferentialDetail.SingleAmount), strFont).Height + 1;
 
                 drawRectF = new RectangleF(left, height, pageWidth - 10,
                     (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "抹零总额", shiftTurnover.PreferentialDetail.ZeroAmount), strFont).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "抹零总额", shiftTurnover.PreferentialDetail.ZeroAmount),
-                    strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                    strFont, Brushes.Black, drawRectF, stringFormat);
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "抹零总额", shiftTurnover.PreferentialDetail.ZeroAmount), strFont).Height + 1;
 
                 drawRectF = new RectangleF(left, height, pageWidth - 10,
                     (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "优惠活动", shiftTurnover.PreferentialDetail.ActivityAmount), strFont).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "优惠活动", shiftTurnover.PreferentialDetail.ActivityAmount),
-                    strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                    strFont, Brushes.Black, drawRectF, stringFormat);
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "优惠总额", shiftTurnover.PreferentialDetail.ActivityAmount), strFont).Height + 1;
 
                 drawRectF = new RectangleF(left, height, pageWidth - 10,
                     (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "优惠券优惠", shiftTurnover.PreferentialDetail.CouponAmount), strFont).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "优惠券优惠", shiftTurnover.PreferentialDetail.CouponAmount),
-                    strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                    strFont, Brushes.Black, drawRectF, stringFormat);
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "优惠券优惠", shiftTurnover.PreferentialDetail.CouponAmount), strFont).Height + 1;
             }
 
@@ -268,21 +267,21 @@ namespace poscashier
                 drawRectF = new RectangleF(left, height, pageWidth - 10,
                     (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "运费总额", shiftTurnover.PostageTotalAmount), strFont).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "运费总额", shiftTurnover.PostageTotalAmount),
-                    strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                    strFont, Brushes.Black, drawRectF, stringFormat);
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "运费总额", shiftTurnover.PostageTotalAmount), strFont).Height + 1;
             }
 
             drawRectF = new RectangleF(left, height, pageWidth - 10,
                 (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "积分兑换总额", shiftTurnover.RedeemTotalPoint), strFont).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "积分兑换总额", shiftTurnover.RedeemTotalPoint),
-                strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "积分兑换总额", shiftTurnover.RedeemTotalPoint), strFont).Height + 1;
 
             height = DrawSplitLine(e, left, height, pageWidth, p);
             drawRectF = new RectangleF(left, height, pageWidth - 10,
                 (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "退款总额", shiftTurnover.ReturnGoodsTotalAmount), strFont).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "退款总额", shiftTurnover.ReturnGoodsTotalAmount),
-                strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "退款总额", shiftTurnover.ReturnGoodsTotalAmount), strFont).Height + 1;
 
             if (shiftTurnover.ReturnGoodsDetail != null)
@@ -292,7 +291,7 @@ namespace poscashier
                     drawRectF = new RectangleF(left, height, pageWidth - 10,
                         (int)e.Graphics.MeasureString(string.Format("{0}:{1}", item.name, item.amount), strFont).Height + 1);
                     e.Graphics.DrawString(string.Format("{0}:{1}", item.name, item.amount),
-                        strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                        strFont, Brushes.Black, drawRectF, stringFormat);
                     height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", item.name, item.amount), strFont).Height + 1;
                 }
             }
@@ -301,7 +300,7 @@ namespace poscashier
             drawRectF = new RectangleF(left, height, pageWidth - 10,
                 (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "综合总收入", shiftTurnover.TotalInCome), strFont).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "综合总收入", shiftTurnover.TotalInCome),
-                strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "综合总收入", shiftTurnover.TotalInCome), strFont).Height + 1;
 
             if (shiftTurnover.TotalInComeDetail != null)
@@ -313,7 +312,7 @@ namespace poscashier
                     drawRectF = new RectangleF(left, height, pageWidth - 10,
                         (int)e.Graphics.MeasureString(string.Format("{0}总收入:{1}", item.name, item.amount), strFont).Height + 1);
                     e.Graphics.DrawString(string.Format("{0}总收入:{1}", item.name, item.amount),
-                        strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                        strFont, Brushes.Black, drawRectF, stringFormat);
                     height += (int)e.Graphics.MeasureString(string.Format("{0}总收入:{1}", item.name, item.amount), strFont).Height + 1;
                 }
             }
@@ -322,7 +321,7 @@ namespace poscashier
             if (!string.IsNullOrEmpty(shiftTurnover.Remark))
             {
                 string strPrint = shiftTurnover.Remark;
-                stringCenterFormat.Alignment = StringAlignment.Near;
+                stringFormat.Alignment = StringAlignment.Near;
 
                 // GetStringRows splits the remark so that each row fits within pageWidth - 10,
                 // letting a long remark wrap across rows instead of being clipped.
@@ -331,7 +330,7 @@ namespace poscashier
                 {
                     // MsgCenter supplies the rectangle for each wrapped row at the current cursor
                     // position. The cursor then advances by each row's own measured height plus 1.
-                    e.Graphics.DrawString(s, strFont, Brushes.Black, MsgCenter(e, left, height, pageWidth, strFont, s), stringCenterFormat);
+                    e.Graphics.DrawString(s, strFont, Brushes.Black, MsgCenter(e, left, height, pageWidth, strFont, s), stringFormat);
                     height += (int)e.Graphics.MeasureString(s, strFont).Height + 1;
                 }
             }

@@ -206,14 +206,14 @@ namespace poscashier
                 // to int_X before stepping across.
                 float double_X = int_X;
 
-                // isHdDiscountMoney is subtracted from the amount due on ConsumeResting tickets;
+                // hdDiscountMoney is subtracted from the amount due on ConsumeResting tickets;
                 // this method sets it to 0 and never changes it.
-                decimal isHdDiscountMoney = 0;//会员充值抵金额
+                decimal hdDiscountMoney = 0;//会员充值抵金额
                 decimal int_GoodsYouhui = 0;//活动优惠
-                // font1 is a left-aligned format used for item names. Unlike sfCenter, nothing
+                // sfNear is a left-aligned format used for item names. Unlike sfCenter, nothing
                 // below changes its alignment.
-                StringFormat font1 = new StringFormat();//
-                font1.Alignment = StringAlignment.Near;
+                StringFormat sfNear = new StringFormat();//
+                sfNear.Alignment = StringAlignment.Near;
 
                 RectangleF rect;
 
@@ -270,25 +270,25 @@ namespace poscashier
                                     List<string> liSteps = GetStringRows(e.Graphics,font,str1,int_PageWidth - 10);
                                     foreach (string steptext in liSteps)
                                     {
-                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), font1);
+                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), sfNear);
                                         int_Y += (int)e.Graphics.MeasureString(steptext, font).Height + 1;
                                     }
 
                                     double_X = int_X;
                                     e.Graphics.DrawString(item.DiscountPrice.RemoveZero(), font, Brushes.Black, double_X, int_Y);
                                     double_X += int_PageWidth * 0.3f;
-                                    string name = item.Number.RemoveZero();
+                                    string number = item.Number.RemoveZero();
                                     // For top-up goods the quantity column shows ChargingDuration
                                     // in place of the number, and no unit is added.
                                     if (item.GoodsType == (int)GoodsType.ChongZhiShangPin)
                                     {
-                                        name = item.ChargingDuration;
+                                        number = item.ChargingDuration;
                                     }
                                     else if (item.MeasureUnit != null)
                                     {
-                                        name += item.MeasureUnit.ToString();
+                                        number += item.MeasureUnit.ToString();
                                     }
-                                    e.Graphics.DrawString(name, font, Brushes.Black, double_X, int_Y);
+                                    e.Graphics.DrawString(number, font, Brushes.Black, double_X, int_Y);
                                     double_X += int_PageWidth * 0.4f;
                                     e.Graphics.DrawString(item.TotalMoney.RemoveZero(), font, Brushes.Black, double_X, int_Y);
 
@@ -331,7 +331,7 @@ namespace poscashier
 
                                     foreach (string steptext in liSteps)
                                     {
-                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), font1);
+                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), sfNear);
 
                                         int_Y += (int)e.Graphics.MeasureString(steptext, font).Height + 1;
                                     }
@@ -481,7 +481,7 @@ namespace poscashier
 
                                     foreach (string steptext in liSteps)
                                     {
-                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), font1);
+                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), sfNear);
 
                                         int_Y += (int)e.Graphics.MeasureString(steptext, font).Height + 1;
                                     }
@@ -489,16 +489,16 @@ namespace poscashier
                                     double_X = int_X;
                                     e.Graphics.DrawString(item.DiscountPrice.RemoveZero(), font, Brushes.Black, double_X, int_Y);
                                     double_X += int_PageWidth * 0.3f;
-                                    string name = item.Number.RemoveZero();
+                                    string number = item.Number.RemoveZero();
                                     if (item.GoodsType == (int)GoodsType.ChongZhiShangPin)
                                     {
-                                        name = item.ChargingDuration;
+                                        number = item.ChargingDuration;
                                     }
                                     else if (item.MeasureUnit != null)
                                     {
-                                        name += item.MeasureUnit.ToString();
+                                        number += item.MeasureUnit.ToString();
                                     }
-                                    e.Graphics.DrawString(name, font, Brushes.Black, double_X, int_Y);
+                                    e.Graphics.DrawString(number, font, Brushes.Black, double_X, int_Y);
                                     double_X += int_PageWidth * 0.4f;
                                     e.Graphics.DrawString(item.TotalMoney.RemoveZero(), font, Brushes.Black, double_X, int_Y);
 
@@ -535,7 +535,7 @@ namespace poscashier
 
                                     foreach (string steptext in liSteps)
                                     {
-                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), font1);
+                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), sfNear);
 
                                         int_Y += (int)e.Graphics.MeasureString(steptext, font).Height + 1;
                                     }
@@ -661,7 +661,7 @@ namespace poscashier
                                     List<string> liSteps = GetStringRows(e.Graphics, font, str1,int_PageWidth - 10);
                                     foreach (string steptext in liSteps)
                                     {
-                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), font1);
+                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), sfNear);
 
                                         int_Y += (int)e.Graphics.MeasureString(steptext, font).Height + 1;
                                     }
@@ -763,7 +763,7 @@ namespace poscashier
                         List<string> liSteps1 = GetStringRows(e.Graphics, font, way,int_PageWidth - 10);
                         foreach (string steptext in liSteps1)
                         {
-                            e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), font1);
+                            e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), sfNear);
 
                             int_Y += (int)e.Graphics.MeasureString(steptext, font).Height + 1;
                         }
@@ -897,7 +897,7 @@ namespace poscashier
                                             List<string> liSteps = GetStringRows(e.Graphics, font, CommonHelper.GetGoodsName(item1),int_PageWidth - 10);
                                             foreach (string steptext1 in liSteps)
                                             {
-                                                e.Graphics.DrawString(steptext1, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext1), font1);
+                                                e.Graphics.DrawString(steptext1, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext1), sfNear);
                                                 int_Y += (int)e.Graphics.MeasureString(steptext1, font).Height + 1;
                                             }
 
@@ -907,12 +907,12 @@ namespace poscashier
                                             double_X += int_PageWidth * 0.1f;
                                             e.Graphics.DrawString(item1.DiscountPrice.RemoveZero(), font, Brushes.Black, double_X, int_Y);
                                             double_X += int_PageWidth * 0.3f;
-                                            string name = item1.Number.RemoveZero();
+                                            string number = item1.Number.RemoveZero();
                                             if (item1.MeasureUnit != null)
                                             {
-                                                name += item1.MeasureUnit.ToString();
+                                                number += item1.MeasureUnit.ToString();
                                             }
-                                            e.Graphics.DrawString(name, font, Brushes.Black, double_X, int_Y);
+                                            e.Graphics.DrawString(number, font, Brushes.Black, double_X, int_Y);
                                             double_X += int_PageWidth * 0.2f;
                                             e.Graphics.DrawString(item1.TotalMoney.RemoveZero(), font, Brushes.Black, double_X, int_Y);
 
@@ -1283,7 +1283,7 @@ namespace poscashier
 
                                 foreach (string steptext in liSteps)
                                 {
-                                    e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), font1);
+                                    e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), sfNear);
 
                                     int_Y += (int)e.Graphics.MeasureString(steptext, font).Height + 1;
                                 }
@@ -1416,7 +1416,7 @@ namespace poscashier
 
                                 foreach (string steptext in liSteps)
                                 {
-                                    e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), font1);
+                                    e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), sfNear);
 
                                     int_Y += (int)e.Graphics.MeasureString(steptext, font).Height + 1;
                                 }
@@ -1543,7 +1543,7 @@ namespace poscashier
 
                                     foreach (string steptext in liSteps)
                                     {
-                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), font1);
+                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), sfNear);
 
                                         int_Y += (int)e.Graphics.MeasureString(steptext, font).Height + 1;
                                     }
@@ -1551,16 +1551,16 @@ namespace poscashier
                                     double_X = int_X;
                                     e.Graphics.DrawString(item.DiscountPrice.RemoveZero(), font, Brushes.Black, double_X, int_Y);
                                     double_X += int_PageWidth * 0.3f;
-                                    string name = item.Number.RemoveZero();
+                                    string number = item.Number.RemoveZero();
                                     if (item.GoodsType == (int)GoodsType.ChongZhiShangPin)
                                     {
-                                        name = item.ChargingDuration;
+                                        number = item.ChargingDuration;
                                     }
                                     else if (item.MeasureUnit != null)
                                     {
-                                        name += item.MeasureUnit.ToString();
+                                        number += item.MeasureUnit.ToString();
                                     }
-                                    e.Graphics.DrawString(name, font, Brushes.Black, double_X, int_Y);
+                                    e.Graphics.DrawString(number, font, Brushes.Black, double_X, int_Y);
                                     double_X += int_PageWidth * 0.4f;
                                     e.Graphics.DrawString(item.TotalMoney.RemoveZero(), font, Brushes.Black, double_X, int_Y);
 
@@ -1594,7 +1594,7 @@ namespace poscashier
 
                                     foreach (string steptext in liSteps)
                                     {
-                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), font1);
+                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), sfNear);
 
                                         int_Y += (int)e.Graphics.MeasureString(steptext, font).Height + 1;
                                     }
@@ -1631,9 +1631,9 @@ namespace poscashier
                             new RectangleF(int_X, int_Y, int_PageWidth - 10, (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "商品总数", ticketMsg.order.TotalNum), font).Height + 1),
                             sfCenter);
                         int_Y += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "商品总数", ticketMsg.order.TotalNum), font).Height + 1;
-                        // The amount due here is DiscountMoney minus isHdDiscountMoney, which this
+                        // The amount due here is DiscountMoney minus hdDiscountMoney, which this
                         // method always leaves at 0.
-                        decimal hdPayD = ticketMsg.order.DiscountMoney - isHdDiscountMoney;
+                        decimal hdPayD = ticketMsg.order.DiscountMoney - hdDiscountMoney;
                         e.Graphics.DrawString(string.Format("{0}:{1}", "应付金额", hdPayD.RemoveZero()), font, Brushes.Black,
                             new RectangleF(int_X, int_Y, int_PageWidth - 10, (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "应付金额", hdPayD.ToString("f2")), font).Height + 1),
                             sfCenter);
@@ -1793,7 +1793,7 @@ namespace poscashier
 
                                     foreach (string steptext in liSteps)
                                     {
-                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), font1);
+                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), sfNear);
 
                                         int_Y += (int)e.Graphics.MeasureString(steptext, font).Height + 1;
                                     }
