@@ -171,11 +171,9 @@ namespace poscashier
                     {
                         foreach (var item in ticketDto.ShiftOilDiscountList)
                         {
-                            // The "￥0" start value is always overwritten on the next line. The two
-                            // trailing spaces keep the right-aligned amount away from the paper
-                            // edge.
-                            string money = "￥0";
-                            money = "￥" + item.DiscountMoney.RemoveZero()+"  ";
+                            // The two trailing spaces keep the right-aligned amount away from the
+                            // paper edge.
+                            string money = "￥" + item.DiscountMoney.RemoveZero()+"  ";
 
                             // A row whose name is exactly "合计" is the total line and prints as
                             // "name : count". Every other row prints as "name  ×  count". The

@@ -41,13 +41,10 @@ namespace poscashier
                 CenterTitle.Alignment = StringAlignment.Center;
                 StringFormat NearFormat = new StringFormat();
                 NearFormat.Alignment = StringAlignment.Near;
-                StringFormat Right = new StringFormat();
-                Right.Alignment = StringAlignment.Far;
                 StringFormat FarFormat = new StringFormat();
                 FarFormat.Alignment = StringAlignment.Far;
 
                 var drawFont = new Font(FontName, 11);
-                drawFont = new Font(FontName, 11);
                 RectangleF drawRect;
                 // Left-column labels and the right-aligned value boxes both start at this x, so
                 // every row shares the same left edge.
@@ -469,8 +466,6 @@ namespace poscashier
                                 (pageWidth - 20),
                                 (int)e.Graphics.MeasureString("金额", drawFont).Height + 1);
 
-                            discountString = "￥0";
-                            // Only this assignment reaches the page.
                             discountString = "￥" + item.DiscountMoney.RemoveZero();
                             result = GetStringRows(e.Graphics, drawFont, discountString, (pageWidth - 10));
                             foreach (var text in result)
@@ -2513,12 +2508,11 @@ namespace poscashier
                 // The remark section is skipped when the remark is null or empty.
                 if (!string.IsNullOrEmpty(model.Remark))
                 {
-                    var remarkContent = model.Remark;
                     //备注模块
                     CenterTitle.Alignment = StringAlignment.Near;
                     // The remark is prefixed with "备注:" and wrapped to the centred column width,
                     // one drawn line per wrapped row.
-                    var result = GetStringRows(e.Graphics, drawFont, "备注:" + remarkContent, (pageWidth - 10));
+                    var result = GetStringRows(e.Graphics, drawFont, "备注:" + model.Remark, (pageWidth - 10));
                     foreach (var text in result)
                     {
                         e.Graphics.DrawString(text, drawFont, Brushes.Black, MsgCenter(e, marginLeft, topHeight, pageWidth, drawFont, text), CenterTitle);

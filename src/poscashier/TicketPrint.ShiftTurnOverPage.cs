@@ -35,7 +35,6 @@ namespace poscashier
             stringFormat.Alignment = StringAlignment.Center;
 
             Font strFont = new Font(FontName, 11);
-            strFont = new Font(FontName, 11);
             // Each row's rectangle height comes from the measured text height, truncated, plus 1.
             // For example, a measured 17.6 becomes 17 + 1 = 18. The cursor then advances by the
             // same amount, so rows never overlap.
@@ -320,12 +319,11 @@ namespace poscashier
             // Only a non-empty remark is printed. It is prefixed with "备注:" before being split.
             if (!string.IsNullOrEmpty(shiftTurnover.Remark))
             {
-                string strPrint = shiftTurnover.Remark;
                 stringFormat.Alignment = StringAlignment.Near;
 
                 // GetStringRows splits the remark so that each row fits within pageWidth - 10,
                 // letting a long remark wrap across rows instead of being clipped.
-                List<string> strs = GetStringRows(e.Graphics, strFont, "备注:" + strPrint, pageWidth - 10);
+                List<string> strs = GetStringRows(e.Graphics, strFont, "备注:" + shiftTurnover.Remark, pageWidth - 10);
                 foreach (string s in strs)
                 {
                     // MsgCenter supplies the rectangle for each wrapped row at the current cursor

@@ -29,10 +29,6 @@ namespace poscashier
                 // text printed always matches what was last assigned there.
                 TicketMsg ticketMsg = JsonConvert.DeserializeObject<TicketMsg>(TicketJson);//得到票据的内容
 
-                // dtNow is taken once per page event so every part of one ticket can share one
-                // operation time.
-                DateTime dtNow = DateTime.Now;//操作时间
-
                 // A null ticket or template ends the page quietly with nothing drawn; no exception
                 // is raised and nothing is logged.
                 if (ticketMsg == null)
@@ -209,7 +205,6 @@ namespace poscashier
                 // hdDiscountMoney is subtracted from the amount due on ConsumeResting tickets;
                 // this method sets it to 0 and never changes it.
                 decimal hdDiscountMoney = 0;//会员充值抵金额
-                decimal int_GoodsYouhui = 0;//活动优惠
                 // sfNear is a left-aligned format used for item names. Unlike sfCenter, nothing
                 // below changes its alignment.
                 StringFormat sfNear = new StringFormat();//
@@ -638,7 +633,6 @@ namespace poscashier
                                     }
 
                                     string total = "0";
-                                    string discount = "0";
                                     // ExchangeType chooses the currency of the subtotal: 0 is
                                     // points only, 1 is money only, 2 is points plus money. Any
                                     // other value leaves the subtotal as "0".
@@ -647,15 +641,12 @@ namespace poscashier
                                         //兑换类型 0-积分，1-金额，2-积分+金额
                                         case 0:
                                             total = item.TotalPoint.RemoveZero() + "积分";
-                                            discount = item.DiscountPoint.RemoveZero() + "积分";
                                             break;
                                         case 1:
                                             total = item.TotalMoney.RemoveZero() + "元";
-                                            discount = item.DiscountPrice.RemoveZero() + "元";
                                             break;
                                         case 2:
                                             total = item.TotalPoint.RemoveZero() + "积分+" + item.TotalMoney.RemoveZero() + "元";
-                                            discount = item.DiscountPoint.RemoveZero() + "积分+" + item.DiscountPrice.RemoveZero() + "元";
                                             break;
                                     }
                                     List<string> liSteps = GetStringRows(e.Graphics, font, str1,int_PageWidth - 10);
