@@ -25,8 +25,8 @@ namespace poscashier
                 // its function list excludes this ticket, so then nothing may print.
                 useTillPrinters = false;
                 bool isPrintSales = true;
-                string[] oneFuncList = Setting.OneFunc.Split(new char[] { ',' });
-                if (!oneFuncList.Any<string>(x => (x == "6")))
+                string[] oneFuncList = Setting.OneFunc.Split(',');
+                if (!oneFuncList.Any(x => x == "6"))
                 {
                     isPrintSales = false;
                 }
@@ -94,8 +94,8 @@ namespace poscashier
             {
                 useTillPrinters = false;
                 bool isPrintSales = true;
-                string[] twoFuncList = Setting.TwoFunc.Split(new char[] { ',' });
-                if (!twoFuncList.Any<string>(x => (x == "6")))
+                string[] twoFuncList = Setting.TwoFunc.Split(',');
+                if (!twoFuncList.Any(x => x == "6"))
                 {
                     isPrintSales = false;
                 }
@@ -191,7 +191,7 @@ namespace poscashier
             // Copies are produced by repeated Print() calls rather than by the driver, so each
             // copy is a separate job that the wait between copies can follow.
             document.PrinterSettings.Copies = 1;
-            document.PrintPage += new PrintPageEventHandler(PrintDocument_NewPrintGMShiftTurnOverPage);
+            document.PrintPage += PrintDocument_NewPrintGMShiftTurnOverPage;
             switch (type)
             {
                 case (int)PrinterOneAndTwoType.DrivePrint:

@@ -39,7 +39,7 @@ namespace poscashier
                 // left over from an earlier job, so every Set*AlignText call below starts from a
                 // known state.
                 byte[] buffer = new byte[] { 0x1b, 0x40 };
-                System.Net.Sockets.NetworkStream networkStream = client.GetStream();
+                NetworkStream networkStream = client.GetStream();
                 networkStream.Write(buffer, 0, buffer.Length);
 
                 SetCenterAlignText(ref networkStream);

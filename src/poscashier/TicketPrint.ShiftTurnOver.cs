@@ -315,7 +315,7 @@ namespace poscashier
 
             // Each row's height is the measured text height truncated to an int plus 1. The cursor
             // moves down by that amount, and the row is 10 narrower than width.
-            drawRect = new RectangleF(left, height, width - 10, (float)((int)e.Graphics.MeasureString(string.Format("{0}:{1}", "订单总额", ticketMsg.order.TotalMoney), font).Height + 1));
+            drawRect = new RectangleF(left, height, width - 10, (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "订单总额", ticketMsg.order.TotalMoney), font).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "订单总额", ticketMsg.order.TotalMoney.RemoveZero()), font, Brushes.Black, drawRect, sf);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "订单总额", ticketMsg.order.TotalMoney), font).Height + 1;
 
@@ -326,31 +326,31 @@ namespace poscashier
             //计算优惠
             if (discount > 0)
             {
-                drawRect = new RectangleF(left, height, width - 10, (float)((int)e.Graphics.MeasureString(string.Format("{0}:{1}", "折扣优惠", discount.ToString("f2")), font).Height + 1));
+                drawRect = new RectangleF(left, height, width - 10, (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "折扣优惠", discount.ToString("f2")), font).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "折扣优惠", discount.RemoveZero()), font, Brushes.Black, drawRect, sf);
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "折扣优惠", discount), font).Height + 1;
             }
             if (ticketMsg.order.SingleAmount > 0)
             {
-                drawRect = new RectangleF(left, height, width - 10, (float)((int)e.Graphics.MeasureString(string.Format("{0}:{1}", "整单优惠", ticketMsg.order.SingleAmount.ToString("f2")), font).Height + 1));
+                drawRect = new RectangleF(left, height, width - 10, (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "整单优惠", ticketMsg.order.SingleAmount.ToString("f2")), font).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "整单优惠", ticketMsg.order.SingleAmount.RemoveZero()), font, Brushes.Black, drawRect, sf);
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "整单优惠", ticketMsg.order.SingleAmount), font).Height + 1;
             }
             if (ticketMsg.order.ZeroAmount > 0)
             {
-                drawRect = new RectangleF(left, height, width - 10, (float)((int)e.Graphics.MeasureString(string.Format("{0}:{1}", "抹零优惠", ticketMsg.order.ZeroAmount.ToString("f2")), font).Height + 1));
+                drawRect = new RectangleF(left, height, width - 10, (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "抹零优惠", ticketMsg.order.ZeroAmount.ToString("f2")), font).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "抹零优惠", ticketMsg.order.ZeroAmount.RemoveZero()), font, Brushes.Black, drawRect, sf);
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "抹零优惠", ticketMsg.order.ZeroAmount.ToString("f2")), font).Height + 1;
             }
             if (ticketMsg.order.ActivityAmount > 0)
             {
-                drawRect = new RectangleF(left, height, width - 10, (float)((int)e.Graphics.MeasureString(string.Format("{0}:{1}", "活动优惠", ticketMsg.order.ActivityAmount.ToString("f2")), font).Height + 1));
+                drawRect = new RectangleF(left, height, width - 10, (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "活动优惠", ticketMsg.order.ActivityAmount.ToString("f2")), font).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "活动优惠", ticketMsg.order.ActivityAmount.RemoveZero()), font, Brushes.Black, drawRect, sf);
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "活动优惠", ticketMsg.order.ActivityAmount.ToString("f2")), font).Height + 1;
             }
             if (ticketMsg.order.CouponAmount > 0)
             {
-                drawRect = new RectangleF(left, height, width - 10, (float)((int)e.Graphics.MeasureString(string.Format("{0}:{1}", "优惠券优惠", ticketMsg.order.CouponAmount.ToString("f2")), font).Height + 1));
+                drawRect = new RectangleF(left, height, width - 10, (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "优惠券优惠", ticketMsg.order.CouponAmount.ToString("f2")), font).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "优惠券优惠", ticketMsg.order.CouponAmount.RemoveZero()), font, Brushes.Black, drawRect, sf);
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "优惠券优惠", ticketMsg.order.CouponAmount.ToString("f2")), font).Height + 1;
             }
@@ -359,7 +359,7 @@ namespace poscashier
             // gives 85. The result can be negative, and it is printed as it is.
             var truePay = ticketMsg.order.DiscountMoney - ticketMsg.order.ActivityAmount - ticketMsg.order.CouponAmount - ticketMsg.order.SingleAmount - ticketMsg.order.ZeroAmount;
 
-            drawRect = new RectangleF(left, height, width - 10, (float)((int)e.Graphics.MeasureString(string.Format("{0}:{1}", "实付金额", truePay.ToString("f2")), font).Height + 1));
+            drawRect = new RectangleF(left, height, width - 10, (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "实付金额", truePay.ToString("f2")), font).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "实付金额", truePay.RemoveZero()), font, Brushes.Black, drawRect, sf);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "实付金额", truePay.ToString("f2")), font).Height + 1;
             // Returns the new vertical position so the caller can go on drawing below these rows.
@@ -460,7 +460,7 @@ namespace poscashier
         {
             // The height is the measured text height plus 1, the same row rule used in
             // GetConsumeDrawInfo.
-            return new RectangleF(left, height, width - 10, (float)((int)e.Graphics.MeasureString(msg, font).Height + 1));
+            return new RectangleF(left, height, width - 10, (int)e.Graphics.MeasureString(msg, font).Height + 1);
         }
 
         /// <summary>

@@ -107,7 +107,7 @@ namespace poscashier
 
                     // The logo is scaled to the page width while keeping its aspect ratio. For
                     // example, with a 280 px page and a 560×200 image, img_y = 280/560×200 = 100.
-                    int img_y = (int)(((float)int_PageWidth / (float)img.Width) * img.Height);
+                    int img_y = (int)(((float)int_PageWidth / img.Width) * img.Height);
 
                     // The image is drawn 15 px narrower and 15 px shorter than its scaled size,
                     // starting at x = -1. For the example above that is a 265×86 box, while int_Y
@@ -281,7 +281,7 @@ namespace poscashier
                                     }
                                     else if (item.MeasureUnit != null)
                                     {
-                                        number += item.MeasureUnit.ToString();
+                                        number += item.MeasureUnit;
                                     }
                                     e.Graphics.DrawString(number, font, Brushes.Black, double_X, int_Y);
                                     double_X += int_PageWidth * 0.4f;
@@ -338,7 +338,7 @@ namespace poscashier
                                     string number = item.Number.RemoveZero();
                                     if (item.MeasureUnit != null)
                                     {
-                                        number += item.MeasureUnit.ToString();
+                                        number += item.MeasureUnit;
                                     }
                                     e.Graphics.DrawString(number, font, Brushes.Black, double_X, int_Y);
                                     double_X += int_PageWidth * 0.3f;
@@ -491,7 +491,7 @@ namespace poscashier
                                     }
                                     else if (item.MeasureUnit != null)
                                     {
-                                        number += item.MeasureUnit.ToString();
+                                        number += item.MeasureUnit;
                                     }
                                     e.Graphics.DrawString(number, font, Brushes.Black, double_X, int_Y);
                                     double_X += int_PageWidth * 0.4f;
@@ -540,7 +540,7 @@ namespace poscashier
                                     string number = item.Number.RemoveZero();
                                     if (item.MeasureUnit != null)
                                     {
-                                        number += item.MeasureUnit.ToString();
+                                        number += item.MeasureUnit;
                                     }
                                     e.Graphics.DrawString(number, font, Brushes.Black, double_X, int_Y);
                                     double_X += int_PageWidth * 0.3f;
@@ -901,7 +901,7 @@ namespace poscashier
                                             string number = item1.Number.RemoveZero();
                                             if (item1.MeasureUnit != null)
                                             {
-                                                number += item1.MeasureUnit.ToString();
+                                                number += item1.MeasureUnit;
                                             }
                                             e.Graphics.DrawString(number, font, Brushes.Black, double_X, int_Y);
                                             double_X += int_PageWidth * 0.2f;
@@ -1423,7 +1423,7 @@ namespace poscashier
                                     msg = item.Number.RemoveZero();
                                     if (item.MeasureUnit != null)
                                     {
-                                        msg += item.MeasureUnit.ToString();
+                                        msg += item.MeasureUnit;
                                     }
                                 }
                                 else
@@ -1549,7 +1549,7 @@ namespace poscashier
                                     }
                                     else if (item.MeasureUnit != null)
                                     {
-                                        number += item.MeasureUnit.ToString();
+                                        number += item.MeasureUnit;
                                     }
                                     e.Graphics.DrawString(number, font, Brushes.Black, double_X, int_Y);
                                     double_X += int_PageWidth * 0.4f;
@@ -1595,7 +1595,7 @@ namespace poscashier
                                     string number = item.Number.RemoveZero();
                                     if (item.MeasureUnit != null)
                                     {
-                                        number += item.MeasureUnit.ToString();
+                                        number += item.MeasureUnit;
                                     }
                                     e.Graphics.DrawString(number, font, Brushes.Black, double_X, int_Y);
                                     double_X += int_PageWidth * 0.3f;
@@ -1794,7 +1794,7 @@ namespace poscashier
                                     string number = item.Number.RemoveZero();
                                     if (item.MeasureUnit != null)
                                     {
-                                        number += item.MeasureUnit.ToString();
+                                        number += item.MeasureUnit;
                                     }
                                     e.Graphics.DrawString(number, font, Brushes.Black, double_X, int_Y);
                                     double_X += int_PageWidth * 0.3f;
@@ -1910,7 +1910,7 @@ namespace poscashier
 
                     // The QR side is half the page-width scaled height. For a 280 px page and a
                     // 200×200 image, img_y = 280/200×200×0.5 = 140.
-                    int img_y = (int)(((float)int_PageWidth / (float)img.Width) * img.Height * 0.5);
+                    int img_y = (int)(((float)int_PageWidth / img.Width) * img.Height * 0.5);
 
                     // The square's left edge is (int_X + img_y) / 2. In the example above that is
                     // (5 + 140) / 2 = 72.
