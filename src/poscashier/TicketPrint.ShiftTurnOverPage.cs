@@ -345,19 +345,19 @@ namespace poscashier
         private void NetworkPrintShiftTurnOver(string ipPort, int pageWidth, int cut, int feed)
         {
             int port = 9100;
-            var temp = ipPort.Split(',');
+            var parts = ipPort.Split(',');
             //端口信息
-            if (temp.Length == 2)
+            if (parts.Length == 2)
             {
                 // This conversion runs before the try block. A non-numeric port such as "x" throws
                 // out of this method instead of being absorbed by the catch below.
-                port = Convert.ToInt32(temp[1]);
+                port = Convert.ToInt32(parts[1]);
             }
 
-            var ip = temp[0];
+            var ip = parts[0];
             // The report is deserialized from TicketJson outside the try, so malformed JSON also
             // propagates to the caller rather than being swallowed.
-            UserShiftTurnoverStatisticsDto item = JsonConvert.DeserializeObject<UserShiftTurnoverStatisticsDto>(TicketJson);
+            UserShiftTurnoverStatisticsDto shiftTurnover = JsonConvert.DeserializeObject<UserShiftTurnoverStatisticsDto>(TicketJson);
             // The client is created before the try so the finally block can always close it,
             // including when Connect fails.
             TcpClient socket = new TcpClient();
@@ -374,54 +374,54 @@ namespace poscashier
                 SetCenterAlignText(ref NetStream);
                 // Only the newline goes through SubStringByByte, so the shop name itself is sent
                 // at full length and is never cut to pageWidth.
-                PrintText(item.ShopName + StringExtension.SubStringByByte("\n", pageWidth, "..."), ref NetStream);
+                PrintText(shiftTurnover.ShopName + StringExtension.SubStringByByte("\n", pageWidth, "..."), ref NetStream);
                 //操作员
-                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "操作员", item.MasterName), pageWidth, "..."), ref NetStream);
+                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "操作员", shiftTurnover.MasterName), pageWidth, "..."), ref NetStream);
                 SetLeftAlignText(ref NetStream);
                 //时间
-                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "开始时间", StringExtension.NumberToDate(item.StatisticalTime.ToString())), pageWidth, "..."), ref NetStream);
-                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "结束时间", StringExtension.NumberToDate(item.TurnOverTime.ToString())), pageWidth, "..."), ref NetStream);
+                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "开始时间", StringExtension.NumberToDate(shiftTurnover.StatisticalTime.ToString())), pageWidth, "..."), ref NetStream);
+                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "结束时间", StringExtension.NumberToDate(shiftTurnover.TurnOverTime.ToString())), pageWidth, "..."), ref NetStream);
 
                 PrintSplitLine(pageWidth, ref NetStream);
                 // OpenCardNum is printed as it is. The money amounts below go through RemoveZero
                 // first, unlike the page version, which prints the raw values.
-                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "新增会员", item.OpenCardNum), pageWidth, "..."), ref NetStream);
-                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "售卡工本费", StringExtension.RemoveZero(item.SaleCardAmount)), pageWidth, "..."), ref NetStream);
+                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "新增会员", shiftTurnover.OpenCardNum), pageWidth, "..."), ref NetStream);
+                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "售卡工本费", StringExtension.RemoveZero(shiftTurnover.SaleCardAmount)), pageWidth, "..."), ref NetStream);
                 // Each detail list is optional. A null list skips its rows but still prints the
                 // section total above it.
-                if (item.SaleCardDetail != null)
+                if (shiftTurnover.SaleCardDetail != null)
                 {
-                    foreach (var rsItem in item.SaleCardDetail)
+                    foreach (var rsItem in shiftTurnover.SaleCardDetail)
                     {
                         PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", rsItem.name, StringExtension.RemoveZero(rsItem.amount)), pageWidth, "..."), ref NetStream);
                     }
                 }
-                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "延期金额", StringExtension.RemoveZero(item.MemberDelayTotalAmount)), pageWidth, "..."), ref NetStream);
-                if (item.MemberDelayDetail != null)
+                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "延期金额", StringExtension.RemoveZero(shiftTurnover.MemberDelayTotalAmount)), pageWidth, "..."), ref NetStream);
+                if (shiftTurnover.MemberDelayDetail != null)
                 {
-                    foreach (var rsItem in item.MemberDelayDetail)
+                    foreach (var rsItem in shiftTurnover.MemberDelayDetail)
                     {
                         PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", rsItem.name, StringExtension.RemoveZero(rsItem.amount)), pageWidth, "..."), ref NetStream);
                     }
                 }
 
                 PrintSplitLine(pageWidth, ref NetStream);
-                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "充值总额", StringExtension.RemoveZero(item.TopUpTotalAmount)), pageWidth, "..."), ref NetStream);
-                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "赠送金额", StringExtension.RemoveZero(item.TopUpGiveAmount)), pageWidth, "..."), ref NetStream);
-                if (item.TopUpDetail != null)
+                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "充值总额", StringExtension.RemoveZero(shiftTurnover.TopUpTotalAmount)), pageWidth, "..."), ref NetStream);
+                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "赠送金额", StringExtension.RemoveZero(shiftTurnover.TopUpGiveAmount)), pageWidth, "..."), ref NetStream);
+                if (shiftTurnover.TopUpDetail != null)
                 {
-                    foreach (var rsItem in item.TopUpDetail)
+                    foreach (var rsItem in shiftTurnover.TopUpDetail)
                     {
                         PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", rsItem.name, StringExtension.RemoveZero(rsItem.amount)), pageWidth, "..."), ref NetStream);
                     }
                 }
-                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "余额提现", StringExtension.RemoveZero(item.WithdrawalCashTotalAmount)), pageWidth, "..."), ref NetStream);
+                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "余额提现", StringExtension.RemoveZero(shiftTurnover.WithdrawalCashTotalAmount)), pageWidth, "..."), ref NetStream);
 
                 PrintSplitLine(pageWidth, ref NetStream);
-                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "充次总额", StringExtension.RemoveZero(item.RechargeCountTotalAmount)), pageWidth, "..."), ref NetStream);
-                if (item.RechargeCountDetail != null)
+                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "充次总额", StringExtension.RemoveZero(shiftTurnover.RechargeCountTotalAmount)), pageWidth, "..."), ref NetStream);
+                if (shiftTurnover.RechargeCountDetail != null)
                 {
-                    foreach (var rsItem in item.RechargeCountDetail)
+                    foreach (var rsItem in shiftTurnover.RechargeCountDetail)
                     {
                         PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", rsItem.name, StringExtension.RemoveZero(rsItem.amount)), pageWidth, "..."), ref NetStream);
                     }
@@ -429,55 +429,55 @@ namespace poscashier
 
                 // The four discount rows appear only when the detail object is present. When it is
                 // absent, the rows are left out entirely rather than printed as zero.
-                if (item.RechargeCountPreferentialDetail != null)
+                if (shiftTurnover.RechargeCountPreferentialDetail != null)
                 {
-                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "折扣优惠", StringExtension.RemoveZero(item.RechargeCountPreferentialDetail.DiscountAmount)), pageWidth, "..."), ref NetStream);
-                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "整单优惠", StringExtension.RemoveZero(item.RechargeCountPreferentialDetail.SingleAmount)), pageWidth, "..."), ref NetStream);
-                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "抹零金额", StringExtension.RemoveZero(item.RechargeCountPreferentialDetail.ZeroAmount)), pageWidth, "..."), ref NetStream);
-                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "优惠券优惠", StringExtension.RemoveZero(item.RechargeCountPreferentialDetail.CouponAmount)), pageWidth, "..."), ref NetStream);
+                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "折扣优惠", StringExtension.RemoveZero(shiftTurnover.RechargeCountPreferentialDetail.DiscountAmount)), pageWidth, "..."), ref NetStream);
+                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "整单优惠", StringExtension.RemoveZero(shiftTurnover.RechargeCountPreferentialDetail.SingleAmount)), pageWidth, "..."), ref NetStream);
+                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "抹零金额", StringExtension.RemoveZero(shiftTurnover.RechargeCountPreferentialDetail.ZeroAmount)), pageWidth, "..."), ref NetStream);
+                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "优惠券优惠", StringExtension.RemoveZero(shiftTurnover.RechargeCountPreferentialDetail.CouponAmount)), pageWidth, "..."), ref NetStream);
 
                 }
 
                 PrintSplitLine(pageWidth, ref NetStream);
-                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "消费总额", StringExtension.RemoveZero(item.ConsumeTotalAmount)), pageWidth, "..."), ref NetStream);
-                if (item.ConsumeDetail != null)
+                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "消费总额", StringExtension.RemoveZero(shiftTurnover.ConsumeTotalAmount)), pageWidth, "..."), ref NetStream);
+                if (shiftTurnover.ConsumeDetail != null)
                 {
-                    foreach (var rsItem in item.ConsumeDetail)
+                    foreach (var rsItem in shiftTurnover.ConsumeDetail)
                     {
                         PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", rsItem.name, StringExtension.RemoveZero(rsItem.amount)), pageWidth, "..."), ref NetStream);
                     }
                 }
-                if (item.PreferentialDetail != null)
+                if (shiftTurnover.PreferentialDetail != null)
                 {
-                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "折扣优惠", StringExtension.RemoveZero(item.PreferentialDetail.DiscountAmount)), pageWidth, "..."), ref NetStream);
-                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "整单优惠", StringExtension.RemoveZero(item.PreferentialDetail.SingleAmount)), pageWidth, "..."), ref NetStream);
-                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "抹零金额", StringExtension.RemoveZero(item.PreferentialDetail.ZeroAmount)), pageWidth, "..."), ref NetStream);
-                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "优惠活动", StringExtension.RemoveZero(item.PreferentialDetail.ActivityAmount)), pageWidth, "..."), ref NetStream);
-                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "优惠券优惠", StringExtension.RemoveZero(item.PreferentialDetail.CouponAmount)), pageWidth, "..."), ref NetStream);
+                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "折扣优惠", StringExtension.RemoveZero(shiftTurnover.PreferentialDetail.DiscountAmount)), pageWidth, "..."), ref NetStream);
+                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "整单优惠", StringExtension.RemoveZero(shiftTurnover.PreferentialDetail.SingleAmount)), pageWidth, "..."), ref NetStream);
+                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "抹零金额", StringExtension.RemoveZero(shiftTurnover.PreferentialDetail.ZeroAmount)), pageWidth, "..."), ref NetStream);
+                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "优惠活动", StringExtension.RemoveZero(shiftTurnover.PreferentialDetail.ActivityAmount)), pageWidth, "..."), ref NetStream);
+                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "优惠券优惠", StringExtension.RemoveZero(shiftTurnover.PreferentialDetail.CouponAmount)), pageWidth, "..."), ref NetStream);
                 }
                 // Postage is printed only when it is strictly positive, so a zero or negative
                 // total produces no line at all. The page version applies the same rule.
-                if (item.PostageTotalAmount > 0)
+                if (shiftTurnover.PostageTotalAmount > 0)
                 {
-                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "运费总额", StringExtension.RemoveZero(item.PostageTotalAmount)), pageWidth, "..."), ref NetStream);
+                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "运费总额", StringExtension.RemoveZero(shiftTurnover.PostageTotalAmount)), pageWidth, "..."), ref NetStream);
                 }
-                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "积分兑换总额", StringExtension.RemoveZero(item.RedeemTotalPoint)), pageWidth, "..."), ref NetStream);
+                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "积分兑换总额", StringExtension.RemoveZero(shiftTurnover.RedeemTotalPoint)), pageWidth, "..."), ref NetStream);
 
                 PrintSplitLine(pageWidth, ref NetStream);
-                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "退款总额", StringExtension.RemoveZero(item.ReturnGoodsTotalAmount)), pageWidth, "..."), ref NetStream);
-                if (item.ReturnGoodsDetail != null)
+                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "退款总额", StringExtension.RemoveZero(shiftTurnover.ReturnGoodsTotalAmount)), pageWidth, "..."), ref NetStream);
+                if (shiftTurnover.ReturnGoodsDetail != null)
                 {
-                    foreach (var rsItem in item.ReturnGoodsDetail)
+                    foreach (var rsItem in shiftTurnover.ReturnGoodsDetail)
                     {
                         PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", rsItem.name, StringExtension.RemoveZero(rsItem.amount)), pageWidth, "..."), ref NetStream);
                     }
                 }
 
                 PrintSplitLine(pageWidth, ref NetStream);
-                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "综合总收入", StringExtension.RemoveZero(item.TotalInCome)), pageWidth, "..."), ref NetStream);
-                if (item.TotalInComeDetail != null)
+                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "综合总收入", StringExtension.RemoveZero(shiftTurnover.TotalInCome)), pageWidth, "..."), ref NetStream);
+                if (shiftTurnover.TotalInComeDetail != null)
                 {
-                    foreach (var rsItem in item.TotalInComeDetail)
+                    foreach (var rsItem in shiftTurnover.TotalInComeDetail)
                     {
                         // The label is built as the detail name followed by "总收入", so each payment
                         // type reads as its own income line.
@@ -487,9 +487,9 @@ namespace poscashier
 
                 // A null or empty remark prints nothing. A remark that is too long is cut with
                 // "..." on a single line, whereas the page version wraps it.
-                if (!string.IsNullOrEmpty(item.Remark))
+                if (!string.IsNullOrEmpty(shiftTurnover.Remark))
                 {
-                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "备注", item.Remark), pageWidth, "..."), ref NetStream);
+                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "备注", shiftTurnover.Remark), pageWidth, "..."), ref NetStream);
                 }
 
                 // Four blank lines are always sent after the last row, before any extra feed is

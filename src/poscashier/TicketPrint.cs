@@ -595,8 +595,8 @@ namespace poscashier
                     case TicketTypeEnum.Redemptionprint:
                         // Right alignment is used for the subtotal, which is drawn in a box 5 px
                         // narrower than the page.
-                        StringFormat _stringFormat_Point = new StringFormat();//设置字体向右对齐
-                        _stringFormat_Point.Alignment = StringAlignment.Far;
+                        StringFormat sfFar = new StringFormat();//设置字体向右对齐
+                        sfFar.Alignment = StringAlignment.Far;
                         if (ticketMsg.details != null && ticketMsg.details.Any())
                         {
                             // Redemption tables include coupon bundles (QuanBao) but not top-up
@@ -700,7 +700,7 @@ namespace poscashier
                                     List<string> liSteps2 = GetStringRows(e.Graphics, font, total,int_PageWidth - 10);
                                     foreach (string steptext in liSteps2)
                                     {
-                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth - 5, font, steptext), _stringFormat_Point);
+                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth - 5, font, steptext), sfFar);
                                         int_Y += (int)e.Graphics.MeasureString("小计", font).Height + 1;
                                     }
                                 }
