@@ -16,17 +16,17 @@ namespace poscashier
         {
             // Pauses 100 ms before choosing printers.
             Thread.Sleep(100);
-            bool isPrint = true;
+            bool useTillPrinters = true;
             // Printer one (and likewise printer two) only prints this ticket when its function
             // list, split on commas, holds the exact entry "6"; " 6" or "06" do not match.
             if (Setting.IsOpenOnePrint == 1)
             {
                 // Enabling a dedicated printer turns off the default-printer fallback even when
                 // its function list excludes this ticket, so then nothing may print.
-                isPrint = false;
+                useTillPrinters = false;
                 bool isPrintSales = true;
-                string[] str3 = Setting.OneFunc.Split(new char[] { ',' });
-                if (!str3.Any<string>(x => (x == "6")))
+                string[] oneFuncList = Setting.OneFunc.Split(',');
+                if (!oneFuncList.Any(x => x == "6"))
                 {
                     isPrintSales = false;
                 }
@@ -34,13 +34,13 @@ namespace poscashier
                 {
                     switch (Setting.OneType)
                     {
-                        case 0: 
-                            GMShiftTurnOverDrivePrint(2);
+                        case (int)PrinterOneAndTwoType.DrivePrint:
+                            GMShiftTurnOverDrivePrint((int)PrinterOneAndTwoType.OnePrint);
                             break;
 
                         // The cloud service receives the copy count in "num" and makes the copies
                         // itself, so no local loop or interval wait runs here.
-                        case 1: 
+                        case (int)PrinterOneAndTwoType.CloudPrint:
                             {
                                 Dictionary<string, string> dictionary2 = new Dictionary<string, string>();
                                 dictionary2.Add("brand", Setting.OneBrandModel);
@@ -48,16 +48,16 @@ namespace poscashier
                                 dictionary2.Add("num", Setting.OnePrintNum.ToString());
                                 dictionary2.Add("linenum", Setting.OneFeed.ToString());
                                 dictionary2.Add("cut", Setting.OneCut.ToString());
-                                dictionary2.Add("type", 0x5c.ToString());
+                                dictionary2.Add("type", ((int)TicketTypeEnum.GMShiftTurnOver).ToString());
                                 dictionary2.Add("ticketMsg", TicketJson);
                                 dictionary2.Add("size", Setting.OneSize.ToString());
                                 string postDataStr = JsonConvert.SerializeObject(dictionary2);
-                                // The timeout argument is 0x927c0, which is 600000 milliseconds,
+                                // The timeout argument is 600000 milliseconds,
                                 // so a slow service can block this thread for up to ten minutes.
                                 // A failed request is logged, and printer two is still attempted.
                                 try
                                 {
-                                    HttpWebResponse httpWebResponse = HttpWebResponseUtility.CreatePostHttpResponseByJson(Configs.AppSettingsValue("ApiUrl") + "/api/GeneralInterface/CloudPrint", postDataStr, 0x927c0, null, Encoding.UTF8, null);
+                                    HttpWebResponse httpWebResponse = HttpWebResponseUtility.CreatePostHttpResponseByJson(Configs.AppSettingsValue("ApiUrl") + "/api/GeneralInterface/CloudPrint", postDataStr, 600000, null, Encoding.UTF8, null);
                                     Stream stream = httpWebResponse.GetResponseStream();
                                     StreamReader sr = new StreamReader(stream, Encoding.UTF8);
                                     string strResult = sr.ReadToEnd();
@@ -70,7 +70,7 @@ namespace poscashier
                                 }
                                 break;
                             }
-                        case 2: 
+                        case (int)PrinterOneAndTwoType.NetWorkPrint:
                             {
                                 int num;
                                 // One call per copy; a copy count of zero or less sends nothing.
@@ -79,10 +79,10 @@ namespace poscashier
                                     NetworkPrintGMShiftTurnOver(Setting.OnePrintIp, Setting.OneSize, Setting.OneCut, Setting.OneFeed);
                                     if (Setting.OneInterval > 0)
                                     {
-                                        // The interval setting is in seconds: 0x3e8 is 1000, so an
+                                        // The interval setting is in seconds, so an
                                         // interval of 3 sleeps 3000 milliseconds after each copy,
                                         // including the last one.
-                                        Thread.Sleep(Setting.OneInterval * 0x3e8);
+                                        Thread.Sleep(Setting.OneInterval * 1000);
                                     }
                                 }
                                 break;
@@ -92,10 +92,10 @@ namespace poscashier
             }
             if (Setting.IsOpenTwoPrint == 1)
             {
-                isPrint = false;
+                useTillPrinters = false;
                 bool isPrintSales = true;
-                string[] str3 = Setting.TwoFunc.Split(new char[] { ',' });
-                if (!str3.Any<string>(x => (x == "6")))
+                string[] twoFuncList = Setting.TwoFunc.Split(',');
+                if (!twoFuncList.Any(x => x == "6"))
                 {
                     isPrintSales = false;
                 }
@@ -103,11 +103,11 @@ namespace poscashier
                 {
                     switch (Setting.TwoType)
                     {
-                        case 0: 
-                            GMShiftTurnOverDrivePrint(3);
+                        case (int)PrinterOneAndTwoType.DrivePrint:
+                            GMShiftTurnOverDrivePrint((int)PrinterOneAndTwoType.TwoPrint);
                             break;
 
-                        case 1: 
+                        case (int)PrinterOneAndTwoType.CloudPrint:
                             {
                                 Dictionary<string, string> dictionary2 = new Dictionary<string, string>();
                                 dictionary2.Add("brand", Setting.TwoBrandModel);
@@ -115,14 +115,14 @@ namespace poscashier
                                 dictionary2.Add("num", Setting.TwoPrintNum.ToString());
                                 dictionary2.Add("linenum", Setting.TwoFeed.ToString());
                                 dictionary2.Add("cut", Setting.TwoCut.ToString());
-                                dictionary2.Add("type", 0x5c.ToString());
+                                dictionary2.Add("type", ((int)TicketTypeEnum.GMShiftTurnOver).ToString());
                                 dictionary2.Add("ticketMsg", TicketJson);
                                 dictionary2.Add("size", Setting.TwoSize.ToString());
                                 string postDataStr = JsonConvert.SerializeObject(dictionary2);
                                 // A failed request is logged.
                                 try
                                 {
-                                    HttpWebResponse httpWebResponse = HttpWebResponseUtility.CreatePostHttpResponseByJson(Configs.AppSettingsValue("ApiUrl") + "/api/GeneralInterface/CloudPrint", postDataStr, 0x927c0, null, Encoding.UTF8, null);
+                                    HttpWebResponse httpWebResponse = HttpWebResponseUtility.CreatePostHttpResponseByJson(Configs.AppSettingsValue("ApiUrl") + "/api/GeneralInterface/CloudPrint", postDataStr, 600000, null, Encoding.UTF8, null);
                                     Stream stream = httpWebResponse.GetResponseStream();
                                     StreamReader sr = new StreamReader(stream, Encoding.UTF8);
                                     string strResult = sr.ReadToEnd();
@@ -135,7 +135,7 @@ namespace poscashier
                                 }
                                 break;
                             }
-                        case 2: 
+                        case (int)PrinterOneAndTwoType.NetWorkPrint:
                             {
                                 int num;
                                 for (num = Setting.TwoPrintNum; num > 0; num--)
@@ -143,7 +143,7 @@ namespace poscashier
                                     NetworkPrintGMShiftTurnOver(Setting.TwoPrintIp, Setting.TwoSize, Setting.TwoCut, Setting.TwoFeed);
                                     if (Setting.TwoInterval > 0)
                                     {
-                                        Thread.Sleep(Setting.TwoInterval * 0x3e8);
+                                        Thread.Sleep(Setting.TwoInterval * 1000);
                                     }
                                 }
                                 break;
@@ -153,13 +153,13 @@ namespace poscashier
             }
             // Reached only when neither dedicated printer is enabled; the checks run in order and
             // the first failing one is the only thing logged.
-            if (isPrint)
+            if (useTillPrinters)
             {
                 if (string.IsNullOrEmpty(Setting.PrintName))
                 {
                     LoggerHelper.Info("请先设置默认打印机！");
                 }
-                else if (Setting.IsPrint == 0)
+                else if (Setting.IsPrint == (int)IsAutoPrintType.IsNotAutoPrint)
                 {
                     LoggerHelper.Info("未开启自动打印！");
                 }
@@ -171,18 +171,19 @@ namespace poscashier
                 {
                     // The secondary printer prints after the default one and only when it has a
                     // name; both use the same copy count and paper width.
-                    GMShiftTurnOverDrivePrint(0);
+                    GMShiftTurnOverDrivePrint((int)PrinterOneAndTwoType.DrivePrint);
                     if (!string.IsNullOrEmpty(Setting.OtherPrintName))
                     {
-                        GMShiftTurnOverDrivePrint(1);
+                        GMShiftTurnOverDrivePrint((int)PrinterOneAndTwoType.OtherPrint);
                     }
                 }
             }
         }
 
         /// <summary>
-        /// Prints the shift handover ticket on one printer chosen by type: 0 default, 1 secondary,
-        /// 2 printer one, 3 printer two; any other value prints nothing.
+        /// Prints the shift handover ticket on one printer chosen by type (a PrinterOneAndTwoType
+        /// value): DrivePrint the default, OtherPrint the secondary, OnePrint printer one, TwoPrint
+        /// printer two; any other value prints nothing.
         /// </summary>
         private void GMShiftTurnOverDrivePrint(int type)
         {
@@ -190,10 +191,10 @@ namespace poscashier
             // Copies are produced by repeated Print() calls rather than by the driver, so each
             // copy is a separate job that the wait between copies can follow.
             document.PrinterSettings.Copies = 1;
-            document.PrintPage += new PrintPageEventHandler(PrintDocument_NewPrintGMShiftTurnOverPage);
+            document.PrintPage += PrintDocument_NewPrintGMShiftTurnOverPage;
             switch (type)
             {
-                case 0:
+                case (int)PrinterOneAndTwoType.DrivePrint:
                     document.PrinterSettings.PrinterName = Setting.PrintName;
                     // The shared width field is set before printing, and the page handler is
                     // assumed to read it for layout.
@@ -212,7 +213,7 @@ namespace poscashier
                     {
                         return;
                     }
-                case 1:
+                case (int)PrinterOneAndTwoType.OtherPrint:
                     document.PrinterSettings.PrinterName = Setting.OtherPrintName;
                     width = Setting.PrintSize;
                     try
@@ -227,12 +228,12 @@ namespace poscashier
                     {
                         return;
                     }
-                case 2:
+                case (int)PrinterOneAndTwoType.OnePrint:
                     document.PrinterSettings.PrinterName = Setting.OnePrintName;
-                    // Dedicated printers default to 58 mm paper; only a size setting of 0x2e,
-                    // which is 46, switches to 80 mm.
+                    // Dedicated printers default to 58 mm paper; only a size setting of 46
+                    // switches to 80 mm.
                     width = 58;
-                    if (Setting.OneSize == 0x2e)
+                    if (Setting.OneSize == 46)
                     {
                         width = 80;
                     }
@@ -245,7 +246,7 @@ namespace poscashier
                             document.Print();
                             if (Setting.OneInterval > 0)
                             {
-                                Thread.Sleep(Setting.OneInterval * 0x3e8);
+                                Thread.Sleep(Setting.OneInterval * 1000);
                             }
                         }
                         return;
@@ -254,10 +255,10 @@ namespace poscashier
                     {
                         return;
                     }
-                case 3:
+                case (int)PrinterOneAndTwoType.TwoPrint:
                     document.PrinterSettings.PrinterName = Setting.TwoPrintName;
                     width = 58;
-                    if (Setting.TwoSize == 0x2e)
+                    if (Setting.TwoSize == 46)
                     {
                         width = 80;
                     }

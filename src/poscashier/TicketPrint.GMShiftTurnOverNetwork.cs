@@ -39,7 +39,7 @@ namespace poscashier
                 // left over from an earlier job, so every Set*AlignText call below starts from a
                 // known state.
                 byte[] buffer = new byte[] { 0x1b, 0x40 };
-                System.Net.Sockets.NetworkStream networkStream = client.GetStream();
+                NetworkStream networkStream = client.GetStream();
                 networkStream.Write(buffer, 0, buffer.Length);
 
                 SetCenterAlignText(ref networkStream);
@@ -171,11 +171,9 @@ namespace poscashier
                     {
                         foreach (var item in ticketDto.ShiftOilDiscountList)
                         {
-                            // The "￥0" start value is always overwritten on the next line. The two
-                            // trailing spaces keep the right-aligned amount away from the paper
-                            // edge.
-                            string money = "￥0";
-                            money = "￥" + item.DiscountMoney.RemoveZero()+"  ";
+                            // The two trailing spaces keep the right-aligned amount away from the
+                            // paper edge.
+                            string money = "￥" + item.DiscountMoney.RemoveZero()+"  ";
 
                             // A row whose name is exactly "合计" is the total line and prints as
                             // "name : count". Every other row prints as "name  ×  count". The
@@ -240,10 +238,10 @@ namespace poscashier
                     SetCenterAlignText(ref networkStream);
                     PrintText($"— 充值统计 —" + "\n".SubStringByByte(pageWidth, "..."), ref networkStream);
 
-                    // total2 counts how many top-up sub-tables were actually printed. The zero
+                    // accountTableCount counts how many top-up sub-tables were actually printed. The zero
                     // placeholder below is printed only when none were, whether the statistics
                     // object was null or every list in it was null or empty.
-                    int total2 = 0;
+                    int accountTableCount = 0;
                     if (ticketDto.MemberTopUpAccountStatistics != null)
                     {
                         var data = ticketDto.MemberTopUpAccountStatistics;
@@ -251,7 +249,7 @@ namespace poscashier
                         //预充值
                         if (data.MoneyStatistics != null && data.MoneyStatistics.Any())
                         {
-                            total2++;
+                            accountTableCount++;
                             // Each account sub-table starts with a blank line and its own header.
                             // Any non-empty subset of the five lists can appear, always in this
                             // fixed order.
@@ -273,7 +271,7 @@ namespace poscashier
                         //预充值
                         if (data.PetrolMoneyStatistics != null && data.PetrolMoneyStatistics.Any())
                         {
-                            total2++;
+                            accountTableCount++;
                             NextLine(ref networkStream);
                             SetLeftAlignText(ref networkStream);
                             PrintText($"{"汽油账户".PadRightChar(pageWidth)}" + $"\n", ref networkStream);
@@ -289,7 +287,7 @@ namespace poscashier
                         //预充值
                         if (data.DieselOilMoneyStatistics != null && data.DieselOilMoneyStatistics.Any())
                         {
-                            total2++;
+                            accountTableCount++;
                             NextLine(ref networkStream);
                             SetLeftAlignText(ref networkStream);
                             PrintText($"{"柴油账户".PadRightChar(pageWidth)}" + $"\n", ref networkStream);
@@ -305,7 +303,7 @@ namespace poscashier
                         //预充值
                         if (data.NaturalGasMoneyStatistics != null && data.NaturalGasMoneyStatistics.Any())
                         {
-                            total2++;
+                            accountTableCount++;
                             NextLine(ref networkStream);
                             SetLeftAlignText(ref networkStream);
                             PrintText($"{"天然气账户".PadRightChar(pageWidth)}" + $"\n", ref networkStream);
@@ -321,7 +319,7 @@ namespace poscashier
                         //预充值
                         if (data.TopUpStatistics != null && data.TopUpStatistics.Any())
                         {
-                            total2++;
+                            accountTableCount++;
                             NextLine(ref networkStream);
                             SetLeftAlignText(ref networkStream);
                             PrintText($"{"汇总数据".PadRightChar(pageWidth)}" + $"\n", ref networkStream);
@@ -337,9 +335,9 @@ namespace poscashier
                     }
 
                     // The null check is needed here as well as the counter. If
-                    // MemberTopUpAccountStatistics is null, total2 stays 0 and the placeholder
+                    // MemberTopUpAccountStatistics is null, accountTableCount stays 0 and the placeholder
                     // prints.
-                    if (ticketDto.MemberTopUpAccountStatistics == null || total2 == 0)
+                    if (ticketDto.MemberTopUpAccountStatistics == null || accountTableCount == 0)
                     {
                         SetLeftAlignText(ref networkStream);
                         PrintText($"{"支付方式".PadRightChar(titleLen)}{"笔数".PadCenterChar(titleLen)}{"金额".PadLeftChar(titleLen)}" +

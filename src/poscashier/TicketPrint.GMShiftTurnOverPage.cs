@@ -41,13 +41,10 @@ namespace poscashier
                 CenterTitle.Alignment = StringAlignment.Center;
                 StringFormat NearFormat = new StringFormat();
                 NearFormat.Alignment = StringAlignment.Near;
-                StringFormat Right = new StringFormat();
-                Right.Alignment = StringAlignment.Far;
                 StringFormat FarFormat = new StringFormat();
                 FarFormat.Alignment = StringAlignment.Far;
 
                 var drawFont = new Font(FontName, 11);
-                drawFont = new Font(FontName, 11);
                 RectangleF drawRect;
                 // Left-column labels and the right-aligned value boxes both start at this x, so
                 // every row shares the same left edge.
@@ -119,20 +116,20 @@ namespace poscashier
                 topHeight += (int)e.Graphics.MeasureString("收银员", drawFont).Height + 1;
 
                 // 交班方式
-                var ShiftTurnOverType = "当前账户交班";
+                var shiftTurnOverTypeName = "当前账户交班";
                 // Type 1 is store-wide handover. The same value also decides whether the staff
                 // section is printed further down; any other value prints as current-account
                 // handover.
                 if (model.ShiftTurnOverType == 1)
                 {
-                    ShiftTurnOverType = "当前门店统一交班";
+                    shiftTurnOverTypeName = "当前门店统一交班";
                 }
 
                 e.Graphics.DrawString("交班方式", drawFont, Brushes.Black, marginLeftResult, topHeight);
                 drawRect = new RectangleF(marginLeftResult, topHeight,
                        (pageWidth - 20), (int)e.Graphics.MeasureString("交班方式", drawFont).Height + 1);
 
-                e.Graphics.DrawString(ShiftTurnOverType, drawFont, Brushes.Black, drawRect, FarFormat);
+                e.Graphics.DrawString(shiftTurnOverTypeName, drawFont, Brushes.Black, drawRect, FarFormat);
                 topHeight += (int)e.Graphics.MeasureString("交班方式", drawFont).Height + 1;
 
 
@@ -469,8 +466,6 @@ namespace poscashier
                                 (pageWidth - 20),
                                 (int)e.Graphics.MeasureString("金额", drawFont).Height + 1);
 
-                            discountString = "￥0";
-                            // Only this assignment reaches the page.
                             discountString = "￥" + item.DiscountMoney.RemoveZero();
                             result = GetStringRows(e.Graphics, drawFont, discountString, (pageWidth - 10));
                             foreach (var text in result)
@@ -644,12 +639,12 @@ namespace poscashier
 
                     // This counts the account blocks that had data. If it stays 0, or the whole
                     // object is null, the placeholder table further down is printed instead.
-                    int recordIndex = 0;
+                    int accountTableCount = 0;
                     if (model.MemberTopUpAccountStatistics != null)
                     {
                         if (model.MemberTopUpAccountStatistics.MoneyStatistics != null && model.MemberTopUpAccountStatistics.MoneyStatistics.Any())
                         {
-                            recordIndex++;
+                            accountTableCount++;
                             e.Graphics.DrawString("余额账户", drawFont, Brushes.Black, marginLeftResult, topHeight);
                             topHeight += (int)e.Graphics.MeasureString("余额账户", drawFont).Height + 1;
 
@@ -716,7 +711,7 @@ namespace poscashier
 
                         if (model.MemberTopUpAccountStatistics.PetrolMoneyStatistics != null && model.MemberTopUpAccountStatistics.PetrolMoneyStatistics.Any())
                         {
-                            recordIndex++;
+                            accountTableCount++;
 
                             e.Graphics.DrawString("汽油账户", drawFont, Brushes.Black, marginLeftResult, topHeight);
                             topHeight += (int)e.Graphics.MeasureString("汽油账户", drawFont).Height + 1;
@@ -782,7 +777,7 @@ namespace poscashier
 
                         if (model.MemberTopUpAccountStatistics.DieselOilMoneyStatistics != null && model.MemberTopUpAccountStatistics.DieselOilMoneyStatistics.Any())
                         {
-                            recordIndex++;
+                            accountTableCount++;
                             e.Graphics.DrawString("柴油账户", drawFont, Brushes.Black, marginLeftResult, topHeight);
                             topHeight += (int)e.Graphics.MeasureString("柴油账户", drawFont).Height + 1;
 
@@ -847,7 +842,7 @@ namespace poscashier
 
                         if (model.MemberTopUpAccountStatistics.NaturalGasMoneyStatistics != null && model.MemberTopUpAccountStatistics.NaturalGasMoneyStatistics.Any())
                         {
-                            recordIndex++;
+                            accountTableCount++;
                             e.Graphics.DrawString("天然气账户", drawFont, Brushes.Black, marginLeftResult, topHeight);
                             topHeight += (int)e.Graphics.MeasureString("天然气账户", drawFont).Height + 1;
 
@@ -912,7 +907,7 @@ namespace poscashier
 
                         if (model.MemberTopUpAccountStatistics.TopUpStatistics != null && model.MemberTopUpAccountStatistics.TopUpStatistics.Any())
                         {
-                            recordIndex++;
+                            accountTableCount++;
                             e.Graphics.DrawString("汇总数据", drawFont, Brushes.Black, marginLeftResult, topHeight);
                             topHeight += (int)e.Graphics.MeasureString("汇总数据", drawFont).Height + 1;
 
@@ -978,7 +973,7 @@ namespace poscashier
 
                     // This covers both a null top-up object and one where every list was null or
                     // empty.
-                    if (model.MemberTopUpAccountStatistics == null || recordIndex == 0)
+                    if (model.MemberTopUpAccountStatistics == null || accountTableCount == 0)
                     {
                         e.Graphics.DrawString("支付方式", drawFont, Brushes.Black, marginLeftResult, topHeight);
 
@@ -1915,7 +1910,7 @@ namespace poscashier
                             totalName = item.GoodsName + " : " + item.TotalNum;
                         }
                         var result = GetStringRows(e.Graphics, drawFont, totalName, (pageWidth - 10));
-                        string moneyanddPoint;
+                        string moneyAndPoint;
                         foreach (var text in result)
                         {
                             e.Graphics.DrawString(text, drawFont, Brushes.Black, MsgCenter(e, marginLeft, topHeight, pageWidth, drawFont, text), NearFormat);
@@ -1945,23 +1940,23 @@ namespace poscashier
                         // prints "￥money". If only points are above 0, it prints "points积分". If
                         // neither is, it prints "0积分". These values are not passed through
                         // RemoveZero, so they print in their type's default number format.
-                        moneyanddPoint ="0积分";
+                        moneyAndPoint ="0积分";
                         if (item.TotalMoney > 0 && item.TotalPoint >0)
                         {
-                            moneyanddPoint = "￥" + item.TotalMoney + "+" + item.TotalPoint + "积分";
+                            moneyAndPoint = "￥" + item.TotalMoney + "+" + item.TotalPoint + "积分";
                         }
                         else
                         {
                             if (item.TotalMoney > 0)
                             {
-                                moneyanddPoint ="￥"+item.TotalMoney;
+                                moneyAndPoint ="￥"+item.TotalMoney;
                             }
                             if (item.TotalPoint > 0)
                             {
-                                moneyanddPoint = item.TotalPoint + "积分";
+                                moneyAndPoint = item.TotalPoint + "积分";
                             }
                         }
-                        result = GetStringRows(e.Graphics, drawFont, moneyanddPoint, (pageWidth - 10));
+                        result = GetStringRows(e.Graphics, drawFont, moneyAndPoint, (pageWidth - 10));
                         foreach (var text in result)
                         {
                             e.Graphics.DrawString(text,
@@ -2513,12 +2508,11 @@ namespace poscashier
                 // The remark section is skipped when the remark is null or empty.
                 if (!string.IsNullOrEmpty(model.Remark))
                 {
-                    var remarkContent = model.Remark;
                     //备注模块
                     CenterTitle.Alignment = StringAlignment.Near;
                     // The remark is prefixed with "备注:" and wrapped to the centred column width,
                     // one drawn line per wrapped row.
-                    var result = GetStringRows(e.Graphics, drawFont, "备注:" + remarkContent, (pageWidth - 10));
+                    var result = GetStringRows(e.Graphics, drawFont, "备注:" + model.Remark, (pageWidth - 10));
                     foreach (var text in result)
                     {
                         e.Graphics.DrawString(text, drawFont, Brushes.Black, MsgCenter(e, marginLeft, topHeight, pageWidth, drawFont, text), CenterTitle);

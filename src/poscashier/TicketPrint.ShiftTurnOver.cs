@@ -41,13 +41,13 @@ namespace poscashier
             Thread.Sleep(100);
             // The till's own printers are used only when neither ticket printer 1 nor ticket
             // printer 2 is enabled.
-            bool IsDriveOrCloudForPrinter1 = true;
+            bool useTillPrinters = true;
             #region 小票机1
             if (Setting.IsOpenOnePrint == 1)
             {
                 // Enabling ticket printer 1 turns off the till printers, even if "6" is missing
                 // from its function list and it prints nothing here.
-                IsDriveOrCloudForPrinter1 = false;
+                useTillPrinters = false;
                 bool isHaveTransferOrder = true;
                 string[] oneFuncList = Setting.OneFunc.Split(',');
                 // Function code "6" in the comma-separated list must be present for this printer
@@ -119,10 +119,10 @@ namespace poscashier
             {
                 // Enabling ticket printer 2 also turns off the till printers, whether or not it
                 // prints the handover receipt.
-                IsDriveOrCloudForPrinter1 = false;
+                useTillPrinters = false;
                 bool isHaveTransferOrder = true;
-                string[] oneFuncList = Setting.TwoFunc.Split(',');
-                if (!oneFuncList.Any(x => x == "6"))
+                string[] twoFuncList = Setting.TwoFunc.Split(',');
+                if (!twoFuncList.Any(x => x == "6"))
                 {
                     isHaveTransferOrder = false;
                 }
@@ -182,7 +182,7 @@ namespace poscashier
             #region 收银机的打印机
             // Each check below returns from the method, so when any check fails the second till
             // printer is skipped as well.
-            if (IsDriveOrCloudForPrinter1)
+            if (useTillPrinters)
             {  //请先设置默认打印机
                 if (string.IsNullOrEmpty(Setting.PrintName))
                 {
@@ -315,7 +315,7 @@ namespace poscashier
 
             // Each row's height is the measured text height truncated to an int plus 1. The cursor
             // moves down by that amount, and the row is 10 narrower than width.
-            drawRect = new RectangleF(left, height, width - 10, (float)((int)e.Graphics.MeasureString(string.Format("{0}:{1}", "订单总额", ticketMsg.order.TotalMoney), font).Height + 1));
+            drawRect = new RectangleF(left, height, width - 10, (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "订单总额", ticketMsg.order.TotalMoney), font).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "订单总额", ticketMsg.order.TotalMoney.RemoveZero()), font, Brushes.Black, drawRect, sf);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "订单总额", ticketMsg.order.TotalMoney), font).Height + 1;
 
@@ -326,31 +326,31 @@ namespace poscashier
             //计算优惠
             if (discount > 0)
             {
-                drawRect = new RectangleF(left, height, width - 10, (float)((int)e.Graphics.MeasureString(string.Format("{0}:{1}", "折扣优惠", discount.ToString("f2")), font).Height + 1));
+                drawRect = new RectangleF(left, height, width - 10, (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "折扣优惠", discount.ToString("f2")), font).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "折扣优惠", discount.RemoveZero()), font, Brushes.Black, drawRect, sf);
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "折扣优惠", discount), font).Height + 1;
             }
             if (ticketMsg.order.SingleAmount > 0)
             {
-                drawRect = new RectangleF(left, height, width - 10, (float)((int)e.Graphics.MeasureString(string.Format("{0}:{1}", "整单优惠", ticketMsg.order.SingleAmount.ToString("f2")), font).Height + 1));
+                drawRect = new RectangleF(left, height, width - 10, (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "整单优惠", ticketMsg.order.SingleAmount.ToString("f2")), font).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "整单优惠", ticketMsg.order.SingleAmount.RemoveZero()), font, Brushes.Black, drawRect, sf);
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "整单优惠", ticketMsg.order.SingleAmount), font).Height + 1;
             }
             if (ticketMsg.order.ZeroAmount > 0)
             {
-                drawRect = new RectangleF(left, height, width - 10, (float)((int)e.Graphics.MeasureString(string.Format("{0}:{1}", "抹零优惠", ticketMsg.order.ZeroAmount.ToString("f2")), font).Height + 1));
+                drawRect = new RectangleF(left, height, width - 10, (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "抹零优惠", ticketMsg.order.ZeroAmount.ToString("f2")), font).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "抹零优惠", ticketMsg.order.ZeroAmount.RemoveZero()), font, Brushes.Black, drawRect, sf);
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "抹零优惠", ticketMsg.order.ZeroAmount.ToString("f2")), font).Height + 1;
             }
             if (ticketMsg.order.ActivityAmount > 0)
             {
-                drawRect = new RectangleF(left, height, width - 10, (float)((int)e.Graphics.MeasureString(string.Format("{0}:{1}", "活动优惠", ticketMsg.order.ActivityAmount.ToString("f2")), font).Height + 1));
+                drawRect = new RectangleF(left, height, width - 10, (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "活动优惠", ticketMsg.order.ActivityAmount.ToString("f2")), font).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "活动优惠", ticketMsg.order.ActivityAmount.RemoveZero()), font, Brushes.Black, drawRect, sf);
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "活动优惠", ticketMsg.order.ActivityAmount.ToString("f2")), font).Height + 1;
             }
             if (ticketMsg.order.CouponAmount > 0)
             {
-                drawRect = new RectangleF(left, height, width - 10, (float)((int)e.Graphics.MeasureString(string.Format("{0}:{1}", "优惠券优惠", ticketMsg.order.CouponAmount.ToString("f2")), font).Height + 1));
+                drawRect = new RectangleF(left, height, width - 10, (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "优惠券优惠", ticketMsg.order.CouponAmount.ToString("f2")), font).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "优惠券优惠", ticketMsg.order.CouponAmount.RemoveZero()), font, Brushes.Black, drawRect, sf);
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "优惠券优惠", ticketMsg.order.CouponAmount.ToString("f2")), font).Height + 1;
             }
@@ -359,7 +359,7 @@ namespace poscashier
             // gives 85. The result can be negative, and it is printed as it is.
             var truePay = ticketMsg.order.DiscountMoney - ticketMsg.order.ActivityAmount - ticketMsg.order.CouponAmount - ticketMsg.order.SingleAmount - ticketMsg.order.ZeroAmount;
 
-            drawRect = new RectangleF(left, height, width - 10, (float)((int)e.Graphics.MeasureString(string.Format("{0}:{1}", "实付金额", truePay.ToString("f2")), font).Height + 1));
+            drawRect = new RectangleF(left, height, width - 10, (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "实付金额", truePay.ToString("f2")), font).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "实付金额", truePay.RemoveZero()), font, Brushes.Black, drawRect, sf);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "实付金额", truePay.ToString("f2")), font).Height + 1;
             // Returns the new vertical position so the caller can go on drawing below these rows.
@@ -421,7 +421,7 @@ namespace poscashier
             // including, the character being checked.
             int cut = 0;  //截取的起始位置
             int position = 0;  //截取长度
-            const string STATEMENT = "\r\n";
+            const string LINE_BREAK = "\r\n";
             int length = text.Length;
             List<string> rows = new List<string>();
             for (int i = 0; i < length; i++)
@@ -435,7 +435,7 @@ namespace poscashier
                 }
                 else
                 {
-                    if (position + 1 < text.Length && text.Substring(position, 2) == STATEMENT)  //换行情况
+                    if (position + 1 < text.Length && text.Substring(position, 2) == LINE_BREAK)  //换行情况
                     {
                         rows.Add(text.Substring(cut, position - cut));
                         // Skips past the marker so it is not printed: the loop's own i++ then
@@ -460,7 +460,7 @@ namespace poscashier
         {
             // The height is the measured text height plus 1, the same row rule used in
             // GetConsumeDrawInfo.
-            return new RectangleF(left, height, width - 10, (float)((int)e.Graphics.MeasureString(msg, font).Height + 1));
+            return new RectangleF(left, height, width - 10, (int)e.Graphics.MeasureString(msg, font).Height + 1);
         }
 
         /// <summary>
@@ -479,8 +479,8 @@ namespace poscashier
                     // Hours are not capped at 24, so 90000000 ms gives "25:0:0".
                     int hour = (int)(result / 3600000);
                     int minute = (int)((result - hour * 3600000) / 60000);
-                    int sencond = (int)((result - hour * 3600000 - minute * 60000) / 1000);
-                    string time = $"{hour}:{minute}:{sencond}";
+                    int second = (int)((result - hour * 3600000 - minute * 60000) / 1000);
+                    string time = $"{hour}:{minute}:{second}";
                     return time;
                 }
                 else

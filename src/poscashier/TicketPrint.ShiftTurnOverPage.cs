@@ -31,44 +31,42 @@ namespace poscashier
             // pushes it down, so the order of the blocks is the printed order.
             int height = 10;
             int pageWidth = GetPageWidth();
-            StringFormat stringCenterFormat = new StringFormat();
-            stringCenterFormat.Alignment = StringAlignment.Center;
+            StringFormat stringFormat = new StringFormat();
+            stringFormat.Alignment = StringAlignment.Center;
 
             Font strFont = new Font(FontName, 11);
-            strFont = new Font(FontName, 11);
             // Each row's rectangle height comes from the measured text height, truncated, plus 1.
             // For example, a measured 17.6 becomes 17 + 1 = 18. The cursor then advances by the
             // same amount, so rows never overlap.
             RectangleF drawRectF = new RectangleF(left, height, pageWidth - 10, (int)e.Graphics.MeasureString(shiftTurnover.ShopName, strFont).Height + 1);
             // The shop name and operator lines use Center alignment. The format object is reused,
             // and it is switched to Near after these two rows.
-            e.Graphics.DrawString(shiftTurnover.ShopName, strFont, Brushes.Black, drawRectF, stringCenterFormat);
+            e.Graphics.DrawString(shiftTurnover.ShopName, strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(shiftTurnover.ShopName, strFont).Height + 1;
 
             drawRectF = new RectangleF(left, height, pageWidth - 10,
                  (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "操作员", shiftTurnover.MasterName), strFont).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "操作员", shiftTurnover.MasterName),
-                strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "操作员", shiftTurnover.MasterName), strFont).Height + 1;
 
-            // From here on, every row uses the smaller 9-point font, and the rows are left-aligned
-            // despite the variable's name.
+            // From here on, every row uses the smaller 9-point font, and the rows are left-aligned.
             strFont = new Font(FontName, 9);
-            stringCenterFormat.Alignment = StringAlignment.Near;
+            stringFormat.Alignment = StringAlignment.Near;
 
             // StatisticalTime and TurnOverTime are stored as numbers and turned into a date string
             // through their ToString form.
             drawRectF = new RectangleF(left, height, pageWidth - 10,
                 (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "开始时间", StringExtension.NumberToDate(shiftTurnover.StatisticalTime.ToString())), strFont).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "开始时间", StringExtension.NumberToDate(shiftTurnover.StatisticalTime.ToString())),
-                strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "开始时间", StringExtension.NumberToDate(shiftTurnover.StatisticalTime.ToString())), strFont).Height + 1;
 
 
             drawRectF = new RectangleF(left, height, pageWidth - 10,
                 (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "结束时间", StringExtension.NumberToDate(shiftTurnover.TurnOverTime.ToString())), strFont).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "结束时间", StringExtension.NumberToDate(shiftTurnover.TurnOverTime.ToString())),
-                strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "结束时间", StringExtension.NumberToDate(shiftTurnover.TurnOverTime.ToString())), strFont).Height + 1;
 
             Pen p = new Pen(Brushes.Black);
@@ -77,7 +75,7 @@ namespace poscashier
             height = DrawSplitLine(e, left, height, pageWidth, p);
             drawRectF = new RectangleF(left, height, pageWidth - 10, (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "新增会员", shiftTurnover.OpenCardNum), strFont).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "新增会员", shiftTurnover.OpenCardNum),
-                strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "新增会员", shiftTurnover.OpenCardNum), strFont).Height + 1;
 
 
@@ -85,7 +83,7 @@ namespace poscashier
                 (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "售卡工本费",
                 shiftTurnover.SaleCardAmount), strFont).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "售卡工本费", shiftTurnover.SaleCardAmount),
-                strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "售卡工本费", shiftTurnover.SaleCardAmount), strFont).Height + 1;
 
             // Detail lists are optional. A null list draws no rows but keeps the total line that
@@ -97,7 +95,7 @@ namespace poscashier
                     drawRectF = new RectangleF(left, height, pageWidth - 10,
                         (int)e.Graphics.MeasureString(string.Format("{0}:{1}", item.name, item.amount), strFont).Height + 1);
                     e.Graphics.DrawString(string.Format("{0}:{1}", item.name, item.amount),
-                        strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                        strFont, Brushes.Black, drawRectF, stringFormat);
                     height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", item.name, item.amount), strFont).Height + 1;
                 }
             }
@@ -105,7 +103,7 @@ namespace poscashier
             drawRectF = new RectangleF(left, height, pageWidth - 10,
                 (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "延期金额", shiftTurnover.MemberDelayTotalAmount), strFont).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "延期金额", shiftTurnover.MemberDelayTotalAmount),
-                strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "延期金额", shiftTurnover.MemberDelayTotalAmount), strFont).Height + 1;
 
             if (shiftTurnover.MemberDelayDetail != null)
@@ -115,7 +113,7 @@ namespace poscashier
                     drawRectF = new RectangleF(left, height, pageWidth - 10,
                         (int)e.Graphics.MeasureString(string.Format("{0}:{1}", item.name, item.amount), strFont).Height + 1);
                     e.Graphics.DrawString(string.Format("{0}:{1}", item.name, item.amount),
-                        strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                        strFont, Brushes.Black, drawRectF, stringFormat);
                     height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", item.name, item.amount), strFont).Height + 1;
                 }
             }
@@ -126,7 +124,7 @@ namespace poscashier
                 shiftTurnover.TopUpTotalAmount), strFont).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "充值总额",
                 shiftTurnover.TopUpTotalAmount),
-                strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "充值总额",
               shiftTurnover.TopUpTotalAmount), strFont).Height + 1;
 
@@ -135,7 +133,7 @@ namespace poscashier
                 shiftTurnover.TopUpGiveAmount), strFont).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "赠送金额",
                 shiftTurnover.TopUpGiveAmount),
-                strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "赠送金额",
               shiftTurnover.TopUpGiveAmount), strFont).Height + 1;
 
@@ -146,7 +144,7 @@ namespace poscashier
                     drawRectF = new RectangleF(left, height, pageWidth - 10,
                         (int)e.Graphics.MeasureString(string.Format("{0}:{1}", item.name, item.amount), strFont).Height + 1);
                     e.Graphics.DrawString(string.Format("{0}:{1}", item.name, item.amount),
-                        strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                        strFont, Brushes.Black, drawRectF, stringFormat);
                     height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", item.name, item.amount), strFont).Height + 1;
                 }
             }
@@ -155,7 +153,7 @@ namespace poscashier
                 (int)e.Graphics.MeasureString(string.Format("{0}:{1}",
                 "余额提现", shiftTurnover.WithdrawalCashTotalAmount), strFont).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "余额提现", shiftTurnover.WithdrawalCashTotalAmount),
-                strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}",
                 "余额提现", shiftTurnover.WithdrawalCashTotalAmount), strFont).Height + 1;
 
@@ -164,7 +162,7 @@ namespace poscashier
                 (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "充次总额",
                 shiftTurnover.RechargeCountTotalAmount), strFont).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "充次总额", shiftTurnover.RechargeCountTotalAmount),
-                strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "充次总额", shiftTurnover.RechargeCountTotalAmount), strFont).Height + 1;
 
             if (shiftTurnover.RechargeCountDetail != null)
@@ -174,7 +172,7 @@ namespace poscashier
                     drawRectF = new RectangleF(left, height, pageWidth - 10,
                         (int)e.Graphics.MeasureString(string.Format("{0}:{1}", item.name, item.amount), strFont).Height + 1);
                     e.Graphics.DrawString(string.Format("{0}:{1}", item.name, item.amount),
-                        strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                        strFont, Brushes.Black, drawRectF, stringFormat);
                     height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", item.name, item.amount), strFont).Height + 1;
                 }
             }
@@ -186,26 +184,26 @@ namespace poscashier
                 drawRectF = new RectangleF(left, height, pageWidth - 10,
                     (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "折扣优惠", shiftTurnover.RechargeCountPreferentialDetail.DiscountAmount), strFont).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "折扣优惠", shiftTurnover.RechargeCountPreferentialDetail.DiscountAmount),
-                    strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                    strFont, Brushes.Black, drawRectF, stringFormat);
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "折扣优惠", shiftTurnover.RechargeCountPreferentialDetail.DiscountAmount), strFont).Height + 1;
 
 
                 drawRectF = new RectangleF(left, height, pageWidth - 10,
                     (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "整单优惠", shiftTurnover.RechargeCountPreferentialDetail.SingleAmount), strFont).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "整单优惠", shiftTurnover.RechargeCountPreferentialDetail.SingleAmount),
-                    strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                    strFont, Brushes.Black, drawRectF, stringFormat);
 
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "整单优惠", shiftTurnover.RechargeCountPreferentialDetail.SingleAmount), strFont).Height + 1; drawRectF = new RectangleF(left, height, pageWidth - 10,
                      (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "抹零金额", shiftTurnover.RechargeCountPreferentialDetail.ZeroAmount), strFont).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "抹零金额", shiftTurnover.RechargeCountPreferentialDetail.ZeroAmount),
-                    strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                    strFont, Brushes.Black, drawRectF, stringFormat);
 
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "抹零金额", shiftTurnover.RechargeCountPreferentialDetail.ZeroAmount), strFont).Height + 1;
 
                 drawRectF = new RectangleF(left, height, pageWidth - 10,
                     (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "优惠券优惠", shiftTurnover.RechargeCountPreferentialDetail.CouponAmount), strFont).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "优惠券优惠", shiftTurnover.RechargeCountPreferentialDetail.CouponAmount),
-                    strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                    strFont, Brushes.Black, drawRectF, stringFormat);
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "优惠券优惠", shiftTurnover.RechargeCountPreferentialDetail.CouponAmount), strFont).Height + 1;
             }
 
@@ -214,7 +212,7 @@ namespace poscashier
                 (int)e.Graphics.MeasureString(string.Format("{0}:{1}",
                 "消费总额", shiftTurnover.ConsumeTotalAmount), strFont).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "消费总额", shiftTurnover.ConsumeTotalAmount),
-                strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}",
                 "消费总额", shiftTurnover.ConsumeTotalAmount), strFont).Height + 1;
 
@@ -225,7 +223,7 @@ namespace poscashier
                     drawRectF = new RectangleF(left, height, pageWidth - 10,
                         (int)e.Graphics.MeasureString(string.Format("{0}:{1}", item.name, item.amount), strFont).Height + 1);
                     e.Graphics.DrawString(string.Format("{0}:{1}", item.name, item.amount),
-                        strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                        strFont, Brushes.Black, drawRectF, stringFormat);
                     height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", item.name, item.amount), strFont).Height + 1;
                 }
             }
@@ -234,31 +232,31 @@ namespace poscashier
                 drawRectF = new RectangleF(left, height, pageWidth - 10,
                     (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "折扣优惠", shiftTurnover.PreferentialDetail.DiscountAmount), strFont).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "折扣优惠", shiftTurnover.PreferentialDetail.DiscountAmount),
-                    strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                    strFont, Brushes.Black, drawRectF, stringFormat);
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "折扣优惠", shiftTurnover.PreferentialDetail.DiscountAmount), strFont).Height + 1;
 
                 drawRectF = new RectangleF(left, height, pageWidth - 10,
                      (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "整单优惠", shiftTurnover.PreferentialDetail.SingleAmount), strFont).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "整单优惠", shiftTurnover.PreferentialDetail.SingleAmount),
-                    strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                    strFont, Brushes.Black, drawRectF, stringFormat);
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "整单优惠", shiftTurnover.PreferentialDetail.SingleAmount), strFont).Height + 1;
 
                 drawRectF = new RectangleF(left, height, pageWidth - 10,
                     (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "抹零总额", shiftTurnover.PreferentialDetail.ZeroAmount), strFont).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "抹零总额", shiftTurnover.PreferentialDetail.ZeroAmount),
-                    strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                    strFont, Brushes.Black, drawRectF, stringFormat);
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "抹零总额", shiftTurnover.PreferentialDetail.ZeroAmount), strFont).Height + 1;
 
                 drawRectF = new RectangleF(left, height, pageWidth - 10,
                     (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "优惠活动", shiftTurnover.PreferentialDetail.ActivityAmount), strFont).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "优惠活动", shiftTurnover.PreferentialDetail.ActivityAmount),
-                    strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                    strFont, Brushes.Black, drawRectF, stringFormat);
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "优惠总额", shiftTurnover.PreferentialDetail.ActivityAmount), strFont).Height + 1;
 
                 drawRectF = new RectangleF(left, height, pageWidth - 10,
                     (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "优惠券优惠", shiftTurnover.PreferentialDetail.CouponAmount), strFont).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "优惠券优惠", shiftTurnover.PreferentialDetail.CouponAmount),
-                    strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                    strFont, Brushes.Black, drawRectF, stringFormat);
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "优惠券优惠", shiftTurnover.PreferentialDetail.CouponAmount), strFont).Height + 1;
             }
 
@@ -268,21 +266,21 @@ namespace poscashier
                 drawRectF = new RectangleF(left, height, pageWidth - 10,
                     (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "运费总额", shiftTurnover.PostageTotalAmount), strFont).Height + 1);
                 e.Graphics.DrawString(string.Format("{0}:{1}", "运费总额", shiftTurnover.PostageTotalAmount),
-                    strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                    strFont, Brushes.Black, drawRectF, stringFormat);
                 height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "运费总额", shiftTurnover.PostageTotalAmount), strFont).Height + 1;
             }
 
             drawRectF = new RectangleF(left, height, pageWidth - 10,
                 (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "积分兑换总额", shiftTurnover.RedeemTotalPoint), strFont).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "积分兑换总额", shiftTurnover.RedeemTotalPoint),
-                strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "积分兑换总额", shiftTurnover.RedeemTotalPoint), strFont).Height + 1;
 
             height = DrawSplitLine(e, left, height, pageWidth, p);
             drawRectF = new RectangleF(left, height, pageWidth - 10,
                 (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "退款总额", shiftTurnover.ReturnGoodsTotalAmount), strFont).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "退款总额", shiftTurnover.ReturnGoodsTotalAmount),
-                strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "退款总额", shiftTurnover.ReturnGoodsTotalAmount), strFont).Height + 1;
 
             if (shiftTurnover.ReturnGoodsDetail != null)
@@ -292,7 +290,7 @@ namespace poscashier
                     drawRectF = new RectangleF(left, height, pageWidth - 10,
                         (int)e.Graphics.MeasureString(string.Format("{0}:{1}", item.name, item.amount), strFont).Height + 1);
                     e.Graphics.DrawString(string.Format("{0}:{1}", item.name, item.amount),
-                        strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                        strFont, Brushes.Black, drawRectF, stringFormat);
                     height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", item.name, item.amount), strFont).Height + 1;
                 }
             }
@@ -301,7 +299,7 @@ namespace poscashier
             drawRectF = new RectangleF(left, height, pageWidth - 10,
                 (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "综合总收入", shiftTurnover.TotalInCome), strFont).Height + 1);
             e.Graphics.DrawString(string.Format("{0}:{1}", "综合总收入", shiftTurnover.TotalInCome),
-                strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                strFont, Brushes.Black, drawRectF, stringFormat);
             height += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "综合总收入", shiftTurnover.TotalInCome), strFont).Height + 1;
 
             if (shiftTurnover.TotalInComeDetail != null)
@@ -313,7 +311,7 @@ namespace poscashier
                     drawRectF = new RectangleF(left, height, pageWidth - 10,
                         (int)e.Graphics.MeasureString(string.Format("{0}总收入:{1}", item.name, item.amount), strFont).Height + 1);
                     e.Graphics.DrawString(string.Format("{0}总收入:{1}", item.name, item.amount),
-                        strFont, Brushes.Black, drawRectF, stringCenterFormat);
+                        strFont, Brushes.Black, drawRectF, stringFormat);
                     height += (int)e.Graphics.MeasureString(string.Format("{0}总收入:{1}", item.name, item.amount), strFont).Height + 1;
                 }
             }
@@ -321,17 +319,16 @@ namespace poscashier
             // Only a non-empty remark is printed. It is prefixed with "备注:" before being split.
             if (!string.IsNullOrEmpty(shiftTurnover.Remark))
             {
-                string strPrint = shiftTurnover.Remark;
-                stringCenterFormat.Alignment = StringAlignment.Near;
+                stringFormat.Alignment = StringAlignment.Near;
 
                 // GetStringRows splits the remark so that each row fits within pageWidth - 10,
                 // letting a long remark wrap across rows instead of being clipped.
-                List<string> strs = GetStringRows(e.Graphics, strFont, "备注:" + strPrint, pageWidth - 10);
+                List<string> strs = GetStringRows(e.Graphics, strFont, "备注:" + shiftTurnover.Remark, pageWidth - 10);
                 foreach (string s in strs)
                 {
                     // MsgCenter supplies the rectangle for each wrapped row at the current cursor
                     // position. The cursor then advances by each row's own measured height plus 1.
-                    e.Graphics.DrawString(s, strFont, Brushes.Black, MsgCenter(e, left, height, pageWidth, strFont, s), stringCenterFormat);
+                    e.Graphics.DrawString(s, strFont, Brushes.Black, MsgCenter(e, left, height, pageWidth, strFont, s), stringFormat);
                     height += (int)e.Graphics.MeasureString(s, strFont).Height + 1;
                 }
             }
@@ -348,19 +345,19 @@ namespace poscashier
         private void NetworkPrintShiftTurnOver(string ipPort, int pageWidth, int cut, int feed)
         {
             int port = 9100;
-            var temp = ipPort.Split(',');
+            var parts = ipPort.Split(',');
             //端口信息
-            if (temp.Length == 2)
+            if (parts.Length == 2)
             {
                 // This conversion runs before the try block. A non-numeric port such as "x" throws
                 // out of this method instead of being absorbed by the catch below.
-                port = Convert.ToInt32(temp[1]);
+                port = Convert.ToInt32(parts[1]);
             }
 
-            var ip = temp[0];
+            var ip = parts[0];
             // The report is deserialized from TicketJson outside the try, so malformed JSON also
             // propagates to the caller rather than being swallowed.
-            UserShiftTurnoverStatisticsDto item = JsonConvert.DeserializeObject<UserShiftTurnoverStatisticsDto>(TicketJson);
+            UserShiftTurnoverStatisticsDto shiftTurnover = JsonConvert.DeserializeObject<UserShiftTurnoverStatisticsDto>(TicketJson);
             // The client is created before the try so the finally block can always close it,
             // including when Connect fails.
             TcpClient socket = new TcpClient();
@@ -377,54 +374,54 @@ namespace poscashier
                 SetCenterAlignText(ref NetStream);
                 // Only the newline goes through SubStringByByte, so the shop name itself is sent
                 // at full length and is never cut to pageWidth.
-                PrintText(item.ShopName + StringExtension.SubStringByByte("\n", pageWidth, "..."), ref NetStream);
+                PrintText(shiftTurnover.ShopName + StringExtension.SubStringByByte("\n", pageWidth, "..."), ref NetStream);
                 //操作员
-                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "操作员", item.MasterName), pageWidth, "..."), ref NetStream);
+                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "操作员", shiftTurnover.MasterName), pageWidth, "..."), ref NetStream);
                 SetLeftAlignText(ref NetStream);
                 //时间
-                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "开始时间", StringExtension.NumberToDate(item.StatisticalTime.ToString())), pageWidth, "..."), ref NetStream);
-                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "结束时间", StringExtension.NumberToDate(item.TurnOverTime.ToString())), pageWidth, "..."), ref NetStream);
+                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "开始时间", StringExtension.NumberToDate(shiftTurnover.StatisticalTime.ToString())), pageWidth, "..."), ref NetStream);
+                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "结束时间", StringExtension.NumberToDate(shiftTurnover.TurnOverTime.ToString())), pageWidth, "..."), ref NetStream);
 
                 PrintSplitLine(pageWidth, ref NetStream);
                 // OpenCardNum is printed as it is. The money amounts below go through RemoveZero
                 // first, unlike the page version, which prints the raw values.
-                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "新增会员", item.OpenCardNum), pageWidth, "..."), ref NetStream);
-                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "售卡工本费", StringExtension.RemoveZero(item.SaleCardAmount)), pageWidth, "..."), ref NetStream);
+                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "新增会员", shiftTurnover.OpenCardNum), pageWidth, "..."), ref NetStream);
+                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "售卡工本费", StringExtension.RemoveZero(shiftTurnover.SaleCardAmount)), pageWidth, "..."), ref NetStream);
                 // Each detail list is optional. A null list skips its rows but still prints the
                 // section total above it.
-                if (item.SaleCardDetail != null)
+                if (shiftTurnover.SaleCardDetail != null)
                 {
-                    foreach (var rsItem in item.SaleCardDetail)
+                    foreach (var rsItem in shiftTurnover.SaleCardDetail)
                     {
                         PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", rsItem.name, StringExtension.RemoveZero(rsItem.amount)), pageWidth, "..."), ref NetStream);
                     }
                 }
-                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "延期金额", StringExtension.RemoveZero(item.MemberDelayTotalAmount)), pageWidth, "..."), ref NetStream);
-                if (item.MemberDelayDetail != null)
+                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "延期金额", StringExtension.RemoveZero(shiftTurnover.MemberDelayTotalAmount)), pageWidth, "..."), ref NetStream);
+                if (shiftTurnover.MemberDelayDetail != null)
                 {
-                    foreach (var rsItem in item.MemberDelayDetail)
+                    foreach (var rsItem in shiftTurnover.MemberDelayDetail)
                     {
                         PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", rsItem.name, StringExtension.RemoveZero(rsItem.amount)), pageWidth, "..."), ref NetStream);
                     }
                 }
 
                 PrintSplitLine(pageWidth, ref NetStream);
-                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "充值总额", StringExtension.RemoveZero(item.TopUpTotalAmount)), pageWidth, "..."), ref NetStream);
-                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "赠送金额", StringExtension.RemoveZero(item.TopUpGiveAmount)), pageWidth, "..."), ref NetStream);
-                if (item.TopUpDetail != null)
+                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "充值总额", StringExtension.RemoveZero(shiftTurnover.TopUpTotalAmount)), pageWidth, "..."), ref NetStream);
+                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "赠送金额", StringExtension.RemoveZero(shiftTurnover.TopUpGiveAmount)), pageWidth, "..."), ref NetStream);
+                if (shiftTurnover.TopUpDetail != null)
                 {
-                    foreach (var rsItem in item.TopUpDetail)
+                    foreach (var rsItem in shiftTurnover.TopUpDetail)
                     {
                         PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", rsItem.name, StringExtension.RemoveZero(rsItem.amount)), pageWidth, "..."), ref NetStream);
                     }
                 }
-                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "余额提现", StringExtension.RemoveZero(item.WithdrawalCashTotalAmount)), pageWidth, "..."), ref NetStream);
+                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "余额提现", StringExtension.RemoveZero(shiftTurnover.WithdrawalCashTotalAmount)), pageWidth, "..."), ref NetStream);
 
                 PrintSplitLine(pageWidth, ref NetStream);
-                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "充次总额", StringExtension.RemoveZero(item.RechargeCountTotalAmount)), pageWidth, "..."), ref NetStream);
-                if (item.RechargeCountDetail != null)
+                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "充次总额", StringExtension.RemoveZero(shiftTurnover.RechargeCountTotalAmount)), pageWidth, "..."), ref NetStream);
+                if (shiftTurnover.RechargeCountDetail != null)
                 {
-                    foreach (var rsItem in item.RechargeCountDetail)
+                    foreach (var rsItem in shiftTurnover.RechargeCountDetail)
                     {
                         PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", rsItem.name, StringExtension.RemoveZero(rsItem.amount)), pageWidth, "..."), ref NetStream);
                     }
@@ -432,55 +429,55 @@ namespace poscashier
 
                 // The four discount rows appear only when the detail object is present. When it is
                 // absent, the rows are left out entirely rather than printed as zero.
-                if (item.RechargeCountPreferentialDetail != null)
+                if (shiftTurnover.RechargeCountPreferentialDetail != null)
                 {
-                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "折扣优惠", StringExtension.RemoveZero(item.RechargeCountPreferentialDetail.DiscountAmount)), pageWidth, "..."), ref NetStream);
-                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "整单优惠", StringExtension.RemoveZero(item.RechargeCountPreferentialDetail.SingleAmount)), pageWidth, "..."), ref NetStream);
-                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "抹零金额", StringExtension.RemoveZero(item.RechargeCountPreferentialDetail.ZeroAmount)), pageWidth, "..."), ref NetStream);
-                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "优惠券优惠", StringExtension.RemoveZero(item.RechargeCountPreferentialDetail.CouponAmount)), pageWidth, "..."), ref NetStream);
+                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "折扣优惠", StringExtension.RemoveZero(shiftTurnover.RechargeCountPreferentialDetail.DiscountAmount)), pageWidth, "..."), ref NetStream);
+                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "整单优惠", StringExtension.RemoveZero(shiftTurnover.RechargeCountPreferentialDetail.SingleAmount)), pageWidth, "..."), ref NetStream);
+                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "抹零金额", StringExtension.RemoveZero(shiftTurnover.RechargeCountPreferentialDetail.ZeroAmount)), pageWidth, "..."), ref NetStream);
+                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "优惠券优惠", StringExtension.RemoveZero(shiftTurnover.RechargeCountPreferentialDetail.CouponAmount)), pageWidth, "..."), ref NetStream);
 
                 }
 
                 PrintSplitLine(pageWidth, ref NetStream);
-                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "消费总额", StringExtension.RemoveZero(item.ConsumeTotalAmount)), pageWidth, "..."), ref NetStream);
-                if (item.ConsumeDetail != null)
+                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "消费总额", StringExtension.RemoveZero(shiftTurnover.ConsumeTotalAmount)), pageWidth, "..."), ref NetStream);
+                if (shiftTurnover.ConsumeDetail != null)
                 {
-                    foreach (var rsItem in item.ConsumeDetail)
+                    foreach (var rsItem in shiftTurnover.ConsumeDetail)
                     {
                         PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", rsItem.name, StringExtension.RemoveZero(rsItem.amount)), pageWidth, "..."), ref NetStream);
                     }
                 }
-                if (item.PreferentialDetail != null)
+                if (shiftTurnover.PreferentialDetail != null)
                 {
-                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "折扣优惠", StringExtension.RemoveZero(item.PreferentialDetail.DiscountAmount)), pageWidth, "..."), ref NetStream);
-                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "整单优惠", StringExtension.RemoveZero(item.PreferentialDetail.SingleAmount)), pageWidth, "..."), ref NetStream);
-                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "抹零金额", StringExtension.RemoveZero(item.PreferentialDetail.ZeroAmount)), pageWidth, "..."), ref NetStream);
-                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "优惠活动", StringExtension.RemoveZero(item.PreferentialDetail.ActivityAmount)), pageWidth, "..."), ref NetStream);
-                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "优惠券优惠", StringExtension.RemoveZero(item.PreferentialDetail.CouponAmount)), pageWidth, "..."), ref NetStream);
+                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "折扣优惠", StringExtension.RemoveZero(shiftTurnover.PreferentialDetail.DiscountAmount)), pageWidth, "..."), ref NetStream);
+                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "整单优惠", StringExtension.RemoveZero(shiftTurnover.PreferentialDetail.SingleAmount)), pageWidth, "..."), ref NetStream);
+                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "抹零金额", StringExtension.RemoveZero(shiftTurnover.PreferentialDetail.ZeroAmount)), pageWidth, "..."), ref NetStream);
+                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "优惠活动", StringExtension.RemoveZero(shiftTurnover.PreferentialDetail.ActivityAmount)), pageWidth, "..."), ref NetStream);
+                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "优惠券优惠", StringExtension.RemoveZero(shiftTurnover.PreferentialDetail.CouponAmount)), pageWidth, "..."), ref NetStream);
                 }
                 // Postage is printed only when it is strictly positive, so a zero or negative
                 // total produces no line at all. The page version applies the same rule.
-                if (item.PostageTotalAmount > 0)
+                if (shiftTurnover.PostageTotalAmount > 0)
                 {
-                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "运费总额", StringExtension.RemoveZero(item.PostageTotalAmount)), pageWidth, "..."), ref NetStream);
+                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "运费总额", StringExtension.RemoveZero(shiftTurnover.PostageTotalAmount)), pageWidth, "..."), ref NetStream);
                 }
-                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "积分兑换总额", StringExtension.RemoveZero(item.RedeemTotalPoint)), pageWidth, "..."), ref NetStream);
+                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "积分兑换总额", StringExtension.RemoveZero(shiftTurnover.RedeemTotalPoint)), pageWidth, "..."), ref NetStream);
 
                 PrintSplitLine(pageWidth, ref NetStream);
-                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "退款总额", StringExtension.RemoveZero(item.ReturnGoodsTotalAmount)), pageWidth, "..."), ref NetStream);
-                if (item.ReturnGoodsDetail != null)
+                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "退款总额", StringExtension.RemoveZero(shiftTurnover.ReturnGoodsTotalAmount)), pageWidth, "..."), ref NetStream);
+                if (shiftTurnover.ReturnGoodsDetail != null)
                 {
-                    foreach (var rsItem in item.ReturnGoodsDetail)
+                    foreach (var rsItem in shiftTurnover.ReturnGoodsDetail)
                     {
                         PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", rsItem.name, StringExtension.RemoveZero(rsItem.amount)), pageWidth, "..."), ref NetStream);
                     }
                 }
 
                 PrintSplitLine(pageWidth, ref NetStream);
-                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "综合总收入", StringExtension.RemoveZero(item.TotalInCome)), pageWidth, "..."), ref NetStream);
-                if (item.TotalInComeDetail != null)
+                PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "综合总收入", StringExtension.RemoveZero(shiftTurnover.TotalInCome)), pageWidth, "..."), ref NetStream);
+                if (shiftTurnover.TotalInComeDetail != null)
                 {
-                    foreach (var rsItem in item.TotalInComeDetail)
+                    foreach (var rsItem in shiftTurnover.TotalInComeDetail)
                     {
                         // The label is built as the detail name followed by "总收入", so each payment
                         // type reads as its own income line.
@@ -490,9 +487,9 @@ namespace poscashier
 
                 // A null or empty remark prints nothing. A remark that is too long is cut with
                 // "..." on a single line, whereas the page version wraps it.
-                if (!string.IsNullOrEmpty(item.Remark))
+                if (!string.IsNullOrEmpty(shiftTurnover.Remark))
                 {
-                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "备注", item.Remark), pageWidth, "..."), ref NetStream);
+                    PrintText(StringExtension.SubStringByByte(string.Format("{0}:{1}\n", "备注", shiftTurnover.Remark), pageWidth, "..."), ref NetStream);
                 }
 
                 // Four blank lines are always sent after the last row, before any extra feed is

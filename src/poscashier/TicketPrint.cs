@@ -29,10 +29,6 @@ namespace poscashier
                 // text printed always matches what was last assigned there.
                 TicketMsg ticketMsg = JsonConvert.DeserializeObject<TicketMsg>(TicketJson);//得到票据的内容
 
-                // dtNow is taken once per page event so every part of one ticket can share one
-                // operation time.
-                DateTime dtNow = DateTime.Now;//操作时间
-
                 // A null ticket or template ends the page quietly with nothing drawn; no exception
                 // is raised and nothing is logged.
                 if (ticketMsg == null)
@@ -111,7 +107,7 @@ namespace poscashier
 
                     // The logo is scaled to the page width while keeping its aspect ratio. For
                     // example, with a 280 px page and a 560×200 image, img_y = 280/560×200 = 100.
-                    int img_y = (int)(((float)int_PageWidth / (float)img.Width) * img.Height);
+                    int img_y = (int)(((float)int_PageWidth / img.Width) * img.Height);
 
                     // The image is drawn 15 px narrower and 15 px shorter than its scaled size,
                     // starting at x = -1. For the example above that is a 265×86 box, while int_Y
@@ -206,14 +202,13 @@ namespace poscashier
                 // to int_X before stepping across.
                 float double_X = int_X;
 
-                // isHdDiscountMoney is subtracted from the amount due on ConsumeResting tickets;
+                // hdDiscountMoney is subtracted from the amount due on ConsumeResting tickets;
                 // this method sets it to 0 and never changes it.
-                decimal isHdDiscountMoney = 0;//会员充值抵金额
-                decimal int_GoodsYouhui = 0;//活动优惠
-                // font1 is a left-aligned format used for item names. Unlike sfCenter, nothing
+                decimal hdDiscountMoney = 0;//会员充值抵金额
+                // sfNear is a left-aligned format used for item names. Unlike sfCenter, nothing
                 // below changes its alignment.
-                StringFormat font1 = new StringFormat();//
-                font1.Alignment = StringAlignment.Near;
+                StringFormat sfNear = new StringFormat();//
+                sfNear.Alignment = StringAlignment.Near;
 
                 RectangleF rect;
 
@@ -270,25 +265,25 @@ namespace poscashier
                                     List<string> liSteps = GetStringRows(e.Graphics,font,str1,int_PageWidth - 10);
                                     foreach (string steptext in liSteps)
                                     {
-                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), font1);
+                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), sfNear);
                                         int_Y += (int)e.Graphics.MeasureString(steptext, font).Height + 1;
                                     }
 
                                     double_X = int_X;
                                     e.Graphics.DrawString(item.DiscountPrice.RemoveZero(), font, Brushes.Black, double_X, int_Y);
                                     double_X += int_PageWidth * 0.3f;
-                                    string name = item.Number.RemoveZero();
+                                    string number = item.Number.RemoveZero();
                                     // For top-up goods the quantity column shows ChargingDuration
                                     // in place of the number, and no unit is added.
                                     if (item.GoodsType == (int)GoodsType.ChongZhiShangPin)
                                     {
-                                        name = item.ChargingDuration;
+                                        number = item.ChargingDuration;
                                     }
                                     else if (item.MeasureUnit != null)
                                     {
-                                        name += item.MeasureUnit.ToString();
+                                        number += item.MeasureUnit;
                                     }
-                                    e.Graphics.DrawString(name, font, Brushes.Black, double_X, int_Y);
+                                    e.Graphics.DrawString(number, font, Brushes.Black, double_X, int_Y);
                                     double_X += int_PageWidth * 0.4f;
                                     e.Graphics.DrawString(item.TotalMoney.RemoveZero(), font, Brushes.Black, double_X, int_Y);
 
@@ -331,7 +326,7 @@ namespace poscashier
 
                                     foreach (string steptext in liSteps)
                                     {
-                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), font1);
+                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), sfNear);
 
                                         int_Y += (int)e.Graphics.MeasureString(steptext, font).Height + 1;
                                     }
@@ -343,7 +338,7 @@ namespace poscashier
                                     string number = item.Number.RemoveZero();
                                     if (item.MeasureUnit != null)
                                     {
-                                        number += item.MeasureUnit.ToString();
+                                        number += item.MeasureUnit;
                                     }
                                     e.Graphics.DrawString(number, font, Brushes.Black, double_X, int_Y);
                                     double_X += int_PageWidth * 0.3f;
@@ -481,7 +476,7 @@ namespace poscashier
 
                                     foreach (string steptext in liSteps)
                                     {
-                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), font1);
+                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), sfNear);
 
                                         int_Y += (int)e.Graphics.MeasureString(steptext, font).Height + 1;
                                     }
@@ -489,16 +484,16 @@ namespace poscashier
                                     double_X = int_X;
                                     e.Graphics.DrawString(item.DiscountPrice.RemoveZero(), font, Brushes.Black, double_X, int_Y);
                                     double_X += int_PageWidth * 0.3f;
-                                    string name = item.Number.RemoveZero();
+                                    string number = item.Number.RemoveZero();
                                     if (item.GoodsType == (int)GoodsType.ChongZhiShangPin)
                                     {
-                                        name = item.ChargingDuration;
+                                        number = item.ChargingDuration;
                                     }
                                     else if (item.MeasureUnit != null)
                                     {
-                                        name += item.MeasureUnit.ToString();
+                                        number += item.MeasureUnit;
                                     }
-                                    e.Graphics.DrawString(name, font, Brushes.Black, double_X, int_Y);
+                                    e.Graphics.DrawString(number, font, Brushes.Black, double_X, int_Y);
                                     double_X += int_PageWidth * 0.4f;
                                     e.Graphics.DrawString(item.TotalMoney.RemoveZero(), font, Brushes.Black, double_X, int_Y);
 
@@ -535,7 +530,7 @@ namespace poscashier
 
                                     foreach (string steptext in liSteps)
                                     {
-                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), font1);
+                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), sfNear);
 
                                         int_Y += (int)e.Graphics.MeasureString(steptext, font).Height + 1;
                                     }
@@ -545,7 +540,7 @@ namespace poscashier
                                     string number = item.Number.RemoveZero();
                                     if (item.MeasureUnit != null)
                                     {
-                                        number += item.MeasureUnit.ToString();
+                                        number += item.MeasureUnit;
                                     }
                                     e.Graphics.DrawString(number, font, Brushes.Black, double_X, int_Y);
                                     double_X += int_PageWidth * 0.3f;
@@ -600,8 +595,8 @@ namespace poscashier
                     case TicketTypeEnum.Redemptionprint:
                         // Right alignment is used for the subtotal, which is drawn in a box 5 px
                         // narrower than the page.
-                        StringFormat _stringFormat_Point = new StringFormat();//设置字体向右对齐
-                        _stringFormat_Point.Alignment = StringAlignment.Far;
+                        StringFormat sfFar = new StringFormat();//设置字体向右对齐
+                        sfFar.Alignment = StringAlignment.Far;
                         if (ticketMsg.details != null && ticketMsg.details.Any())
                         {
                             // Redemption tables include coupon bundles (QuanBao) but not top-up
@@ -637,8 +632,7 @@ namespace poscashier
                                         str1 = string.Format("{0}({1})", item.GoodsName, "券包") + "（×" + item.Number.RemoveZero() + "）";
                                     }
 
-                                    string tatal = "0";
-                                    string discount = "0";
+                                    string total = "0";
                                     // ExchangeType chooses the currency of the subtotal: 0 is
                                     // points only, 1 is money only, 2 is points plus money. Any
                                     // other value leaves the subtotal as "0".
@@ -646,22 +640,19 @@ namespace poscashier
                                     {
                                         //兑换类型 0-积分，1-金额，2-积分+金额
                                         case 0:
-                                            tatal = item.TotalPoint.RemoveZero() + "积分";
-                                            discount = item.DiscountPoint.RemoveZero() + "积分";
+                                            total = item.TotalPoint.RemoveZero() + "积分";
                                             break;
                                         case 1:
-                                            tatal = item.TotalMoney.RemoveZero() + "元";
-                                            discount = item.DiscountPrice.RemoveZero() + "元";
+                                            total = item.TotalMoney.RemoveZero() + "元";
                                             break;
                                         case 2:
-                                            tatal = item.TotalPoint.RemoveZero() + "积分+" + item.TotalMoney.RemoveZero() + "元";
-                                            discount = item.DiscountPoint.RemoveZero() + "积分+" + item.DiscountPrice.RemoveZero() + "元";
+                                            total = item.TotalPoint.RemoveZero() + "积分+" + item.TotalMoney.RemoveZero() + "元";
                                             break;
                                     }
                                     List<string> liSteps = GetStringRows(e.Graphics, font, str1,int_PageWidth - 10);
                                     foreach (string steptext in liSteps)
                                     {
-                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), font1);
+                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), sfNear);
 
                                         int_Y += (int)e.Graphics.MeasureString(steptext, font).Height + 1;
                                     }
@@ -706,10 +697,10 @@ namespace poscashier
                                     // The subtotal is wrapped and each row is right-aligned. Each
                                     // row advances by the height of "小计", which is one line at
                                     // this font.
-                                    List<string> liSteps2 = GetStringRows(e.Graphics, font, tatal,int_PageWidth - 10);
+                                    List<string> liSteps2 = GetStringRows(e.Graphics, font, total,int_PageWidth - 10);
                                     foreach (string steptext in liSteps2)
                                     {
-                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth - 5, font, steptext), _stringFormat_Point);
+                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth - 5, font, steptext), sfFar);
                                         int_Y += (int)e.Graphics.MeasureString("小计", font).Height + 1;
                                     }
                                 }
@@ -763,7 +754,7 @@ namespace poscashier
                         List<string> liSteps1 = GetStringRows(e.Graphics, font, way,int_PageWidth - 10);
                         foreach (string steptext in liSteps1)
                         {
-                            e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), font1);
+                            e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), sfNear);
 
                             int_Y += (int)e.Graphics.MeasureString(steptext, font).Height + 1;
                         }
@@ -897,7 +888,7 @@ namespace poscashier
                                             List<string> liSteps = GetStringRows(e.Graphics, font, CommonHelper.GetGoodsName(item1),int_PageWidth - 10);
                                             foreach (string steptext1 in liSteps)
                                             {
-                                                e.Graphics.DrawString(steptext1, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext1), font1);
+                                                e.Graphics.DrawString(steptext1, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext1), sfNear);
                                                 int_Y += (int)e.Graphics.MeasureString(steptext1, font).Height + 1;
                                             }
 
@@ -907,12 +898,12 @@ namespace poscashier
                                             double_X += int_PageWidth * 0.1f;
                                             e.Graphics.DrawString(item1.DiscountPrice.RemoveZero(), font, Brushes.Black, double_X, int_Y);
                                             double_X += int_PageWidth * 0.3f;
-                                            string name = item1.Number.RemoveZero();
+                                            string number = item1.Number.RemoveZero();
                                             if (item1.MeasureUnit != null)
                                             {
-                                                name += item1.MeasureUnit.ToString();
+                                                number += item1.MeasureUnit;
                                             }
-                                            e.Graphics.DrawString(name, font, Brushes.Black, double_X, int_Y);
+                                            e.Graphics.DrawString(number, font, Brushes.Black, double_X, int_Y);
                                             double_X += int_PageWidth * 0.2f;
                                             e.Graphics.DrawString(item1.TotalMoney.RemoveZero(), font, Brushes.Black, double_X, int_Y);
 
@@ -1283,7 +1274,7 @@ namespace poscashier
 
                                 foreach (string steptext in liSteps)
                                 {
-                                    e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), font1);
+                                    e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), sfNear);
 
                                     int_Y += (int)e.Graphics.MeasureString(steptext, font).Height + 1;
                                 }
@@ -1416,7 +1407,7 @@ namespace poscashier
 
                                 foreach (string steptext in liSteps)
                                 {
-                                    e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), font1);
+                                    e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), sfNear);
 
                                     int_Y += (int)e.Graphics.MeasureString(steptext, font).Height + 1;
                                 }
@@ -1432,7 +1423,7 @@ namespace poscashier
                                     msg = item.Number.RemoveZero();
                                     if (item.MeasureUnit != null)
                                     {
-                                        msg += item.MeasureUnit.ToString();
+                                        msg += item.MeasureUnit;
                                     }
                                 }
                                 else
@@ -1543,7 +1534,7 @@ namespace poscashier
 
                                     foreach (string steptext in liSteps)
                                     {
-                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), font1);
+                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), sfNear);
 
                                         int_Y += (int)e.Graphics.MeasureString(steptext, font).Height + 1;
                                     }
@@ -1551,16 +1542,16 @@ namespace poscashier
                                     double_X = int_X;
                                     e.Graphics.DrawString(item.DiscountPrice.RemoveZero(), font, Brushes.Black, double_X, int_Y);
                                     double_X += int_PageWidth * 0.3f;
-                                    string name = item.Number.RemoveZero();
+                                    string number = item.Number.RemoveZero();
                                     if (item.GoodsType == (int)GoodsType.ChongZhiShangPin)
                                     {
-                                        name = item.ChargingDuration;
+                                        number = item.ChargingDuration;
                                     }
                                     else if (item.MeasureUnit != null)
                                     {
-                                        name += item.MeasureUnit.ToString();
+                                        number += item.MeasureUnit;
                                     }
-                                    e.Graphics.DrawString(name, font, Brushes.Black, double_X, int_Y);
+                                    e.Graphics.DrawString(number, font, Brushes.Black, double_X, int_Y);
                                     double_X += int_PageWidth * 0.4f;
                                     e.Graphics.DrawString(item.TotalMoney.RemoveZero(), font, Brushes.Black, double_X, int_Y);
 
@@ -1594,7 +1585,7 @@ namespace poscashier
 
                                     foreach (string steptext in liSteps)
                                     {
-                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), font1);
+                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), sfNear);
 
                                         int_Y += (int)e.Graphics.MeasureString(steptext, font).Height + 1;
                                     }
@@ -1604,7 +1595,7 @@ namespace poscashier
                                     string number = item.Number.RemoveZero();
                                     if (item.MeasureUnit != null)
                                     {
-                                        number += item.MeasureUnit.ToString();
+                                        number += item.MeasureUnit;
                                     }
                                     e.Graphics.DrawString(number, font, Brushes.Black, double_X, int_Y);
                                     double_X += int_PageWidth * 0.3f;
@@ -1631,9 +1622,9 @@ namespace poscashier
                             new RectangleF(int_X, int_Y, int_PageWidth - 10, (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "商品总数", ticketMsg.order.TotalNum), font).Height + 1),
                             sfCenter);
                         int_Y += (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "商品总数", ticketMsg.order.TotalNum), font).Height + 1;
-                        // The amount due here is DiscountMoney minus isHdDiscountMoney, which this
+                        // The amount due here is DiscountMoney minus hdDiscountMoney, which this
                         // method always leaves at 0.
-                        decimal hdPayD = ticketMsg.order.DiscountMoney - isHdDiscountMoney;
+                        decimal hdPayD = ticketMsg.order.DiscountMoney - hdDiscountMoney;
                         e.Graphics.DrawString(string.Format("{0}:{1}", "应付金额", hdPayD.RemoveZero()), font, Brushes.Black,
                             new RectangleF(int_X, int_Y, int_PageWidth - 10, (int)e.Graphics.MeasureString(string.Format("{0}:{1}", "应付金额", hdPayD.ToString("f2")), font).Height + 1),
                             sfCenter);
@@ -1793,7 +1784,7 @@ namespace poscashier
 
                                     foreach (string steptext in liSteps)
                                     {
-                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), font1);
+                                        e.Graphics.DrawString(steptext, font, Brushes.Black, MsgCenter(e, int_X, int_Y, int_PageWidth, font, steptext), sfNear);
 
                                         int_Y += (int)e.Graphics.MeasureString(steptext, font).Height + 1;
                                     }
@@ -1803,7 +1794,7 @@ namespace poscashier
                                     string number = item.Number.RemoveZero();
                                     if (item.MeasureUnit != null)
                                     {
-                                        number += item.MeasureUnit.ToString();
+                                        number += item.MeasureUnit;
                                     }
                                     e.Graphics.DrawString(number, font, Brushes.Black, double_X, int_Y);
                                     double_X += int_PageWidth * 0.3f;
@@ -1919,7 +1910,7 @@ namespace poscashier
 
                     // The QR side is half the page-width scaled height. For a 280 px page and a
                     // 200×200 image, img_y = 280/200×200×0.5 = 140.
-                    int img_y = (int)(((float)int_PageWidth / (float)img.Width) * img.Height * 0.5);
+                    int img_y = (int)(((float)int_PageWidth / img.Width) * img.Height * 0.5);
 
                     // The square's left edge is (int_X + img_y) / 2. In the example above that is
                     // (5 + 140) / 2 = 72.
