@@ -74,7 +74,7 @@ namespace poscashier
         /// <summary>
         /// 门店交班单正在排版；排版没有完成（出错）时为 true，这一页不画
         /// </summary>
-        private bool IsShfitInit;
+        private bool IsShiftInit;
 
         /// <summary>
         /// 驱动打印的字体
@@ -627,10 +627,10 @@ namespace poscashier
         /// 门店交班单按 PrintDocument_PrintGMShiftTurnOverPage 的版式排成行（左、中、右文字或分隔线），
         /// 这一页放不下的行放到下一页，printNum 为行所在的页，totalPrintNum 为总页数
         /// </summary>
-        private List<NewPrintGMShiftTurnOverPageDto> PrintDocument_IntPrintGMShiftTurnOverPage(PrintPageEventArgs e)
+        private List<NewPrintGMShiftTurnOverPageDto> PrintDocument_InitPrintGMShiftTurnOverPage(PrintPageEventArgs e)
         {
             List<NewPrintGMShiftTurnOverPageDto> rows = new List<NewPrintGMShiftTurnOverPageDto>();
-            IsShfitInit = true;
+            IsShiftInit = true;
             try
             {
                 GMUserShiftTurnoverStatisticsDto model = JsonConvert.DeserializeObject<GMUserShiftTurnoverStatisticsDto>(TicketJson);
@@ -691,7 +691,7 @@ namespace poscashier
                     }
                     if (right != null)
                     {
-                        row.rightShiftDrawString = new RightShiftDrawString() { s = right, font = drawFont, brush = Brushes.Black, layoutRectangle = new RectangleF(marginLeft, y, pageWidth - 20, row.height), format = FarFormat };
+                        row.RightShiftDrawString = new RightShiftDrawString() { s = right, font = drawFont, brush = Brushes.Black, layoutRectangle = new RectangleF(marginLeft, y, pageWidth - 20, row.height), format = FarFormat };
                     }
                 }
                 // 长文本按页宽折成多行，左对齐
@@ -968,7 +968,7 @@ namespace poscashier
                 }
 
                 totalPrintNum = printNum;
-                IsShfitInit = false;
+                IsShiftInit = false;
             }
             catch (Exception ex)
             {

@@ -21,10 +21,10 @@ namespace poscashier
         private void PrintDocument_PrintGMShiftTurnOverPage(object sender, PrintPageEventArgs e)
         {
             // This runs on every page event before anything else; the receipt body below is drawn
-            // only when IsShfitInit is false afterwards.
-            PrintDocument_IntPrintGMShiftTurnOverPage(e);
+            // only when IsShiftInit is false afterwards.
+            PrintDocument_InitPrintGMShiftTurnOverPage(e);
 
-            if (!IsShfitInit)
+            if (!IsShiftInit)
             {
                 // The statistics are read again from TicketJson on each page event, so the receipt
                 // always shows whatever TicketJson holds at print time.

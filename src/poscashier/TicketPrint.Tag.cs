@@ -27,9 +27,9 @@ namespace poscashier
             // The sorted list is recomputed on every PrintPage call; the loop resumes from
             // pageStartRow, so rowindex values must run 0..Count-1 without gaps or FirstOrDefault
             // below returns null.
-            List<NewPrintGMShiftTurnOverPageDto> model = PrintDocument_IntPrintGMShiftTurnOverPage(e).OrderBy(s => s.rowindex).ToList();
+            List<NewPrintGMShiftTurnOverPageDto> model = PrintDocument_InitPrintGMShiftTurnOverPage(e).OrderBy(s => s.rowindex).ToList();
             //重绘
-            if (!IsShfitInit)
+            if (!IsShiftInit)
             {
                 for (int i = pageStartRow; i < model.Count; i++)
                 {
@@ -74,10 +74,10 @@ namespace poscashier
                                 obj.MiddleShiftDrawString.brush, obj.MiddleShiftDrawString.layoutRectangle, obj.MiddleShiftDrawString.format);
                         }
 
-                        if (obj.rightShiftDrawString != null)
+                        if (obj.RightShiftDrawString != null)
                         {
-                            e.Graphics.DrawString(obj.rightShiftDrawString.s, obj.rightShiftDrawString.font,
-                                obj.rightShiftDrawString.brush, obj.rightShiftDrawString.layoutRectangle, obj.rightShiftDrawString.format);
+                            e.Graphics.DrawString(obj.RightShiftDrawString.s, obj.RightShiftDrawString.font,
+                                obj.RightShiftDrawString.brush, obj.RightShiftDrawString.layoutRectangle, obj.RightShiftDrawString.format);
                         }
                     }
 

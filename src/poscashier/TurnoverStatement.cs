@@ -551,7 +551,7 @@ namespace poscashier
     /// <summary>
     /// 属性值
     /// </summary>
-    public RightShiftDrawString rightShiftDrawString { get; set; }
+    public RightShiftDrawString RightShiftDrawString { get; set; }
 
     /// <summary>
     /// 没1行拆分后就大一点
