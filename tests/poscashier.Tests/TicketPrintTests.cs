@@ -34,9 +34,10 @@ namespace poscashier.Tests
                    "{\"GoodsName\":\"面包\",\"GoodsType\":1,\"Number\":1,\"DiscountPrice\":10,\"TotalMoney\":10}]}";
         }
 
+        /// <summary>A bill code of upper-case hex: the PDF's font joins a lower-case "ff" into one glyph, which pdftotext can't read back.</summary>
         private static string Marker()
         {
-            return "XS" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            return "XS" + Guid.NewGuid().ToString("N").Substring(0, 8).ToUpperInvariant();
         }
 
         public TicketPrintTests()
